@@ -1,0 +1,69 @@
+using System;
+using System.Windows.Forms;
+using ProcessMapEditor.Data;
+using ProcessMapEditor.Data.WebServices;
+
+namespace ProcessMapEditor.Util
+{
+  public class ProcessMapUtil
+  {
+    RawPage PageProcessMap;
+
+    public ProcessMapUtil()
+    {
+    }
+
+    /// <summary>
+    /// Loads the definition of the published page without choosing a draft version.
+    /// </summary>
+    public string ProcessMapLoad_EPiServer(int iPageID)
+    {
+      return ProcessMapLoad_EPiServer(iPageID, -1);
+    }
+
+    public string ProcessMapLoad_EPiServer(int iPageID, int WorkPageID)
+    {
+      try
+      {
+        PageReference objPageReference = new PageReference();
+        objPageReference.ID = iPageID;
+        // -1 means no draft version was chosen, and the page reference is left without a work ID.
+        if (WorkPageID != -1)
+        {
+          objPageReference.WorkID = WorkPageID;
+        }
+        // The fetched page is kept in a field so that a later update writes back to this same page
+        // and version.
+        PageProcessMap = DataFactory.Instance.ProcessMapService.GetPage(objPageReference);
+        return DataFactory.GetPropertyValue(PageProcessMap.Property, "XMLDefinition");
+      }
+      catch (Exception e)
+      {
+        string Message = e.Message;
+      }
+      // Any failure yields an empty string, so an empty result can mean either a failed load or an
+      // empty definition.
+      return "";
+    }
+
+    public void ProcessMapUpdate_EPiServer(string XMLString)
+    {
+      try
+      {
+        // This relies on a load having run first, since PageProcessMap stays unset until a load
+        // succeeds.
+        RawProperty objRawProperty = DataFactory.GetProperty(PageProcessMap.Property, "XMLDefinition");
+        objRawProperty.Value = XMLString;
+        objRawProperty.IsModified = true;
+        objRawProperty.IsNull = false;
+        // The page is saved as the current version instead of creating a new one.
+        DataFactory.Instance.ProcessMapService.Save(PageProcessMap, SaveAction.ForceCurrentVersion);
+      }
+      catch (Exception e)
+      {
+        string Message = e.Message;
+      }
+    }
+
+  }
+}

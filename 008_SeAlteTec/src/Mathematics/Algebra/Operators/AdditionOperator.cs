@@ -1,0 +1,59 @@
+namespace Se.AlteTec.Mathematics.Algebra.Operators
+{
+	public class AdditionOperator : BinaryOperator, IEquationItem
+	{
+		public AdditionOperator(
+			IEquationItem leftItem, 
+			IEquationItem rightItem) 
+			: base(leftItem, "+", rightItem, 5, false)
+		{
+		}
+
+		protected override IEquationItem PerformOperation()
+		{
+			return 
+				new EquationValue(
+				LeftItem.CalculatedValue + 
+				RightItem.CalculatedValue);
+		}
+
+		/// <summary>
+		/// Adding zero on either side drops the operator; for two factors of the same variable on
+		/// the original operands, the right is merged into the left.
+		/// </summary>
+		public override IEquationItem Simplify(bool force)
+		{
+			if(LeftItem is Algebra.IEquationValue && 
+				((Algebra.IEquationValue) LeftItem).Value == 0)
+			{
+				return RightItem.Simplify(force);
+			}
+
+			if(RightItem is Algebra.IEquationValue && 
+				((Algebra.IEquationValue) RightItem).Value == 0)
+			{
+				return LeftItem.Simplify(force);
+			}
+
+			IEquationItem simplified = base.Simplify(force);
+
+			if(simplified is AdditionOperator)
+			{
+				if(LeftItem is Algebra.Variables.EquationVariableFactor && 
+					RightItem is Algebra.Variables.EquationVariableFactor)
+				{
+					Algebra.Variables.EquationVariableFactor leftFactor = (LeftItem as Algebra.Variables.EquationVariableFactor);
+					Algebra.Variables.EquationVariableFactor rightFactor = (RightItem as Algebra.Variables.EquationVariableFactor);
+					if(leftFactor.HasTheSameVariable(rightFactor))
+					{
+						// Changes leftFactor in place and returns it in place of the sum.
+						leftFactor.Add(rightFactor);
+						return leftFactor;
+					}
+				}
+			}
+			
+			return simplified;
+		}
+	}
+}

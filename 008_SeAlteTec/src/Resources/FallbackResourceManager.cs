@@ -1,0 +1,36 @@
+using System;
+using System.Resources;
+
+namespace Se.AlteTec.Resources
+{
+	/// <summary>
+	/// A resource manager. That has a fallback function.
+	/// </summary>
+	public class FallbackResourceManager : ResourceManager
+	{
+		/// <summary>
+		/// Constructs this class.
+		/// </summary>
+		/// <param name="type">A type usually given by typeof(class)</param>
+		public FallbackResourceManager(System.Type type) : base(type)
+		{
+
+		}
+
+        /// <summary>
+        /// Gets a string
+        /// </summary>
+        /// <param name="name">The key</param>
+        /// <param name="fallbackValue">The value to return if the resource is not found</param>
+        /// <returns>The key value or fallbackvalue if the key were not found.</returns>
+		public string GetString(string name, string fallbackValue)
+		{
+            // ResourceManager gives null for an unknown name, and that null is replaced by
+            // fallbackValue. A resource that exists but is not a string makes base.GetString throw
+            // instead.
+            string str = base.GetString(name);
+            if(str == null) return fallbackValue;
+            return str;
+		}
+	}
+}

@@ -1,0 +1,101 @@
+using System;
+
+using EPiServer.Core;
+using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension;
+using ProcessMapCMS.CMS;
+using System.Reflection;
+
+namespace ProcessMapCMS.EPiServer5
+{
+	/// <summary>
+	/// EPiServer CMS implementation of the configuration the converter uses, read from the site
+	/// settings.
+	/// </summary>
+	public class ConfigImpl : IConfig
+	{
+		private string _epiVersion; 
+
+		#region IConfig Members
+
+		public string RootDir()
+		{
+            // Only the path part of the site URL is returned, so the result can be joined with
+            // relative paths such as the style folder.
+            return EPiServer.Configuration.Settings.Instance.SiteUrl.AbsolutePath;
+
+		}
+
+		public PageReference StartPage()
+		{
+			return new PageReference(EPiServer.Configuration.Settings.Instance.PageStartId);
+		}
+
+        public string HostUrl()
+        {
+            return RemoveTilde(EPiServer.Configuration.Settings.Instance.SiteUrl.Host.ToString());
+        }
+
+		public string EditUrl()
+		{
+            return RemoveTilde(EPiServer.Configuration.Settings.Instance.UIUrl + "edit");
+		}
+
+        public string AbsoluteEditUrl()
+        {
+            return RemoveTilde(EPiServer.Configuration.Settings.Instance.UIUrl + "edit");
+        }
+
+		public void InitSmtpServer()
+		{
+		}
+
+		public string Translate(string key, string fallback)
+		{
+			return EPiServer.Global.EPLang.TranslateFallback(key, fallback); 
+		}
+		
+		public string Translate(string key, string fallback, string language)
+		{
+			return EPiServer.Global.EPLang.TranslateFallback(key, fallback, language); 
+		}
+
+		/// <summary>
+		/// The version is read once from the assembly that holds the data factory, then cached; it
+		/// stays null if the assembly cannot be found.
+		/// </summary>
+		public string EPiVersion()
+		{
+			if(_epiVersion == null)
+			{
+				Assembly ass = Assembly.GetAssembly(typeof(EPiServer.DataFactory));
+				if(ass != null)
+				{
+					_epiVersion = ass.GetName().Version.ToString(); 
+				}
+			}
+			return _epiVersion;    
+		}
+
+		public string EPiStylePath()
+		{
+			return this.RootDir() + "App_Themes/Default/Styles/";
+		}
+		#endregion
+
+		#region IConfig Members
+		public void NotifyListeners(int type, int id)
+		{
+		}
+
+        /// <summary>
+        /// Turns an application-relative "~/x" into "/x"; any other string is returned unchanged.
+        /// </summary>
+        private string RemoveTilde(string url)
+        {
+            if (url.StartsWith("~/")) { return url.Substring(1); }
+            return url;
+        }
+
+        #endregion
+    }
+}
