@@ -219,7 +219,7 @@ namespace Se.AlteTec.Drawing
 			string fontStyleString = styles["font-style", ""].ToLower();
 			fontStyle |= (fontStyleString == "italic" || (fontStyleString != "normal" && defaultFont.Italic)) ? FontStyle.Italic:FontStyle.Regular;
 
-			string textDecoration = styles["text-decoration"];
+			string textDecoration = styles["text-decoration", ""];
 			Se.AlteTec.Text.StringTokenizer decorations = new Se.AlteTec.Text.StringTokenizer(textDecoration, ",", " "); //these are the delimiters used by MSIE when webpages are displayed
 			// Underline and strikeout start from the default so that only "none" can clear them;
 			// the tokens are applied in order, so "none" after "underline" clears both.

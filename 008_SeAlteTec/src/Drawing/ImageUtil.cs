@@ -294,6 +294,18 @@ namespace Se.AlteTec.Drawing
 			return "RGB(" + col.R + "," + col.G + "," + col.B + ")";
 		}
 
+		/// <summary>
+		/// Like ColorToRgbString, with the alpha: ARGB(a,r,g,b). ParseColor reads it back.
+		/// </summary>
+		public static string ColorToArgbString(Color col)
+		{
+			if(col.Equals(Color.Empty))
+			{
+				return null;
+			}
+			return "ARGB(" + col.A + "," + col.R + "," + col.G + "," + col.B + ")";
+		}
+
 		public static Color ParseColor(string col)
 		{
 			if(col == null)
@@ -313,6 +325,14 @@ namespace Se.AlteTec.Drawing
 					int green = Int32.Parse(m.Groups[2].Value, System.Globalization.NumberStyles.HexNumber);
 					int blue = Int32.Parse(m.Groups[3].Value, System.Globalization.NumberStyles.HexNumber);
 					return Color.FromArgb(red, green, blue);
+				}
+
+				// ARGB value
+				// ARGB(128,255,255,255)
+				m = Regex.Match(col, @"ARGB\s*\(\s*(\d{1,3})\s*,\s*(\d{1,3})\s*,\s*(\d{1,3})\s*,\s*(\d{1,3})\s*\)", RegexOptions.IgnoreCase);
+				if(m.Success == true)
+				{
+					return Color.FromArgb(Int32.Parse(m.Groups[1].Value), Int32.Parse(m.Groups[2].Value), Int32.Parse(m.Groups[3].Value), Int32.Parse(m.Groups[4].Value));
 				}
 
 				// RGB value

@@ -25,10 +25,15 @@ namespace Se.AlteTec.Resources
         /// <returns>The key value or fallbackvalue if the key were not found.</returns>
 		public string GetString(string name, string fallbackValue)
 		{
-            // ResourceManager gives null for an unknown name, and that null is replaced by
-            // fallbackValue. A resource that exists but is not a string makes base.GetString throw
-            // instead.
-            string str = base.GetString(name);
+            // ResourceManager gives null for an unknown name, and throws when the resource set
+            // itself is missing; both give fallbackValue. A resource that exists but is not a
+            // string makes base.GetString throw instead.
+            string str;
+            try {
+                str = base.GetString(name);
+            } catch (MissingManifestResourceException) {
+                str = null;
+            }
             if(str == null) return fallbackValue;
             return str;
 		}

@@ -17,6 +17,11 @@ namespace Se.AlteTec.Text
         private string _endTokenExpression;
         private string _groupingExpression;
         public RegexOptions RegexOptions;
+        /// <summary>
+        /// When set, the captures of the grouping expression are not read as start and end
+        /// tokens: the whole match is the group, and its captures are kept in MatchGroups.
+        /// </summary>
+        public bool IgnoreTagMatchesInExpression;
 
         public Object Tag;
         private GroupTokenList _possibleParentGroups;
@@ -189,6 +194,7 @@ namespace Se.AlteTec.Text
                 clone._endTokenExpression = this._endTokenExpression;
                 clone._groupingExpression = this._groupingExpression;
                 clone.RegexOptions = this.RegexOptions;
+                clone.IgnoreTagMatchesInExpression = this.IgnoreTagMatchesInExpression;
                 clone.Tag = this.Tag;
                 // The clone is added before its parent groups are cloned. A cycle of parents then
                 // finds the clone already in the list instead of recursing forever.

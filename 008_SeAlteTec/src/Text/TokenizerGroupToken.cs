@@ -189,6 +189,17 @@ namespace Se.AlteTec.Text
             }
         }
 
+        private GroupCollection _matchGroups;
+
+        /// <summary>
+        /// The captures of the grouping expression, for a group whose GroupToken has
+        /// IgnoreTagMatchesInExpression set; null otherwise.
+        /// </summary>
+        public GroupCollection MatchGroups
+        {
+            get { return _matchGroups; }
+        }
+
         public int InnerIndex
         {
             get{return _innerIndex;}
@@ -441,8 +452,7 @@ namespace Se.AlteTec.Text
 
         /// <summary>
         /// Children inherit the delimiter settings and must share the parent's source, since all
-        /// positions are indexes into one string. TreatDelimitersAsRegularExpressions is not
-        /// copied.
+        /// positions are indexes into one string.
         /// </summary>
         private void CopySettingsFromGroupToken(TokenizerGroupToken parentToken)
         {
@@ -459,6 +469,7 @@ namespace Se.AlteTec.Text
             this._delimiters = parentToken._delimiters;
             this._delimiterOptions = parentToken._delimiterOptions;
             this._includeWhiteSpaceInDelimiters = parentToken._includeWhiteSpaceInDelimiters;
+            this._treatDelimitersAsRegularExpressions = parentToken._treatDelimitersAsRegularExpressions;
         }
 
 
@@ -517,6 +528,11 @@ namespace Se.AlteTec.Text
             MatchCollection matches = Regex.Matches(Source, delimitersExpression, DelimiterOptions);
             TokenizerTokenList tokens = ParseMatches(matches, null);
 
+            // Matches are taken over the whole source; only those inside this group count
+            for (int i = tokens.Count - 1; i >= 0; i--)
+                if (tokens[i].Index < InnerIndex || tokens[i].Index + tokens[i].Length > InnerEndIndex)
+                    tokens.RemoveAt(i);
+
             //Remove tokens that are in groups
             if (Groups.Count > 0)
             {
@@ -567,7 +583,14 @@ namespace Se.AlteTec.Text
                 {
                     Group endToken = m.Groups["Token"];
                     token = null;
-                    if (endToken == null || endToken.Length == 0)
+                    if (groupingToken.IgnoreTagMatchesInExpression)
+                    {
+                        // The whole match is the group; its captures are kept for the caller.
+                        TokenizerGroupToken groupToken = new TokenizerGroupToken(this, m.Index, 0, m.Index + m.Length, 0, groupingToken, Source);
+                        groupToken._matchGroups = m.Groups;
+                        token = groupToken;
+                    }
+                    else if (endToken == null || endToken.Length == 0)
                     {
                         // In a group pattern, captures 1 and 2 are read as the start and end
                         // tokens. With no captures, the whole match becomes the inner text, with
@@ -926,6 +949,7 @@ namespace Se.AlteTec.Text
                 clone.m_groups = this.m_groups.Clone(clone, groupTokens) as TokenizerGroupTokenList;
             clone._innerIndex = this._innerIndex;
             clone._innerLength = this._innerLength;
+            clone._matchGroups = this._matchGroups;
             clone._innerValue = this._innerValue;
             clone._innerValueChanged = this._innerValueChanged;
             clone._startToken = this._startToken;

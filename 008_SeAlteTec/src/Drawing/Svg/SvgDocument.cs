@@ -22,6 +22,10 @@ namespace Se.AlteTec.Drawing.Svg
 	public class SvgDocument: IXmlSerializable
 	{
 		/// <summary>
+		/// The namespace of the process map attributes (the pm: prefix).
+		/// </summary>
+		public const string mkNs="http://www.beldavia.se/2005/processMap";
+		/// <summary>
 		/// Only the value 2 selects the composite diagram rendering and GetShapes; any other
 		/// version falls back to a plain rectangle box.
 		/// </summary>
@@ -335,8 +339,6 @@ namespace Se.AlteTec.Drawing.Svg
 				}
 			}
 			{
-				System.Drawing.Pen pen=new Pen(Color.Red);
-				g.DrawRectangle(pen,0,0,ViewPort.Width*scaleX,ViewPort.Height*scaleY);
 				g.SetClip(clipRegion,CombineMode.Replace);
 				g.Transform=orig;
 			}
@@ -1025,11 +1027,11 @@ namespace Se.AlteTec.Drawing.Svg
 						SvgRect svgRect=new SvgRect();
 						if(reader.GetAttribute("x")!=null)
 						{
-							svgRect.X=Int32.Parse(reader.GetAttribute("x"));
+							svgRect.X=SvgDocument.getFloatAttribute(reader,"x");
 						}
 						if(reader.GetAttribute("y")!=null)
 						{
-							svgRect.Y=Int32.Parse(reader.GetAttribute("y"));
+							svgRect.Y=SvgDocument.getFloatAttribute(reader,"y");
 						}
 						if(reader.GetAttribute("width")!=null)
 						{

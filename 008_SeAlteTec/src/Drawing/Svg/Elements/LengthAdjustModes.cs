@@ -7,6 +7,10 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 	public enum LengthAdjustModes
 	{
 		/// <summary>
+		/// No mode has been set.
+		/// </summary>
+		Undefined,
+		/// <summary>
 		/// The default mode.
 		/// </summary>
 		Default,

@@ -8,8 +8,6 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 	using System.Windows.Forms;
 	using System.Xml.Serialization;
 	using System.Xml.Schema;
-	using Se.AlteTec.Collections;
-	using Se.AlteTec.Xml.Schema;
 	using Se.AlteTec.Drawing;
 
 	/// <summary>

@@ -9,8 +9,6 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 	using System.Drawing;
 	using System.Drawing.Drawing2D;
 
-	using Se.AlteTec.Xml.Schema;
-	using Se.AlteTec.Collections;
 	using Se.AlteTec.Text;
     using MindFusion.Diagramming.WinForms;
 
@@ -177,10 +175,10 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 				switch( operationType & ~SvgPathOperationType.Relative )
 				{
 					case SvgPathOperationType.MoveTo:
-						// Coordinate pairs that follow a move are treated as lines with the same
-						// relative flag. The continue makes the loop read the same token again
+						// Coordinate pairs that repeat a move (no command letter) are treated as
+						// lines with the same relative flag. The continue makes the loop read the same token again
 						// under the Line type, because the index was stepped back above.
-						if( ( prevOperationType & SvgPathOperationType.MoveTo ) == SvgPathOperationType.MoveTo )
+						if( ( pathType & ~SvgPathOperationType.Relative ) == SvgPathOperationType.None )
 						{
 							operationType = SvgPathOperationType.Line | ( operationType & SvgPathOperationType.Relative );
 							continue;
@@ -344,7 +342,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 				switch( operationType & ~SvgPathOperationType.Relative )
 				{
 					case SvgPathOperationType.MoveTo:
-						if( ( prevOperationType & SvgPathOperationType.MoveTo ) == SvgPathOperationType.MoveTo )
+						if( ( pathType & ~SvgPathOperationType.Relative ) == SvgPathOperationType.None )
 						{
 							operationType = SvgPathOperationType.Line | ( operationType & SvgPathOperationType.Relative );
 							continue;

@@ -89,6 +89,14 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 		/// The text is vertically below and horizontally to the right of
 		/// its reference point.
 		/// </summary>
-		BottomRight = Bottom | Right
+		BottomRight = Bottom | Right,
+		/// <summary>
+		/// The text is vertically centred in its rectangle.
+		/// </summary>
+		MiddleV = 0x100,
+		/// <summary>
+		/// The text is placed under the bottom of its rectangle.
+		/// </summary>
+		UnderBaseline = 0x200
 	}
 }

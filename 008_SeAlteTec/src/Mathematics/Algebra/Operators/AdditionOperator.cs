@@ -39,11 +39,11 @@ namespace Se.AlteTec.Mathematics.Algebra.Operators
 
 			if(simplified is AdditionOperator)
 			{
-				if(LeftItem is Algebra.Variables.EquationVariableFactor && 
-					RightItem is Algebra.Variables.EquationVariableFactor)
+				if(LeftItem is Algebra.EquationVariableFactor && 
+					RightItem is Algebra.EquationVariableFactor)
 				{
-					Algebra.Variables.EquationVariableFactor leftFactor = (LeftItem as Algebra.Variables.EquationVariableFactor);
-					Algebra.Variables.EquationVariableFactor rightFactor = (RightItem as Algebra.Variables.EquationVariableFactor);
+					Algebra.EquationVariableFactor leftFactor = (LeftItem as Algebra.EquationVariableFactor);
+					Algebra.EquationVariableFactor rightFactor = (RightItem as Algebra.EquationVariableFactor);
 					if(leftFactor.HasTheSameVariable(rightFactor))
 					{
 						// Changes leftFactor in place and returns it in place of the sum.

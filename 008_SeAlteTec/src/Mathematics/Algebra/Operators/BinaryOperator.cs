@@ -155,10 +155,10 @@ namespace Se.AlteTec.Mathematics.Algebra.Operators
 					// Terms are bucketed: variable factors by their variable, operators together,
 					// and with force all values together, so like terms end up next to each other.
 					object key = currentItem.GetType();
-					if(currentItem is Algebra.Variables.EquationVariableFactor)
+					if(currentItem is Algebra.EquationVariableFactor)
 					{
-						key = (currentItem as Algebra.Variables.EquationVariableFactor).Variable;
-						string v = (currentItem as Algebra.Variables.EquationVariableFactor).Variable.Name;
+						key = (currentItem as Algebra.EquationVariableFactor).Variable;
+						string v = (currentItem as Algebra.EquationVariableFactor).Variable.Name;
 					}
 					else if(currentItem is AlgebraOperator)
 					{

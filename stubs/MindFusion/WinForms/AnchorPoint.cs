@@ -1,0 +1,24 @@
+// Stand-in for the MindFusion diagram component (old FlowChart API): one anchor point, in percent of the node's bounds.
+namespace MindFusion.Diagramming.WinForms {
+    public class AnchorPoint {
+        /// <summary>
+        /// x and y run from 0 (left, top) to 100 (right, bottom) of the node.
+        /// </summary>
+        public AnchorPoint(short x, short y) {
+            X = x;
+            Y = y;
+            AllowIncoming = true;
+            AllowOutgoing = true;
+        }
+
+        public short X { get; set; }
+
+        public short Y { get; set; }
+
+        public MarkStyle MarkStyle { get; set; }
+
+        public bool AllowIncoming { get; set; }
+
+        public bool AllowOutgoing { get; set; }
+    }
+}

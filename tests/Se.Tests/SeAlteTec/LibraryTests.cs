@@ -1,0 +1,284 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using Se.AlteTec;
+using Se.AlteTec.Data;
+using Se.AlteTec.Drawing;
+using Se.AlteTec.Drawing.Svg;
+using Se.AlteTec.License;
+using Se.AlteTec.License.RestrictionTypes;
+using Se.AlteTec.Mathematics.Algebra;
+using Se.AlteTec.Text;
+using Se.AlteTec.Windows.Forms;
+using Se.AlteTec.Windows.Forms.Design;
+using Xunit;
+
+namespace Se.Tests.SeAlteTec
+{
+    public class SvgTests
+    {
+        const string Symbol =
+            "<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:pm=\"http://www.beldavia.se/2005/processMap\" version=\"2\" width=\"100\" height=\"50\">" +
+            "<rect id=\"r\" x=\"0.5\" y=\"0\" width=\"100\" height=\"50\" style=\"fill:#FFCC00;frame:RGB(0,0,255)\"/></svg>";
+
+        [Fact]
+        public void LoadsRendersAndMeasuresASymbol()
+        {
+            SvgDocument svg = SvgDocument.GetFromXml(Symbol);
+
+            Assert.Equal(new SizeF(101, 51), svg.ViewPort);
+            Assert.NotNull(svg.GetElementById("r"));
+            Assert.Equal(Color.FromArgb(255, 204, 0).ToArgb(), svg.GetDefaultBackgroundColor().ToArgb());
+            Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), svg.GetDefaultFrameColor().ToArgb());
+            PointF[] points = svg.PathPoints;
+            Assert.Equal(100.5f, points.Max(p => p.X), 1);
+            Assert.Equal(50f, points.Max(p => p.Y), 1);
+
+            using (Bitmap bmp = new Bitmap(120, 60))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                svg.Render(g, new PointF(0, 0));
+                Assert.Equal(Color.FromArgb(255, 204, 0).ToArgb(), bmp.GetPixel(50, 25).ToArgb());
+                // no debug frame is drawn around the view port
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(101, 30).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void AnExplicitMoveAfterALineStartsANewFigure()
+        {
+            SvgDocument svg = SvgDocument.GetFromXml(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" version=\"2\" width=\"40\" height=\"40\">" +
+                "<path d=\"M 0 0 H 10 M 20 20 L 30 30\" style=\"stroke:#000000\"/></svg>");
+            System.Drawing.Drawing2D.GraphicsPath path = svg[0].GetGraphicsPath();
+            Assert.Equal(2, path.PathTypes.Count(t => t == 0));
+        }
+    }
+
+    public class TokenizerTests
+    {
+        [Fact]
+        public void TokenizesAConditionWithNestedGroups()
+        {
+            StringTokenizer tokenizer = new StringTokenizer("a = 1 AND (b < 2 || c >= 3)");
+            tokenizer.Delimiters = new string[] { @"&{1,2}", @"\bAND\b", @"\|{1,2}", @"\bOR\b" };
+            tokenizer.TreatDelimitersAsRegularExpressions = true;
+            tokenizer.GroupingTokens.Add(new GroupToken("(", ")", true));
+            tokenizer.GroupingTokens.Add(new GroupToken(@"(\w+)\s*(=|<|>=)\s*(\d+)", false) { IgnoreTagMatchesInExpression = true });
+
+            Assert.Equal(2, tokenizer.Groups.Count);
+            Assert.Equal("AND", tokenizer[0, true].Trim());
+            TokenizerGroupToken inner = tokenizer.Groups[1];
+            Assert.Equal(2, inner.Groups.Count);
+            Assert.Equal("||", inner[0, true].Trim());
+            GroupCollection predicate = inner.Groups[1].MatchGroups;
+            Assert.Equal(new[] { "c", ">=", "3" }, new[] { predicate[1].Value, predicate[2].Value, predicate[3].Value });
+        }
+    }
+
+    public class AlgebraTests
+    {
+        [Fact]
+        public void SolvesForEitherSide()
+        {
+            Equation eq = new EquationExpression("sx*80+10").Equals("w");
+            eq["sx"] = 1;
+            Assert.Equal(90, eq.Solve("w"), 3);
+
+            eq = new EquationExpression("sx*80+10").Equals("w");
+            eq["w"] = 170;
+            Assert.Equal(2, eq.Solve("sx"), 3);
+        }
+
+        [Fact]
+        public void DividesAndRefusesDivisionByZero()
+        {
+            Equation eq = new EquationExpression("sx/4+1").Equals("w");
+            eq["w"] = 3;
+            Assert.Equal(8, eq.Solve("sx"), 3);
+
+            Equation byZero = new EquationExpression("sx/0").Equals("w");
+            byZero["sx"] = 1;
+            Assert.Throws<DivideByZeroException>(() => byZero.Solve("w"));
+        }
+    }
+
+    public class DrawingTests
+    {
+        [Fact]
+        public void ParsesColoursFontsAndFormats()
+        {
+            Assert.Equal(Color.FromArgb(0xEE, 0xEE, 0xCC).ToArgb(), ImageUtil.ParseColor("#EEEECC").ToArgb());
+            Assert.Equal(Color.FromArgb(1, 2, 3).ToArgb(), ImageUtil.ParseColor("RGB(1,2,3)").ToArgb());
+            Color translucent = Color.FromArgb(128, 255, 0, 0);
+            Assert.Equal(translucent, ImageUtil.ParseColor(ImageUtil.ColorToArgbString(translucent)));
+            Assert.Equal(Color.Empty, ImageUtil.ParseColor("RGB(300,0,0)"));
+            Assert.Equal(new[] { Color.Red.ToArgb(), Color.FromArgb(0, 0, 255).ToArgb() },
+                ImageUtil.ParseColors("Red, RGB(0,0,255)").Select(c => c.ToArgb()).ToArray());
+
+            Font font = FontUtil.ParseFont("Arial,12,Bold,Italic");
+            Assert.Equal(12f, font.Size);
+            Assert.Equal(FontStyle.Bold | FontStyle.Italic, font.Style);
+            Assert.Equal(StringAlignment.Far, FontUtil.ParseStringFormat("far,center").Alignment);
+
+            HashtableString styles = HashtableString.Parse("font-family:Arial;font-size:9;font-weight:bold", ":", ";");
+            Font styled = FontUtil.ParseFont(styles, SystemFonts.DefaultFont);
+            Assert.True(styled.Bold);
+            Assert.False(styled.Underline);
+        }
+
+        [Fact]
+        public void ResizesKeepingProportions()
+        {
+            using (Bitmap bmp = new Bitmap(200, 100))
+            {
+                Image resized = ImageUtil.ResizeImage(bmp, 50, 50, true);
+                Assert.Equal(new Size(50, 25), resized.Size);
+            }
+        }
+    }
+
+    public class StringTests
+    {
+        [Fact]
+        public void ConvertsStrings()
+        {
+            Assert.Equal(12, StringUtil.ToInt32("12"));
+            Assert.Equal(7, StringUtil.ToInt32("x", 7));
+            Assert.Equal(1.5f, StringUtil.ToFloat("1.5", 0));
+            Assert.Equal(-1, StringUtil.ToInt("", -1));
+        }
+
+        [Fact]
+        public void ParsesAndWritesKeyValueStrings()
+        {
+            HashtableString ht = HashtableString.Parse("A:1;b:2", ":", ";");
+            Assert.Equal("1", ht["a"]);
+            Assert.Equal("none", ht["c", "none"]);
+
+            ParameterString ps = new ParameterString("name=a%20b&x=1");
+            Assert.Equal("a b", ps["name"]);
+            ps["q"] = "c&d";
+            Assert.Contains("q=c%26d", ps.ToString());
+            Assert.Equal("c&d", new ParameterString(ps.ToString())["q"]);
+        }
+
+        [Fact]
+        public void EvaluatesBindExpressions()
+        {
+            Assert.Equal("Length: 3", BindEvaluator.Eval("Length: <%#Length%>", "abc"));
+            HashtableString data = HashtableString.Parse("name:Anna", ":", ";");
+            Assert.Equal("Hi Anna", BindEvaluator.Eval("Hi <%#Container.DataItem[\"name\"]%>", data));
+            Assert.Contains("not found", BindEvaluator.Eval("<%#Missing%>", "abc"));
+            Assert.Equal("ABC", BindEvaluator.GetValue("ToUpper()", "abc"));
+            Assert.Equal(3, BindEvaluator.GetValue("ToUpper().Length", "abc"));
+        }
+    }
+
+    public class SqlUtilTests
+    {
+        [Fact]
+        public void ReadsThroughADataReader()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Count", typeof(int));
+            table.Columns.Add("When", typeof(DateTime));
+            table.Rows.Add("a", 3, DBNull.Value);
+            table.Rows.Add("b", 4, new DateTime(2020, 1, 2));
+
+            SqlUtil reader = new SqlUtil(table.CreateDataReader());
+            Assert.True(reader.Read());
+            Assert.Equal("a", reader.GetString("Name"));
+            Assert.Equal(3, reader.GetInt32("Count"));
+            Assert.False(reader.GetNullableDateTime("When").HasValue);
+            Assert.True(reader.Read());
+            Assert.Equal(new DateTime(2020, 1, 2), reader.GetNullableDateTime("When").Value);
+            Assert.False(reader.Read());
+        }
+    }
+
+    public class WindowsFormsTests
+    {
+        [Fact]
+        public void ColorPickerWellRaisesColorSelected()
+        {
+            using (Form form = new Form())
+            using (ColorPickerWell well = new ColorPickerWell())
+            {
+                form.Controls.Add(well);
+                form.Show();
+                well.Visible = true;
+                well.Refresh();
+                Color selected = Color.Empty;
+                well.ColorSelected += (s, e) => selected = well.SelectedColor;
+                ColorPickerWellBucket bucket = AllControls(well).OfType<ColorPickerWellBucket>().First(b => b.Color == ColorPickerWell.DefaultColors[3]);
+
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bucket, new object[] { EventArgs.Empty });
+
+                Assert.Equal(ColorPickerWell.DefaultColors[3], selected);
+            }
+        }
+
+        [Fact]
+        public void PropertyGridEditorOpensItsForm()
+        {
+            object shown = null;
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                PropertyGridEditorForm form = Application.OpenForms.OfType<PropertyGridEditorForm>().FirstOrDefault();
+                if (form != null) { timer.Stop(); shown = form.Value; form.Close(); }
+            };
+            timer.Start();
+            Font value = SystemFonts.DefaultFont;
+
+            object result = new PropertyGridEditor().EditValue(null, new EditorService(), value);
+
+            Assert.Same(value, result);
+            Assert.Same(value, shown);
+        }
+
+        class EditorService : IServiceProvider, IWindowsFormsEditorService
+        {
+            public object GetService(Type serviceType) { return this; }
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog) { return dialog.ShowDialog(); }
+        }
+
+        static IEnumerable AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in AllControls(c)) yield return child;
+            }
+        }
+    }
+
+    public class LicenseTests
+    {
+        [Fact]
+        public void RefusesWithoutAValidLicense()
+        {
+            LicenseException validate = Assert.Throws<LicenseException>(() => LicenseRuntime.ValidateLicense("ProcessMap"));
+            Assert.Contains("missing license information", validate.Message);
+            Assert.Throws<LicenseException>(() => LicenseRuntime.GetLicenseData(null));
+        }
+
+        [Fact]
+        public void RestrictionsRefuseOutsideTheirTerms()
+        {
+            ValidationException expired = Assert.Throws<ValidationException>(() => new ValidToRestriction(DateTime.Now.AddDays(-1)).Validate());
+            Assert.Contains("expired", expired.Message);
+        }
+    }
+}
