@@ -4,9 +4,9 @@ using System.Drawing;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
-using Meridium;
-using Meridium.Drawing; 
-using Meridium.Installation;
+using Se.AlteTec;
+using Se.AlteTec.Drawing; 
+using Se.AlteTec.Installation;
 using ProcessMapEditor.Data;
 using ProcessMapEditor.Data.Configuration; 
 
@@ -139,7 +139,7 @@ namespace ProcessMap.Installation
 					foreach(object o in RemoveConfigurationData)
 					{
 						string key = o.ToString(); 
-						Meridium.Installation.InstallationHelper.WebConfigurationUtil.RemoveApplicationSettings(
+						Se.AlteTec.Installation.InstallationHelper.WebConfigurationUtil.RemoveApplicationSettings(
 							WebConfigSectionBasePath + "/add[@key='" + key + "']"); 
 					}
 
@@ -183,7 +183,7 @@ namespace ProcessMap.Installation
 
 		private static string GetAppSettingsValue(string key)
 		{
-			return Meridium.Installation.InstallationHelper.WebConfigurationUtil.GetApplicationSetting(
+			return Se.AlteTec.Installation.InstallationHelper.WebConfigurationUtil.GetApplicationSetting(
 				WebConfigSectionBasePath + "/add[@key='" + key + "']/@value");
 		}
 

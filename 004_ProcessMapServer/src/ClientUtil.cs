@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Web;
 using System.Web.Security;
-using Beldavia;
+using Se.AlteTec;
 
 namespace ProcessMap.Server
 {

@@ -4,7 +4,7 @@ namespace ProcessMap.Server
     using System.Collections.Generic;
     using System.Linq;
     using System.Text.RegularExpressions;
-    using Meridium;
+    using Se.AlteTec;
     using Server.Common;
     using ProcessMapEditor.Data;
 

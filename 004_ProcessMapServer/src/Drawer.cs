@@ -7,9 +7,9 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using Beldavia;
-using Beldavia.License;
-using Beldavia.Security;
+using Se.AlteTec;
+using Se.AlteTec.License;
+using Se.AlteTec.Security;
 using MindFusion.Diagramming;
 using ProcessMap.Server.Common;
 using ProcessMap.Server.Configuration;
@@ -103,7 +103,7 @@ namespace ProcessMap.Server
                     if (linkPlugin == null) {
                         throw new ConfigurationErrorsException(string.Format("The link {0} uses the Custom ILinkPlugin named {1} that was not found in the configuration. Please add it to the configuration/se.beldavia/ProcessMap/linkPlugins section to allow correct links.", link, pluginName));
                     }
-                    return null;
+                    return linkPlugin.CreateLink(link);
 
                 } else {
                     throw new ConfigurationErrorsException(string.Format("Found a custom link but argument ({0}) was not correctly formatted. Should be on the format Custom:<pluginName>", link.Argument));

@@ -1,5 +1,5 @@
 using ProcessMap.Server.Common;
-using Beldavia.License;
+using Se.AlteTec.License;
 using ProcessMapEditor.Data;
 
 namespace ProcessMap.Server
@@ -21,5 +21,7 @@ namespace ProcessMap.Server
         LicenseData GetLicenseData();
 
         string[] GetAllFonts();
+
+        ProcessMapPage[] GetPageCollection();
     }
 }

@@ -3,7 +3,7 @@ using System.Web;
 using System.Text.RegularExpressions;
 using log4net;
 using ProcessMap.Server.Common;
-using Meridium.Drawing;
+using Se.AlteTec.Drawing;
 using ProcessMapEditor.Data;
 
 namespace ProcessMap.Server

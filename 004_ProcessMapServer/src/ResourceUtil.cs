@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Beldavia.Resources;
+using Se.AlteTec.Resources;
 
 namespace ProcessMap.Server
 {

@@ -8,7 +8,7 @@ namespace ProcessMap.Server
     using ProcessMapEditor.Data;
     using ProcessMapEditor.Data.Configuration;
     using ProcessMapEditor.Data.V3;
-    using Meridium.License;
+    using Se.AlteTec.License;
 
     /// <summary>
     /// Creates an instance and initializes it with the correct values of IServerDataService type.
@@ -365,7 +365,7 @@ namespace ProcessMap.Server
                 // Renders the XML definition to an image and applies the configured content type,
                 // "image/png" when none is set.
                 var xslt = Drawer.CreateProcessMapImageData(xmlDefinition);
-                xslt.ContentType = ProcessMap.Server.Configuration.ProcessMapConfigurationSection.Instance.ProcessMapImageContentType;
+                xslt.ContentType = ProcessMapConfigurationSection.Instance.ProcessMapImageContentType;
                 return xslt;
             }
             catch (Exception e)

@@ -3,7 +3,7 @@ namespace ProcessMap.Server
     using System;
     using System.Drawing;
     using System.Linq;
-    using Meridium.License;
+    using Se.AlteTec.License;
     using Server.Common;
     using ProcessMapEditor.Data;
     using ProcessMapEditor.Data.Configuration;

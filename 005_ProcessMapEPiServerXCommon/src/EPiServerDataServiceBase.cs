@@ -9,7 +9,7 @@ using ProcessMap.Server.Configuration;
 using ProcessMapEditor.Data;
 using ProcessMapEditor.Data.Configuration;
 using ProcessMapEditor.Data.V3;
-using Beldavia.License;
+using Se.AlteTec.License;
 
 namespace ProcessMap.EpiserverX.Common
 {
@@ -34,7 +34,7 @@ namespace ProcessMap.EpiserverX.Common
                             _documentTypeImages = new Dictionary<DocumentTypes, ImageData>();
                             // Reads TemplateFolder\DocumentTypeImages; the file name given to
                             // AddImage decides which document type each image serves.
-                            var dirInfo = new DirectoryInfo(ProcessMapConfigurationSection.Instance.AppSettings["TemplateFolder"].Value + "\\DocumentTypeImages");
+                            var dirInfo = new DirectoryInfo(Path.Combine(ProcessMapConfigurationSection.Instance.AppSettings["TemplateFolder"].Value, "DocumentTypeImages"));
                             var files = dirInfo.GetFiles("*.*");
 
                             foreach (var fileInfo in files)

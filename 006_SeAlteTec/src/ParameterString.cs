@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web;
 
 namespace Se.AlteTec
@@ -46,6 +47,16 @@ namespace Se.AlteTec
 			HashtableString ht = HashtableString.Parse(value, "=","&", new CoderDelegate(HttpUtility.UrlDecode));
 			// Parsed entries are merged into the current content instead of replacing it.
 			this.AddRange(ht);
+		}
+
+		/// <summary>
+		/// Adds the pairs of a dictionary; a key already present (in any case) gets the new value.
+		/// </summary>
+		/// <param name="values">The pairs to add.</param>
+		public void AddRange(IDictionary<string, string> values)
+		{
+			foreach (KeyValuePair<string, string> pair in values)
+				this[pair.Key] = pair.Value;
 		}
 		#endregion
 	}

@@ -1032,6 +1032,32 @@ namespace Se.AlteTec
             }
             return sb.ToString();
         }
+
+        /// <summary>
+        /// Percent-encodes the characters that would end or break a single-quoted JavaScript string
+        /// inside an HTML attribute (quotes, backslash, angle brackets, white space and control
+        /// characters); the rest of the URL is left as it is. Null gives an empty string.
+        /// </summary>
+        public static string UrlEncodeLinkForJavaScript(string url)
+        {
+            if (url == null)
+            {
+                return string.Empty;
+            }
+            StringBuilder sb = new StringBuilder(url.Length);
+            foreach (char c in url)
+            {
+                if (c == '\'' || c == '"' || c == '\\' || c == '<' || c == '>' || c <= ' ' || c == '\x7f')
+                {
+                    sb.Append('%').Append(((int)c).ToString("X2"));
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
     }
     #endregion
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Beldavia.Collections.Generic;
+using Se.AlteTec.Collections.Generic;
 
 namespace ProcessMapEditor.Data
 {

@@ -127,7 +127,7 @@ namespace ProcessMapEditor.Data
         /// <summary>
         /// This link is not added to any Documents list, unlike links created for a map object.
         /// </summary>
-        public DocumentLink(int pageId, ProcessMapEditor.Data.V3.ProcessMap map)
+        public DocumentLink(int pageId, ProcessMap map)
             : base (map)
         {
             _pageid = pageId;
@@ -174,6 +174,7 @@ namespace ProcessMapEditor.Data
                     return DocumentTypes.Word;
                 case "pdf":
                     return DocumentTypes.Pdf;
+                case "ppt":
                 case "pps":
                     return DocumentTypes.Powerpoint;
                 default: 

@@ -41,7 +41,15 @@ namespace ProcessMapEditor.Data
         /// <summary>
         /// Word document: mimetype=application/msword
         /// </summary>
-        Word = 3
+        Word = 3,
+        /// <summary>
+        /// No type set yet.
+        /// </summary>
+        None = -1,
+        /// <summary>
+        /// A type the reader does not know.
+        /// </summary>
+        Unknown = 11
     }
 
     /// <summary>

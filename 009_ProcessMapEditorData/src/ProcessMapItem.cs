@@ -1,13 +1,19 @@
 using System;
 using System.Drawing;
 using System.Xml.Serialization;
-using ProcessMapEditor.Data.V3;
+using Se.AlteTec.Drawing;
+using Se.AlteTec.Drawing.Svg;
+using ProcessMapEditor.Data.MapItems.Attributes;
 
 namespace ProcessMapEditor.Data
 {
     /// <summary>
-    /// Represents item for a RiskAssessmentProcessMap
+    /// Represents item for a RiskAssessmentProcessMap. The XmlIncludes let a map hold each kind of
+    /// item under its xsi:type.
     /// </summary>
+    [XmlInclude(typeof(MapItems.SvgSymbolMapItem))]
+    [XmlInclude(typeof(MapItems.SvgBackgroundSymbolMapItem))]
+    [XmlInclude(typeof(MapItems.SwimlaneMapItem))]
     public abstract class ProcessMapItem : ProcessMapObject
     {
         #region Fields
@@ -26,6 +32,9 @@ namespace ProcessMapEditor.Data
         private int _zLayer;
         private int _zLayerOrder;
         private ProcessMapItemTemplate _template;
+        private Color _defaultBackgroundColor = Color.Empty;
+        private float _rotation;
+        private SvgRenderHelper _renderHelper;
 
         #endregion
 
@@ -37,6 +46,21 @@ namespace ProcessMapEditor.Data
         [Obsolete("This constructor is only used by serialization")]
         public ProcessMapItem()
         { }
+
+        /// <summary>
+        /// Creates an item of the template's size and z-layer and adds it to the map under the
+        /// map's next free id.
+        /// </summary>
+        public ProcessMapItem(ProcessMap map, ProcessMapItemTemplate template)
+            : base(map)
+        {
+            _template = template;
+            _templateId = template.Id;
+            _id = map.MapItems.NextAvailableId;
+            _size = template.Size;
+            _zLayer = template.ZLayer;
+            map.MapItems.Add(this);
+        }
 
         #endregion
 
@@ -245,6 +269,66 @@ namespace ProcessMapEditor.Data
             }
         }
 
+        /// <summary>
+        /// Background colour chosen for this item; Color.Empty means the symbol's own colours. SVG
+        /// elements marked useDefaultBackground are filled with it.
+        /// </summary>
+        [XmlIgnore]
+        [DefaultBackgroundColor]
+        public Color DefaultBackgroundColor
+        {
+            get
+            {
+                return _defaultBackgroundColor;
+            }
+            set
+            {
+                if (_defaultBackgroundColor != value)
+                {
+                    _defaultBackgroundColor = value;
+                    RenderHelper.DefaultBackgroundColor = value;
+                    OnDefaultBackgroundColorChanged(EventArgs.Empty);
+                }
+            }
+        }
+
+        [XmlAttribute("defaultBackgroundColor")]
+        [System.ComponentModel.Browsable(false)]
+        public string DefaultBackgroundColorData
+        {
+            get { return ImageUtil.ColorToRgbString(DefaultBackgroundColor); }
+            set { DefaultBackgroundColor = ImageUtil.ParseColor(value); }
+        }
+
+        /// <summary>
+        /// Rotation of the item in degrees.
+        /// </summary>
+        [XmlAttribute("rotation")]
+        [System.ComponentModel.DefaultValue(0f)]
+        public float Rotation
+        {
+            get { return _rotation; }
+            set { _rotation = value; }
+        }
+
+        /// <summary>
+        /// Scale and default colours this item is drawn with; handed to the template's SVG images
+        /// before each draw.
+        /// </summary>
+        [XmlIgnore]
+        [System.ComponentModel.Browsable(false)]
+        public SvgRenderHelper RenderHelper
+        {
+            get
+            {
+                if (_renderHelper == null)
+                {
+                    _renderHelper = new SvgRenderHelper();
+                }
+                return _renderHelper;
+            }
+        }
+
         #endregion
 
         #region Abstract Methods
@@ -281,6 +365,28 @@ namespace ProcessMapEditor.Data
             if (DefaultTextColorChanged != null)
             {
                 DefaultTextColorChanged(this, e);
+            }
+        }
+
+        /// <summary>
+        /// Draws text in its place beside or inside the image (see GetTextRectangle). A text
+        /// marked UseDefaultTextColor takes the image's default text colour when one is set.
+        /// </summary>
+        protected void DrawText(Graphics g, string text, ProcessMapTextInfo textInfo, SizeF imageSize, PointF offset, ProcessMapSvgInfo svgInfo)
+        {
+            if (text == null || text.Length == 0 || textInfo == null)
+            {
+                return;
+            }
+            RectangleF textRectangle = GetTextRectangle(g, text, textInfo, imageSize, offset);
+            Color color = textInfo.FontColor;
+            if (textInfo.UseDefaultTextColor && svgInfo != null && svgInfo.SvgRenderHelper.DefaultTextColor != Color.Empty)
+            {
+                color = svgInfo.SvgRenderHelper.DefaultTextColor;
+            }
+            using (Brush brush = new SolidBrush(color))
+            {
+                g.DrawString(text, textInfo.Font, brush, textRectangle, textInfo.StringFormat);
             }
         }
 
@@ -337,11 +443,11 @@ namespace ProcessMapEditor.Data
 
             Boolean isVertical = false;
 
-            // Up, Top, Middle, Bottom and Down are tried in that order, so the first matching flag
+            // Above, Top, Middle, Bottom and Below are tried in that order, so the first matching flag
             // wins; no vertical flag centres the text vertically.
-            if ((textLocation & ProcessMapTextInfoLocation.Up) > 0)
+            if ((textLocation & ProcessMapTextInfoLocation.Above) > 0)
             {
-                // Up places the text fully above the image, Down fully below it.
+                // Above places the text fully above the image, Below fully below it.
                 textY = (int)(imageLocation.Y - textSize.Height);
             }
             else if ((textLocation & ProcessMapTextInfoLocation.Top) > 0)
@@ -363,7 +469,7 @@ namespace ProcessMapEditor.Data
                 textY = (int)(imageSize.Height - textSize.Height + imageLocation.Y);
                 isVertical = true;
             }
-            else if ((textLocation & ProcessMapTextInfoLocation.Down) > 0)
+            else if ((textLocation & ProcessMapTextInfoLocation.Below) > 0)
             {
                 textY = (int)(imageSize.Height + imageLocation.Y);
             }

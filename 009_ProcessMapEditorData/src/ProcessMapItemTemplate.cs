@@ -18,7 +18,7 @@ namespace ProcessMapEditor.Data
     [XmlInclude(typeof(Data.Templates.SvgSymbolTemplate))]
     [XmlInclude(typeof(Data.Templates.SvgBackgroundSymbolTemplate))]
     [XmlInclude(typeof(Data.Templates.SwimlaneTemplate))]
-    public class ProcessMapItemTemplate : IXmlSerializable
+    public partial class ProcessMapItemTemplate : IXmlSerializable
     {
         #region fields
         private static XmlSerializer _serializer;
@@ -30,6 +30,10 @@ namespace ProcessMapEditor.Data
         private bool _rotate;
         private bool _rotateContent;
         private Size _minimumSize = Size.Empty;
+        /// <summary>
+        /// No limit unless the template sets one.
+        /// </summary>
+        private Size _maximumSize = new Size(int.MaxValue, int.MaxValue);
         private Size _Size = Size.Empty;
         private string _polygonDefinition;
         private ProcessMapSvgInfo _svgIconImage;
@@ -154,6 +158,31 @@ namespace ProcessMapEditor.Data
             set { _minimumSize = value; }
         }
 
+        [XmlAttribute("maximumWidth")]
+        [Browsable(false)]
+        public int MaximumWidth
+        {
+            get { return _maximumSize.Width; }
+            set { _maximumSize.Width = value; }
+        }
+        [XmlAttribute("maximumHeight")]
+        [Browsable(false)]
+        public int MaximumHeight
+        {
+            get { return _maximumSize.Height; }
+            set { _maximumSize.Height = value; }
+        }
+        /// <summary>
+        /// The maximum size that a symbol based on this template can be resized to
+        /// </summary>
+        [XmlIgnore]
+        [System.ComponentModel.Category("Layout")]
+        public Size MaximumSize
+        {
+            get { return _maximumSize; }
+            set { _maximumSize = value; }
+        }
+
         /// <summary>
         /// Width and Height are the XML form of Size and write straight to the field, so the
         /// SvgSymbolTemplate override of Size is bypassed here.
@@ -272,22 +301,41 @@ namespace ProcessMapEditor.Data
         /// </summary>
         public static ProcessMapItemTemplate Load(XmlReader reader)
         {
+            ProcessMapItemTemplate template = Read(reader, null);
+            // Closing the reader ends the caller's stream as well, so the reader cannot be used
+            // for further content.
+            reader.Close();
+            return template;
+        }
+
+        /// <summary>
+        /// With a template given (ReadXml), the reader stands on that template's element, whatever
+        /// its name, and the element is read into it; otherwise the element is searched for and the
+        /// template made from its xsi:type. The reader ends after the element's end tag.
+        /// </summary>
+        private static ProcessMapItemTemplate Read(XmlReader reader, ProcessMapItemTemplate template)
+        {
             // These flags record whether the reader is inside TextInfo or TitleInfo, so a Title or
             // LocalizedString is attached to the right text block.
             bool isTextInfo = false;
             bool isTitleInfo = false;
-            ProcessMapItemTemplate template = null;
-            while (reader.Read())
+            bool started = template != null;
+            int depth = -1;
+            while (started || reader.Read())
             {
                 if (reader.NodeType == XmlNodeType.Element)
                 {
-                    if (reader.Name == "ProcessMapItemTemplate")
+                    if (started || (depth < 0 && reader.Name == "ProcessMapItemTemplate"))
                     {
                         // The attribute is matched by its literal prefixed name, so a document
                         // that binds the schema-instance namespace to another prefix is treated as
                         // having no type.
                         string type = getStringAttribute(reader, "xsi:type");
-                        if ("ConnectableTemplate".Equals(type))
+                        if (template != null)
+                        {
+                            // XmlSerializer has already made the instance to fill.
+                        }
+                        else if ("ConnectableTemplate".Equals(type))
                         {
                             template = new Data.Templates.ConnectableTemplate();
                         }
@@ -372,6 +420,22 @@ namespace ProcessMapEditor.Data
                         if (!isAttributeNull(reader, "defaultRotation")) {
                             template._defaultRotation = getIntAttribute(reader, "defaultRotation");
                         }
+                        if (!isAttributeNull(reader, "maximumWidth"))
+                        {
+                            template._maximumSize.Width = getIntAttribute(reader, "maximumWidth");
+                        }
+                        if (!isAttributeNull(reader, "maximumHeight"))
+                        {
+                            template._maximumSize.Height = getIntAttribute(reader, "maximumHeight");
+                        }
+                        started = false;
+                        // An empty element has no children and no end tag.
+                        if (reader.IsEmptyElement)
+                        {
+                            reader.Read();
+                            return template;
+                        }
+                        depth = reader.Depth;
                     }
                     else if (reader.Name == "SvgIconImage")
                     {
@@ -379,6 +443,14 @@ namespace ProcessMapEditor.Data
                         // The icon element must come after the template element, since template is
                         // null until then.
                         template._svgIconImage = new ProcessMapSvgInfo(imageName);
+                    }
+                    else if (reader.Name == "SvgImage")
+                    {
+                        ((Data.Templates.SvgSymbolTemplate) template).SvgImage = new ProcessMapSvgInfo(getStringAttribute(reader, "imageName"));
+                    }
+                    else if (reader.Name == "SvgShadowImage")
+                    {
+                        ((Data.Templates.SvgSymbolTemplate) template).SvgShadowImage = new ProcessMapSvgInfo(getStringAttribute(reader, "imageName"));
                     }
                     else if (reader.Name == "Connectors")
                     {
@@ -485,10 +557,15 @@ namespace ProcessMapEditor.Data
                             ((ProcessMapEditor.Data.Templates.SvgSymbolTemplate) template).TextInfo.Title.Add(title);
                         }
                     }
+                    else if (template != null)
+                    {
+                        // The V3 members (ProcessMapItemTemplate.V3.cs); other elements are skipped.
+                        template.ReadV3Element(reader);
+                    }
                 }
                 else if (reader.NodeType == XmlNodeType.EndElement)
                 {
-                    if (reader.Name == "ProcessMapItemTemplate")
+                    if (reader.Depth == depth)
                     {
                         // Stopping at the template's own end tag leaves the reader positioned
                         // there for ReadEndElement.
@@ -504,11 +581,12 @@ namespace ProcessMapEditor.Data
                     }
                 }
             }
-            // Consumes the closing tag; if the loop ended because the input ran out, this throws.
-            reader.ReadEndElement();
-            // Closing the reader ends the caller's stream as well, so the reader cannot be used
-            // for further content.
-            reader.Close();
+            if (depth >= 0)
+            {
+                // Consumes the closing tag; if the loop ended because the input ran out, this
+                // throws.
+                reader.ReadEndElement();
+            }
             return template;
         }
         #endregion
@@ -524,12 +602,13 @@ namespace ProcessMapEditor.Data
             ReadXml(reader);
         }
         /// <summary>
-        /// Reading through XmlSerializer always throws; templates are read with the static Load
-        /// methods only.
+        /// Reads the layout that WriteXml writes into this instance; XmlSerializer makes the
+        /// instance from the type it was given, so the xsi:type in the XML does not choose it.
         /// </summary>
         protected void ReadXml(XmlReader reader)
         {
-            throw new NotImplementedException("IXmlSerializable.ReadXml is not implemented for ProcessMapItemTemplate");
+            reader.MoveToContent();
+            Read(reader, this);
         }
 
         void IXmlSerializable.WriteXml(XmlWriter writer)
@@ -562,10 +641,16 @@ namespace ProcessMapEditor.Data
             writer.WriteAttributeString("linksDisabled", _linkable.ToString());
             writer.WriteAttributeString("affectRouting", _affectRouting.ToString());
             writer.WriteAttributeString("defaultRotation", _defaultRotation.ToString());
-            writer.WriteStartElement("SvgIconImage");
-            // SvgIconImage must be set before writing.
-            writer.WriteAttributeString("imageName", _svgIconImage.ImageName);
-            writer.WriteEndElement();
+            writer.WriteAttributeString("maximumWidth", _maximumSize.Width.ToString());
+            writer.WriteAttributeString("maximumHeight", _maximumSize.Height.ToString());
+            // A template without an icon writes no SvgIconImage element.
+            if (_svgIconImage != null)
+            {
+                writer.WriteStartElement("SvgIconImage");
+                writer.WriteAttributeString("imageName", _svgIconImage.ImageName);
+                writer.WriteEndElement();
+            }
+            WriteV3Xml(writer);
         }
         #endregion
 

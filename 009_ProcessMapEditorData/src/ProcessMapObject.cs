@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using ProcessMapEditor.Data.V3;
 
 namespace ProcessMapEditor.Data
 {

@@ -150,9 +150,6 @@ namespace ProcessMapEditor.Data
 		public void Render(Graphics g, PointF location, float scaleX, float scaleY)
 		{
 			SvgDocument.Render(g, location, scaleX, scaleY);
-
-			// Outlines the scaled viewport bounds on top of the image.
-			g.DrawRectangle(new Pen(System.Drawing.Color.Fuchsia, 0.5f), location.X, location.Y, ViewPortSize.Width * scaleX, ViewPortSize.Height * scaleY);
 		}
 
 		public override string ToString()

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Xml.Serialization;
-using Beldavia.Drawing;
+using Se.AlteTec.Drawing;
 
 namespace ProcessMapEditor.Data
 {
@@ -161,6 +161,39 @@ namespace ProcessMapEditor.Data
         {
             get { return _stringFormatData; }
             set { _stringFormatData = value; }
+        }
+
+        private string _textSvgBoundsId;
+
+        /// <summary>
+        /// Id of the SVG element that bounds this text in a version 2 symbol.
+        /// </summary>
+        [XmlAttribute("textSvgBoundsId")]
+        [Category("Layout")]
+        public string TextSvgBoundsId
+        {
+            get { return _textSvgBoundsId; }
+            set { _textSvgBoundsId = value; }
+        }
+
+        private LocalizedStringList _title;
+
+        /// <summary>
+        /// The label of this text in each language; created on first read, so it is never null.
+        /// </summary>
+        [XmlArray("Title")]
+        [XmlArrayItem("LocalizedString")]
+        public LocalizedStringList Title
+        {
+            get
+            {
+                if (_title == null)
+                {
+                    _title = new LocalizedStringList();
+                }
+                return _title;
+            }
+            set { _title = value; }
         }
 
         private bool _useDefaultTextColor = false;

@@ -8,7 +8,7 @@ using ProcessMapEditor.Data;
 using ProcessMapEditor.Data.Property;
 using ProcessMapEditor.Data.V3;
 using log4net;
-using Beldavia;
+using Se.AlteTec;
 
 namespace ProcessMap.Server.Services
 {
@@ -60,7 +60,7 @@ namespace ProcessMap.Server.Services
                 if (m.Success)
                 {
                     string documentTypeEnumName = m.Groups[1].Value;
-                    DocumentTypes? documentTypeEnum = Beldavia.EnumUtil.ParseValidEnum(typeof(DocumentTypes), documentTypeEnumName) as DocumentTypes?;
+                    DocumentTypes? documentTypeEnum = Se.AlteTec.EnumUtil.ParseValidEnum(typeof(DocumentTypes), documentTypeEnumName) as DocumentTypes?;
                     if (documentTypeEnum.HasValue)
                     {
                         imageData = DataService.GetDocumentTypeImageData(documentTypeEnum.Value);

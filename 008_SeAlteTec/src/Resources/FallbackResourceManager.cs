@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Reflection;
 using System.Resources;
 
 namespace Se.AlteTec.Resources
@@ -37,5 +39,36 @@ namespace Se.AlteTec.Resources
             if(str == null) return fallbackValue;
             return str;
 		}
+
+        /// <summary>
+        /// Reads an embedded resource of the assembly as text; null when there is no such resource.
+        /// </summary>
+        public static string ReadResource(string name, Assembly assembly)
+        {
+            using (Stream stream = assembly.GetManifestResourceStream(name))
+            {
+                if (stream == null) return null;
+                using (StreamReader reader = new StreamReader(stream, true))
+                {
+                    return reader.ReadToEnd();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads an embedded resource of the assembly as bytes; null when there is no such resource.
+        /// </summary>
+        public static byte[] ReadBinaryResource(string name, Assembly assembly)
+        {
+            using (Stream stream = assembly.GetManifestResourceStream(name))
+            {
+                if (stream == null) return null;
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    stream.CopyTo(ms);
+                    return ms.ToArray();
+                }
+            }
+        }
 	}
 }

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
 using MindFusion.Diagramming;
-using Beldavia.Collections.Generic;
+using Se.AlteTec.Collections.Generic;
 using ProcessMapEditor.Data.Property;
 using ProcessMapEditor.Data.Util;
 using ProcessMapEditor.Data.V3;

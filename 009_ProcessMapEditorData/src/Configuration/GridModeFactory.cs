@@ -18,6 +18,8 @@ namespace ProcessMapEditor.Data.Configuration
 						return GridMode.Dots;
 					case "hidden":
 						return GridMode.Hidden;
+					case "lines":
+						return GridMode.Lines;
 				}
 			}catch{}
 			return GridMode.None;

@@ -1,7 +1,5 @@
 using System;
 
-using ProcessMapEditor.Core.Utilities;
-
 using ProcessMapEditor.Data.Templates;
 
 namespace ProcessMapEditor.Data.MapItems

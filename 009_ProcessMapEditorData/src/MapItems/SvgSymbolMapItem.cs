@@ -70,22 +70,33 @@ namespace ProcessMapEditor.Data.MapItems
 			}
 		}
 
+		private ProcessMapTextInfo _textInfo;
 		[XmlIgnore]
 		public ProcessMapTextInfo TextInfo
 		{
 			get
 			{
-				// Taken from the template rather than stored per item, and excluded from XML.
-				return this.SvgSymbolTemplate.TextInfo;
+				// A copy of the template's, made on first read and excluded from XML, so a font set
+				// on one item leaves the other items of the template as they are.
+				if(_textInfo == null)
+				{
+					_textInfo = (ProcessMapTextInfo)this.SvgSymbolTemplate.TextInfo.Clone();
+				}
+				return _textInfo;
 			}
 		}
 
+		private ProcessMapTextInfo _titleInfo;
 		[XmlIgnore]
 		public ProcessMapTextInfo TitleInfo
 		{
 			get
 			{
-				return this.SvgSymbolTemplate.TitleInfo;
+				if(_titleInfo == null)
+				{
+					_titleInfo = (ProcessMapTextInfo)this.SvgSymbolTemplate.TitleInfo.Clone();
+				}
+				return _titleInfo;
 			}
 		}
 
@@ -152,8 +163,8 @@ namespace ProcessMapEditor.Data.MapItems
 			this.CurrentSvgInfo.Render(g, offset, RenderHelper.ScaleX, RenderHelper.ScaleY);
 
 			// Text and title are drawn after the image so they appear over it.
-			DrawText(g, this._text, SvgSymbolTemplate.TextInfo, scaledSize, offset,this.CurrentSvgInfo);
-			DrawText(g, this._title, SvgSymbolTemplate.TitleInfo, scaledSize, offset, this.CurrentSvgInfo);
+			DrawText(g, this._text, TextInfo, scaledSize, offset,this.CurrentSvgInfo);
+			DrawText(g, this._title, TitleInfo, scaledSize, offset, this.CurrentSvgInfo);
 		}
 	}
 }

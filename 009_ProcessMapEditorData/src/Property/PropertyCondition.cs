@@ -1,8 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
-using Beldavia.Text;
+using Se.AlteTec.Text;
 
-using Beldavia.ExceptionHandling.Shared;
 
 namespace ProcessMapEditor.Data.Property
 {

@@ -1,4 +1,4 @@
-using Meridium.ComponentModel;
+using Se.AlteTec.ComponentModel;
 
 namespace ProcessMapEditor.Data.Property
 {

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Xml;
 using System.Xml.Schema;
-using Beldavia.Xml.Serialization;
+using Se.AlteTec.Xml.Serialization;
 using MindFusion.Diagramming;
-using Beldavia;
+using Se.AlteTec;
 
 namespace ProcessMapEditor.Data.Property
 {

@@ -1,5 +1,5 @@
 using System;
-using Beldavia;
+using Se.AlteTec;
 using ProcessMapEditor.Data.V3;
 
 namespace ProcessMapEditor.Data.Property

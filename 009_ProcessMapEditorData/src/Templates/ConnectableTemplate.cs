@@ -47,7 +47,7 @@ namespace ProcessMapEditor.Data.Templates
 
         void IXmlSerializable.ReadXml(XmlReader reader)
         {
-            throw new NotImplementedException("IXmlSerializable.ReadXml is not implemented for ConnectableTemplate");
+            ReadXml(reader);
         }
 
         void IXmlSerializable.WriteXml(XmlWriter writer)

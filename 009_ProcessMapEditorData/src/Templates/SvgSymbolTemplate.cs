@@ -95,7 +95,7 @@ namespace ProcessMapEditor.Data.Templates
 
         void IXmlSerializable.ReadXml(XmlReader reader)
         {
-            throw new NotImplementedException("IXmlSerializable.ReadXml is not implemented for SvgSymbolTemplate");
+            ReadXml(reader);
         }
 
         void IXmlSerializable.WriteXml(XmlWriter writer)
@@ -104,11 +104,24 @@ namespace ProcessMapEditor.Data.Templates
         }
         /// <summary>
         /// The element order here, TextInfo then TitleInfo each with a Title list, matches what
-        /// Load looks for; the Title lists must be non-null or writing throws.
+        /// Load looks for.
         /// </summary>
         protected new void WriteXml(XmlWriter writer)
         {
             base.WriteXml(writer);
+            // The images are named like SvgIconImage, and only when set.
+            if (_svgImage != null)
+            {
+                writer.WriteStartElement("SvgImage");
+                writer.WriteAttributeString("imageName", _svgImage.ImageName);
+                writer.WriteEndElement();
+            }
+            if (_svgShadowImage != null)
+            {
+                writer.WriteStartElement("SvgShadowImage");
+                writer.WriteAttributeString("imageName", _svgShadowImage.ImageName);
+                writer.WriteEndElement();
+            }
             writer.WriteStartElement("TextInfo");
             writer.WriteAttributeString("font", _textInfo.FontData);
             writer.WriteAttributeString("stringFormat", _textInfo.StringFormatData);

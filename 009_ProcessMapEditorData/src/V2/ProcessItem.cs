@@ -4,10 +4,8 @@ using System.Xml.Serialization;
 using Se.AlteTec.Drawing.Svg.Elements;
 
 using MindFusion.Diagramming.WinForms;
-using Se.AlteTec.ProcessMapEditor.Core.UndoRedo;
 using Se.AlteTec.Drawing;
 using ProcessMapEditor.Data.MapItems;
-using ProcessMapEditor.Core.ToolWindows;
 using ProcessMapEditor.Data.Templates;
 
 namespace ProcessMapEditor.Data.V2
@@ -145,7 +143,7 @@ namespace ProcessMapEditor.Data.V2
                 // template must be an SvgSymbolTemplate, or the cast throws.
                 if (_processMapItem == null)
                 {
-                    ProcessMap processMap = new ProcessMap();
+                    ProcessMapEditor.Data.ProcessMap processMap = new ProcessMapEditor.Data.ProcessMap();
                     _processMapItem = new SvgSymbolMapItem(processMap,
                       (SvgSymbolTemplate)ProcessMapTemplate);
                 }
@@ -679,14 +677,12 @@ namespace ProcessMapEditor.Data.V2
 					string[] titleStrings = strings[2].Split(',');
 					// In the old tag layout T1|*|F,T|TE1|F,T|ME2, field 2 holds the title font
 					// (name, size, bold, italic), field 3 the title text, field 4 the comment font
-					// and field 5 the comment text. Setting TitleText here goes through the
-					// old-format branch, which calls Reshape and invalidates _flowchart. That path
-					// needs _box and _flowchart, and this constructor sets neither.
-					TitleText			= strings[3];
+					// and field 5 the comment text. The texts go to the fields only: this item has
+					// no box or chart to reshape, and LoadMap copies them to the item on the chart.
+					_titleText			= strings[3];
 					string titleFontName = titleStrings[0];
-					// The size text has '.' turned into ',' before Convert.ToSingle, so "8.5" is
-					// parsed as "8,5" under the current culture.
-					float titleFontSize = Convert.ToSingle(titleStrings[1].Replace(".", ","));
+					// SerializeTag writes the size with a '.' separator whatever the culture.
+					float titleFontSize = Convert.ToSingle(titleStrings[1], System.Globalization.CultureInfo.InvariantCulture);
 					bool titleBoldFont = Convert.ToBoolean(titleStrings[2]      );
 					bool titleItalicFont = Convert.ToBoolean(titleStrings[3]      );
                     
@@ -702,9 +698,9 @@ namespace ProcessMapEditor.Data.V2
 					string[] commentString = strings[4].Split(',');
 					// The comment font is built without GraphicsUnit.World, unlike the title font,
 					// so its size is in the Font default unit.
-					CommentText			= strings[5];
+					_commentText			= strings[5];
 					string commentFontName = commentString[0];
-					float commentFontSize = Convert.ToSingle(commentString[1].Replace(".", ","));
+					float commentFontSize = Convert.ToSingle(commentString[1], System.Globalization.CultureInfo.InvariantCulture);
 					bool commentBoldFont = Convert.ToBoolean(commentString[2]      );
 					bool commentItalicFont = Convert.ToBoolean(commentString[3]      );
 					if ( commentBoldFont && commentItalicFont )
@@ -965,7 +961,7 @@ namespace ProcessMapEditor.Data.V2
 
 
 			for (int i = 0; i < SymbolMapItem.Connectors.Count; i++)
-				list.Add(SymbolMapItem.Connectors[i].Bounds);
+				list.Add((RectangleF)SymbolMapItem.Connectors[i].Bounds);
 
 
 
@@ -1026,10 +1022,9 @@ namespace ProcessMapEditor.Data.V2
 			}
 
 			PointF newLocation = new PointF(_box.BoundingRect.X, _box.BoundingRect.Y);
-			// The box is given zero size at its current location. Its size is left to the
-			// renderer, and _oldBounds then records this collapsed rectangle, which stops later
-			// Render calls from reshaping again.
-			_box.BoundingRect = new RectangleF(newLocation.X, newLocation.Y, 0, 0);
+			// The box keeps its place and size; Render maps the grown logical size onto it, and
+			// _oldBounds records it, which stops later Render calls from reshaping again.
+			_box.BoundingRect = new RectangleF(newLocation.X, newLocation.Y, Width, Height);
 
 			SymbolMapItem.Width = sizeAdaption.Width;
 			SymbolMapItem.Height = sizeAdaption.Height;

@@ -306,9 +306,8 @@ namespace ProcessMapEditor.Data.V2
 
       bool isOldFormat = false;
 
-      // The test is "> 0", so old format is detected only when "<ProcessMap" is not at the very
-      // start, for example after an XML declaration.
-      if (xmlData != null && xmlData.IndexOf("<ProcessMap") > 0)
+      // Old-format data holds a "<ProcessMap" root, with or without an XML declaration before it.
+      if (xmlData != null && xmlData.IndexOf("<ProcessMap") >= 0)
       {
         isOldFormat = true;
       }
@@ -330,6 +329,14 @@ namespace ProcessMapEditor.Data.V2
       {
         _chart.ShowGrid = true;
         _chart.AlignToGrid = true;
+        _chart.GridSizeX = DataFactory.Instance.Configuration.GridSize;
+        _chart.GridSizeY = DataFactory.Instance.Configuration.GridSize;
+      }
+      else if (DataFactory.Instance.Configuration.GridMode == Configuration.GridMode.Lines)
+      {
+        _chart.ShowGrid = true;
+        _chart.AlignToGrid = true;
+        _chart.GridStyle = GridStyle.Lines;
         _chart.GridSizeX = DataFactory.Instance.Configuration.GridSize;
         _chart.GridSizeY = DataFactory.Instance.Configuration.GridSize;
       }

@@ -123,7 +123,7 @@ namespace ProcessMapEditor.Data.V2
 			// Must run before GetTemplateById, which reads the cached template list.
 			LoadTemplates();
 			
-			ProcessMap oldMap = ProcessMap.LoadFromXml(xmlFile);
+			ProcessMapEditor.Data.ProcessMap oldMap = ProcessMapEditor.Data.ProcessMap.LoadFromXml(xmlFile);
 
 			// Maps an old item id to its new ProcessItem, so connector line endpoints can be
 			// resolved.
@@ -313,8 +313,8 @@ namespace ProcessMapEditor.Data.V2
 						result.Add("Error while converting connection! : "+challe.Message); //##Symbol##
 						continue;
 					}
-					newArrow.ArrowBase = DefaultArrowStartShape.Head;
-					newArrow.ArrowHead = DefaultArrowEndShape.Head;
+					newArrow.ArrowBase = (MindFusion.Diagramming.WinForms.ArrowHead)DefaultArrowStartShape.Head;
+					newArrow.ArrowHead = (MindFusion.Diagramming.WinForms.ArrowHead)DefaultArrowEndShape.Head;
 					// The control points are rebuilt: the arrow's own start point is kept, then
 					// one point follows per old segment end.
 					MindFusion.Diagramming.WinForms.PointCollection apoints = newArrow.ControlPoints;

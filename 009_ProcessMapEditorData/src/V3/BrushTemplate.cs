@@ -11,5 +11,26 @@ namespace ProcessMapEditor.Data.V3
     [XmlRoot(Namespace = "")]
     public class BrushTemplate
     {
+        /// <summary>
+        /// The MindFusion brush this template describes; null where the stand-in has no such brush.
+        /// </summary>
+        public virtual MindFusion.Drawing.Brush CreateBrush()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The template describing <paramref name="brush"/>; null for null and for brushes without
+        /// a template.
+        /// </summary>
+        public static BrushTemplate FromBrush(MindFusion.Drawing.Brush brush)
+        {
+            MindFusion.Drawing.SolidBrush solidBrush = brush as MindFusion.Drawing.SolidBrush;
+            if (solidBrush != null)
+            {
+                return new SolidBrushTemplate { Color = solidBrush.Color };
+            }
+            return null;
+        }
     }
 }

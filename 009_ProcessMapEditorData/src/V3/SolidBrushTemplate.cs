@@ -1,5 +1,5 @@
 using Drawing = System.Drawing;
-using Beldavia.Drawing;
+using Se.AlteTec.Drawing;
 
 
 namespace ProcessMapEditor.Data.V3
@@ -46,5 +46,12 @@ namespace ProcessMapEditor.Data.V3
                 _color = ImageUtil.ParseColor(value);
             }
         }// eof property
+
+
+
+        public override MindFusion.Drawing.Brush CreateBrush()
+        {
+            return new MindFusion.Drawing.SolidBrush(_color);
+        }//eof method
     }//eof class
 }//eof namespace

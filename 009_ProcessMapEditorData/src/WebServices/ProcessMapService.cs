@@ -13,7 +13,7 @@ namespace ProcessMapEditor.Data.WebServices {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Web.Services.WebServiceBindingAttribute(Name="ProcessMapServiceSoap", Namespace="http://www.processmap.example/ProcessMap/")]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(ProcessMapObject))]
-    public class ProcessMapService : System.Web.Services.Protocols.SoapHttpClientProtocol {
+    public class ProcessMapService : System.Web.Services.Protocols.SoapHttpClientProtocol, ProcessMapEditor.Data.IProcessMapService {
         public ProcessMapService() {
             // Default endpoint; callers set Url to point at another server.
             this.Url = "http://localhost/Extensions/ProcessMapExtension/ProcessMapService.asmx";
@@ -117,6 +117,19 @@ namespace ProcessMapEditor.Data.WebServices {
         public string EndGetTemplate(System.IAsyncResult asyncResult) {
             object[] results = this.EndInvoke(asyncResult);
             return ((string)(results[0]));
+        }
+
+        /// <summary>
+        /// The template read from the XML the service returns; null when it returns none.
+        /// </summary>
+        ProcessMapEditor.Data.ProcessMapItemTemplate ProcessMapEditor.Data.IProcessMapService.GetTemplate(int templateId) {
+            string xml = this.GetTemplate(templateId);
+            if (xml == null || xml.Length == 0) {
+                return null;
+            }
+            System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(new System.IO.StringReader(xml));
+            reader.XmlResolver = null;
+            return ProcessMapEditor.Data.ProcessMapItemTemplate.Load(reader);
         }
 
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.processmap.example/ProcessMap/GetLanguageData", RequestNamespace="http://www.processmap.example/ProcessMap/", ResponseNamespace="http://www.processmap.example/ProcessMap/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]

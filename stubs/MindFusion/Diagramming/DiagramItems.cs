@@ -35,11 +35,6 @@ namespace MindFusion.Diagramming {
         public Group SubordinateGroup { get; internal set; }
 
         /// <summary>
-        /// The group this item is attached to, or null.
-        /// </summary>
-        public Group MasterGroup { get; internal set; }
-
-        /// <summary>
         /// The area the item covers, shadow included.
         /// </summary>
         public abstract RectangleF GetBounds();
@@ -231,7 +226,7 @@ namespace MindFusion.Diagramming {
     public class Group {
         private readonly List<DiagramNode> _attachedNodes = new List<DiagramNode>();
 
-        public Group(DiagramItem mainItem) {
+        internal Group(DiagramItem mainItem) {
             MainItem = mainItem;
             mainItem.SubordinateGroup = this;
         }
@@ -245,7 +240,6 @@ namespace MindFusion.Diagramming {
         public void AttachNode(DiagramNode node) {
             if (!_attachedNodes.Contains(node)) {
                 _attachedNodes.Add(node);
-                node.MasterGroup = this;
             }
         }
     }

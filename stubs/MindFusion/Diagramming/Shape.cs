@@ -71,9 +71,6 @@ namespace MindFusion.Diagramming {
                     elements.Add(template);
                 }
             }
-            if (elements.Count == 0 && Id != null && Predefined.ContainsKey(Id)) {
-                elements.AddRange(Predefined[Id].Outline);
-            }
             Outline = elements.ToArray();
         }
 

@@ -4,8 +4,8 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 
-using Beldavia.Data;
-using Beldavia.Installation;
+using Se.AlteTec.Data;
+using Se.AlteTec.Installation;
 
 namespace EPiServer.Installation
 {

@@ -4,9 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Beldavia.DirectoryServices.IIs;
-using Beldavia.Installation;
-using Beldavia.IO;
+using Se.AlteTec.DirectoryServices.IIs;
+using Se.AlteTec.Installation;
+using Se.AlteTec.IO;
 
 namespace EPiServer.Installation
 {
@@ -141,7 +141,7 @@ namespace EPiServer.Installation
 
 							// A false result is turned into an exception so that the outer catch
 							// reports it with its stack trace.
-							if (!Beldavia.Data.SqlUtil.RunInstallationScript(epiConn, dbFilesDir))
+							if (!Se.AlteTec.Data.SqlUtil.RunInstallationScript(epiConn, dbFilesDir))
 								throw new Exception("Failed to run EPiDB Installation scripts.");
 							stepEvent.Success = true;
 						}
@@ -175,7 +175,7 @@ namespace EPiServer.Installation
 						if ( System.IO.Directory.Exists( Application.StartupPath + @"\Files\EPsAdminDir" ) )
 						{
 							// get parameterized name for epserver admin folder
-							string adminFolderName = Beldavia.Installation.InstallationHelper.WebConfigurationUtil.GetApplicationSetting( "EPsAdminDir" );
+							string adminFolderName = Se.AlteTec.Installation.InstallationHelper.WebConfigurationUtil.GetApplicationSetting( "EPsAdminDir" );
 							
 							// no record of setting, hardcode a name option
 							if ( adminFolderName == null || adminFolderName.Length == 0 )
@@ -202,12 +202,12 @@ namespace EPiServer.Installation
 							// make lower case
 							adminFolderName = adminFolderName.ToLower();
 							// check for existing directory
-							string folderTarget = new DirectoryInfo(Beldavia.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath).FullName + "\\" + adminFolderName;
+							string folderTarget = new DirectoryInfo(Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath).FullName + "\\" + adminFolderName;
 							// The default target is the site root plus the folder name. A virtual
 							// directory with that name overrides it, because its physical path can
 							// lie outside the root. The first match wins.
-							if ( Beldavia.Installation.InstallationHelper.SelectedWebFolder.WebFolders != null )
-								foreach (IIsWebFolder folder in Beldavia.Installation.InstallationHelper.SelectedWebFolder.WebFolders)
+							if ( Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.WebFolders != null )
+								foreach (IIsWebFolder folder in Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.WebFolders)
 								{
 									// get virtual path
 									string virtualPath = folder.VirtualPath;
@@ -249,7 +249,7 @@ namespace EPiServer.Installation
 						if ( System.IO.Directory.Exists( Application.StartupPath + @"\Files\EPsEditDir" ) )
 						{
 							// get parameterized name for epserver edit folder
-							string editFolderName = Beldavia.Installation.InstallationHelper.WebConfigurationUtil.GetApplicationSetting( "EPsEditDir" );
+							string editFolderName = Se.AlteTec.Installation.InstallationHelper.WebConfigurationUtil.GetApplicationSetting( "EPsEditDir" );
 							
 							// no record of setting, hardcode a name option
 							if ( editFolderName == null || editFolderName.Length == 0 )
@@ -273,11 +273,11 @@ namespace EPiServer.Installation
 							// make lower case
 							editFolderName = editFolderName.ToLower();
 							// check for existing directory
-							string folderTarget = new DirectoryInfo(Beldavia.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath).FullName + "\\" + editFolderName;
+							string folderTarget = new DirectoryInfo(Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath).FullName + "\\" + editFolderName;
 							// Same lookup as for admin: a virtual directory named like the edit
 							// folder overrides the default under the site root.
-							if ( Beldavia.Installation.InstallationHelper.SelectedWebFolder.WebFolders != null )
-								foreach (IIsWebFolder folder in Beldavia.Installation.InstallationHelper.SelectedWebFolder.WebFolders)
+							if ( Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.WebFolders != null )
+								foreach (IIsWebFolder folder in Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.WebFolders)
 								{
 									// get virtual path
 									string virtualPath = folder.VirtualPath;
@@ -325,7 +325,7 @@ namespace EPiServer.Installation
 						}
 						
 						// change last modified date on a file in the "lang" folder to ensure control/module languages works the first time
-						System.IO.DirectoryInfo LangDirInfo = new DirectoryInfo(new DirectoryInfo(Beldavia.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath).FullName + @"\lang");
+						System.IO.DirectoryInfo LangDirInfo = new DirectoryInfo(new DirectoryInfo(Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath).FullName + @"\lang");
 						if ( LangDirInfo.Exists )
 						{
 							// get array of xml files
@@ -351,7 +351,7 @@ namespace EPiServer.Installation
 						{
 							// Theme files go straight under the site root with no confirmation
 							// dialog.
-							string folderTarget = Beldavia.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath + "/App_Themes";
+							string folderTarget = Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath + "/App_Themes";
 										
 							IOUtil.CopyDirectory( Application.StartupPath + @"\Files\App_ThemesDir", folderTarget, true, true, filesFailed);
 						}
@@ -384,7 +384,7 @@ namespace EPiServer.Installation
 		/// A folder is compatible exactly when ValidateWebFolder throws nothing. Any exception
 		/// counts as incompatible.
 		/// </summary>
-		private bool IsWebFolderCompatible(Beldavia.DirectoryServices.IIs.IIsWebFolder folder)
+		private bool IsWebFolderCompatible(Se.AlteTec.DirectoryServices.IIs.IIsWebFolder folder)
 		{
 			try
 			{
@@ -417,7 +417,7 @@ namespace EPiServer.Installation
 		/// <summary>
 		/// Throwing here rejects the user's choice, and the message is what the user sees.
 		/// </summary>
-		public override void ValidateSelectedWebServer(Beldavia.DirectoryServices.IIs.IIsWebServer server, Beldavia.DirectoryServices.IIs.IIsWebFolder folder)
+		public override void ValidateSelectedWebServer(Se.AlteTec.DirectoryServices.IIs.IIsWebServer server, Se.AlteTec.DirectoryServices.IIs.IIsWebFolder folder)
 		{
 			ValidateWebFolder(folder.PhysicalPath);
 		}
@@ -502,7 +502,7 @@ namespace EPiServer.Installation
 				path = uiUrl.Replace(siteUrl, "");
 			}
 							
-			return Beldavia.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath + "/" + path;
+			return Se.AlteTec.Installation.InstallationHelper.SelectedWebFolder.PhysicalPath + "/" + path;
 		}
 	}
 }

@@ -295,7 +295,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 			}
 		}
 
-		public static string ConfigurationFilePath { get { return XMLDataPath + "\\Configuration.xml"; } }
+		public static string ConfigurationFilePath { get { return Path.Combine(XMLDataPath, "Configuration.xml"); } }
 
 		public static string WebConfigXMLDataPath
 		{

@@ -2,7 +2,7 @@ using System;
 
 using EPiServer.Core;
 using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension;
-using ProcessMapCMS.CMS;
+using ProcessMap.EPiServerX.Common.UserAdapter;
 using System.Reflection;
 
 namespace ProcessMapCMS.EPiServer5
@@ -30,9 +30,14 @@ namespace ProcessMapCMS.EPiServer5
 			return new PageReference(EPiServer.Configuration.Settings.Instance.PageStartId);
 		}
 
+		public int StartPageId()
+		{
+			return EPiServer.Configuration.Settings.Instance.PageStartId;
+		}
+
         public string HostUrl()
         {
-            return RemoveTilde(EPiServer.Configuration.Settings.Instance.SiteUrl.Host.ToString());
+            return EPiServer.Configuration.Settings.Instance.SiteUrl.GetLeftPart(UriPartial.Authority);
         }
 
 		public string EditUrl()
@@ -40,9 +45,12 @@ namespace ProcessMapCMS.EPiServer5
             return RemoveTilde(EPiServer.Configuration.Settings.Instance.UIUrl + "edit");
 		}
 
+        /// <summary>
+        /// Ends with a slash, since callers append the page, such as "default.aspx?id=12".
+        /// </summary>
         public string AbsoluteEditUrl()
         {
-            return RemoveTilde(EPiServer.Configuration.Settings.Instance.UIUrl + "edit");
+            return HostUrl() + EditUrl() + "/";
         }
 
 		public void InitSmtpServer()

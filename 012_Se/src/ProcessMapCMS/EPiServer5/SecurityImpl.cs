@@ -85,7 +85,7 @@ namespace ProcessMapCMS.EPiServer5
 			MembershipUser mUser = Membership.GetUser(principal.Identity.Name);
 			if(mUser == null)
 				return null;
-			return new UserImpl(principal.Identity.Name);
+			return new UserImpl(mUser);
 		}
 
 		public UserList GetUserRoles(string username)

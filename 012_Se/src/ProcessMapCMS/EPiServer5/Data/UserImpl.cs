@@ -7,11 +7,8 @@ namespace ProcessMapCMS.EPiServer5.Data {
     using EPiServer.DataAbstraction;
     using EPiServer.Filters;
     using EPiServer.Security;
-    using EPiServer.SelectItems;
 
     using ProcessMapCMS.CMS.Data;
-
-    using PageData = ProcessMapCMS.CMS.Data.PageData;
 
     [Serializable]
     public class UserImpl : ProcessMapCMS.CMS.Data.User {

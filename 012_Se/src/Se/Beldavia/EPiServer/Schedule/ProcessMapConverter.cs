@@ -8,11 +8,8 @@ using System.Text;
 
 using EPiServer;
 using EPiServer.Core;
-using EPiServer.Web.PlugIn;
 using EPiServer.Security;
 using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension;
-using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.PageTypes;
-using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.PageTypes.Schedule;
 
 using EPiServer.PlugIn;
 using ProcessMapCMS.CMS;

@@ -5,7 +5,6 @@ using ProcessMapEditor.Data;
 using ProcessMapEditor.Data.V2;
 using System.IO;
 using System.Web;
-using MindFusion.Diagramming;
 using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.Data;
 
 namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
@@ -52,7 +51,7 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
             _ctrlFlowChart.AutoScroll = true;
 
 
-            ProcessMap prcmp = new ProcessMap(_ctrlFlowChart);
+            ProcessMapEditor.Data.V2.ProcessMap prcmp = new ProcessMapEditor.Data.V2.ProcessMap(_ctrlFlowChart);
             prcmp.LoadMap(XMLFile);
             _ctrlFlowChart.BackColor = System.Drawing.Color.White;
             _templates = prcmp.SymbolTemplates;
@@ -226,13 +225,13 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
             if (languageID != null)
                 filename = filename + "_" + languageID;
 
-            _newImage.Save(filepathpending + "\\" + filename + EPiUtil.Configuration.ProcessMapImageFormatExtension, EPiUtil.Configuration.ProcessMapImageFormat);
+            _newImage.Save(Path.Combine(filepathpending, filename + EPiUtil.Configuration.ProcessMapImageFormatExtension), EPiUtil.Configuration.ProcessMapImageFormat);
 
             // Creating and closing the stream first ensures the file exists and is emptied before
             // the writer opens it.
-            FileStream FS = new FileStream(filepathpending + "\\" + filename + ".html", FileMode.Create);
+            FileStream FS = new FileStream(Path.Combine(filepathpending, filename + ".html"), FileMode.Create);
             FS.Close();
-            StreamWriter SR = new StreamWriter(filepathpending + "\\" + filename + ".html");
+            StreamWriter SR = new StreamWriter(Path.Combine(filepathpending, filename + ".html"));
             SR.Write(HtmlImageMapLayer);
             SR.Close();
         }

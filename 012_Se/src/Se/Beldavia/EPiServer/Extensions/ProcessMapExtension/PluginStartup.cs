@@ -9,7 +9,6 @@ using Se.AlteTec.License;
 using System.IO;
 using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.Data;
 using System.Web.UI;
-using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.PageTypes;
 using EPiServer.Security;
 using ProcessMapEditor.Data;
 using System.Web.Configuration;
@@ -71,7 +70,7 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
 
 
             Uri baseUri = objApp.Context.Request.Url;
-            ProcessMapEditor.Data.DataFactory.ProcessMapBasePath = baseUri.Scheme + Uri.SchemeDelimiter + baseUri.Host + EPiUtil.ProcessMapExtensionVirtualDir;
+            ProcessMapEditor.Data.DataFactory.ProcessMapBasePath = baseUri.GetLeftPart(UriPartial.Authority) + EPiUtil.ProcessMapExtensionVirtualDir;
 
             // A data folder set in web.config is used only when it exists; otherwise the folder
             // under the extension directory is used.
@@ -142,10 +141,7 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
             DirectoryInfo fdWork = new DirectoryInfo(sWorkPath);
             if (fdWork.Exists)
             {
-                // The pattern "pageid*" also matches other pages whose id begins with the same
-                // digits, for example 12 matches 123.
-                string searchpattern = pageid.ToString() + "*.*";
-                FileInfo[] fiWorks = fdWork.GetFiles(searchpattern);
+                FileInfo[] fiWorks = GetPageFiles(fdWork, pageid.ToString());
                 for (int j = 0; j < fiWorks.Length; j++)
                 {
                     try
@@ -165,8 +161,7 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
             DirectoryInfo fdSaved = new DirectoryInfo(sSavedPath);
             if (fdSaved.Exists)
             {
-                string searchpattern = pageid.ToString() + "*.*";
-                FileInfo[] fiSaveds = fdSaved.GetFiles(searchpattern);
+                FileInfo[] fiSaveds = GetPageFiles(fdSaved, pageid.ToString());
                 for (int j = 0; j < fiSaveds.Length; j++)
                 {
                     try
@@ -184,8 +179,7 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
             DirectoryInfo fdWork = new DirectoryInfo(sWorkPath);
             if (fdWork.Exists)
             {
-                string searchpattern = pageid.ToString() + "_" + workpageid.ToString() + "*.*";
-                FileInfo[] fiWorks = fdWork.GetFiles(searchpattern);
+                FileInfo[] fiWorks = GetPageFiles(fdWork, pageid.ToString() + "_" + workpageid.ToString());
                 for (int j = 0; j < fiWorks.Length; j++)
                 {
                     try
@@ -195,6 +189,19 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
                     catch { }
                 }
             }
+        }
+
+        /// <summary>
+        /// The files of one page or page version: "12.png", and "12_sv.png" or "12_3.html" after
+        /// an underscore, but not the files of page 123.
+        /// </summary>
+        private static FileInfo[] GetPageFiles(DirectoryInfo folder, string name)
+        {
+            FileInfo[] files = folder.GetFiles(name + ".*");
+            FileInfo[] suffixed = folder.GetFiles(name + "_*");
+            Array.Resize(ref files, files.Length + suffixed.Length);
+            suffixed.CopyTo(files, files.Length - suffixed.Length);
+            return files;
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ using ProcessMapEditor.Data;
 using ProcessMapEditor.Data.V2;
 using Se.AlteTec;
 using ProcessMapCMS.EPiServer5;
+using Configuration = ProcessMapEditor.Data.Configuration;
 
 namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
 {

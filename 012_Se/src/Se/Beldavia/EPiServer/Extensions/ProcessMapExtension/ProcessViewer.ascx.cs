@@ -208,7 +208,7 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
             }
             this.ProcessMapImage.ImageUrl = ProcessMapVirtualDir + "/" + MapPage.PageLink + LanguageBranch + EPiUtil.Configuration.ProcessMapImageFormatExtension + random;
             
-            StreamReader SR = new StreamReader(ProcessMapPath + "\\" + MapPage.PageLink + LanguageBranch + ".html");
+            StreamReader SR = new StreamReader(Path.Combine(ProcessMapPath, MapPage.PageLink + LanguageBranch + ".html"));
             string MapText = SR.ReadToEnd();
             SR.Close();
 

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using EPiServer;
 using EPiServer.Security;
 using EPiServer.Core;
-using EPiServer.RemoteAccess;
 using EPiServer.Web.WebControls;
 using EPiServer.DataAbstraction;
 using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension;

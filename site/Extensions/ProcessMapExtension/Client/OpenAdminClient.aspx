@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="ProcessMap.EpiserverX.Common.Extensions.ProcessMapExtension.Client.OpenAdminClientPage" %>

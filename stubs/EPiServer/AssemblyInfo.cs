@@ -1,0 +1,6 @@
+// Stand-in for EPiServer CMS 5: the assembly version that 001 reads from a site's bin/EPiServer.dll.
+using System.Reflection;
+
+[assembly: AssemblyTitle("EPiServer")]
+[assembly: AssemblyVersion("5.2.0.0")]
+[assembly: AssemblyFileVersion("5.2.0.0")]

@@ -1,0 +1,19 @@
+// Stand-in for EPiServer CMS 5: the enumerations 012 names.
+namespace EPiServer.Core
+{
+    public enum PagePublishedStatus
+    {
+        Published
+    }
+
+    public enum PageShortcutType
+    {
+        Normal,
+        External
+    }
+
+    public enum PropertyDataType
+    {
+        PageType
+    }
+}
