@@ -2780,7 +2780,7 @@ namespace ProcessMapEditor.Controls
         private void colorPickerSymbolApperanceFrame_SelectedColorChanged(object sender, System.EventArgs e)
         {
             Color color = colorPickerSymbolApperanceFrameColor.SelectedColor;
-            if (color == Color.Empty)
+            if (color == Color.Empty && _box != null)
             {
                 ProcessItem symbol = (ProcessItem)_box.Tag;
                 // "Automatic" falls back to the item's DefaultElementFrameColor.
@@ -2802,7 +2802,7 @@ namespace ProcessMapEditor.Controls
         private void colorPickerSymbolAppearancesBackcolor_SelectedColorChanged(object sender, System.EventArgs e)
         {
             Color color = colorPickerSymbolAppearancesBackcolor.SelectedColor;
-            if (color == Color.Empty)
+            if (color == Color.Empty && _box != null)
             {
                 ProcessItem symbol = (ProcessItem)_box.Tag;
                 // "Automatic" falls back to the item's DefaultElementFillColor.

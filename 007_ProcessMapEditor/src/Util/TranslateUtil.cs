@@ -11,7 +11,8 @@ namespace ProcessMapEditor.Util
 		
 		public TranslateUtil(String xmlData, String language)
 		{
-			Language = language.ToUpper();
+			// Without a language (the panel's default instance) nothing matches and the default is given.
+			Language = language == null ? null : language.ToUpper();
 			LanguageDocument = new XmlDocument();
 			// If the XML fails to load, the document stays empty and every lookup returns the
 			// default.
@@ -73,7 +74,7 @@ namespace ProcessMapEditor.Util
 					retVal = matchedNode.InnerText;
 				}
 			}
-			else
+			else if (retVal == null)
 			{
 				retVal = defaultValue;
 			}

@@ -20,6 +20,7 @@ namespace ProcessMapEditor.Data.V2
 			Symbol			= 1,
 			Text			= 2,
 			Picture			= 3,
+			ImageMap		= 4,
 		};
 
 		public enum SymbolType

@@ -1,1 +1,1 @@
-<%@ WebService Language="C#" Class="ProcessMap.Server.WebServices.ProcessMapService, ProcessMap.Server" %>
+<%@ WebService Language="C#" Class="Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.ProcessMapService, Se.Beldavia.EPiServer" %>

@@ -3,6 +3,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
 using EPiServer.Core;
 using EPiServer.Web.WebControls;
 
@@ -15,6 +16,7 @@ namespace EPiServer.UI
     public class EditPage : PageBase
     {
         private readonly LiteralControl _message = new LiteralControl();
+        private readonly PlaceHolder _properties = new PlaceHolder();
 
         protected override void OnInit(EventArgs e)
         {
@@ -33,14 +35,15 @@ namespace EPiServer.UI
 
             form.Controls.Add(new LiteralControl("<h1>" + HttpUtility.HtmlEncode(CurrentPage.PageName) + " [" + CurrentPage.PageLink + ", " + CurrentPage.LanguageBranch + "]</h1>"));
             form.Controls.Add(_message);
-            form.Controls.Add(new LiteralControl("<table>"));
+            form.Controls.Add(_properties);
+            _properties.Controls.Add(new LiteralControl("<table>"));
             foreach (PropertyData property in CurrentPage.Property)
             {
-                form.Controls.Add(new LiteralControl("<tr><td>" + HttpUtility.HtmlEncode(property.Name) + "</td><td>"));
-                form.Controls.Add(Property.CreateControl(property, RenderType.Edit));
-                form.Controls.Add(new LiteralControl("</td></tr>"));
+                _properties.Controls.Add(new LiteralControl("<tr><td>" + HttpUtility.HtmlEncode(property.Name) + "</td><td>"));
+                _properties.Controls.Add(Property.CreateControl(property, RenderType.Edit));
+                _properties.Controls.Add(new LiteralControl("</td></tr>"));
             }
-            form.Controls.Add(new LiteralControl("</table>"
+            _properties.Controls.Add(new LiteralControl("</table>"
                 + "<button type=\"submit\" name=\"action\" value=\"save\">Save</button> "
                 + "<button type=\"submit\" name=\"action\" value=\"publish\">Publish</button> "
                 + "<button type=\"submit\" name=\"action\" value=\"delete\">Delete</button>"));
@@ -62,6 +65,7 @@ namespace EPiServer.UI
                     break;
                 case "delete":
                     DataFactory.Instance.Delete(CurrentPage.PageLink);
+                    _properties.Visible = false;
                     _message.Text = "<p id=\"result\">Deleted " + CurrentPage.PageLink + "</p>";
                     break;
             }

@@ -32,8 +32,17 @@ namespace EPiServer.UI
                     writer.Write("No scheduled job " + HttpUtility.HtmlEncode(run));
                     return;
                 }
-                string result = (string)job.GetMethod("Execute", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null).Invoke(null, null);
-                html.Append("<h2>").Append(HttpUtility.HtmlEncode(run)).Append("</h2><p id=\"result\">").Append(HttpUtility.HtmlEncode(result)).Append("</p>");
+                html.Append("<h2>").Append(HttpUtility.HtmlEncode(run)).Append("</h2>");
+                try
+                {
+                    string result = (string)job.GetMethod("Execute", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null).Invoke(null, null);
+                    html.Append("<p id=\"result\">").Append(HttpUtility.HtmlEncode(result)).Append("</p>");
+                }
+                catch (TargetInvocationException ex)
+                {
+                    // A job that throws is recorded as failed, with the message it threw.
+                    html.Append("<p id=\"error\">").Append(HttpUtility.HtmlEncode(ex.InnerException.Message)).Append("</p>");
+                }
             }
 
             html.Append("<h2>Admin menu</h2><ul id=\"adminmenu\">");
@@ -76,20 +85,23 @@ namespace EPiServer.UI
             List<Type> found = new List<Type>();
             foreach (string file in Directory.GetFiles(HttpRuntime.BinDirectory, "*.dll"))
             {
-                Type[] types;
                 try
                 {
-                    types = Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes();
+                    Type[] types;
+                    try
+                    {
+                        types = Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException ex)
+                    {
+                        types = ex.Types.Where(t => t != null).ToArray();
+                    }
+                    found.AddRange(types.Where(t => t.IsDefined(typeof(GuiPlugInAttribute), false) || t.IsDefined(typeof(ScheduledPlugInAttribute), false)));
                 }
-                catch (ReflectionTypeLoadException ex)
+                catch (Exception ex) when (ex is BadImageFormatException || ex is FileNotFoundException || ex is FileLoadException)
                 {
-                    types = ex.Types.Where(t => t != null).ToArray();
+                    // Not an assembly, or one whose references bin lacks: it holds no plug-in the site can run.
                 }
-                catch (BadImageFormatException)
-                {
-                    continue;
-                }
-                found.AddRange(types.Where(t => t.IsDefined(typeof(GuiPlugInAttribute), false) || t.IsDefined(typeof(ScheduledPlugInAttribute), false)));
             }
             return found;
         }

@@ -1,6 +1,7 @@
 // Stand-in for the MindFusion diagram component (old FlowChart API): base of the items a FlowChart holds.
 namespace MindFusion.Diagramming.WinForms {
     using System.Drawing;
+    using System.Drawing.Drawing2D;
 
     public abstract class ChartObject {
         /// <summary>The chart the item was added to; null until FlowChart.Add.</summary>
@@ -48,18 +49,29 @@ namespace MindFusion.Diagramming.WinForms {
         }
 
         /// <summary>
-        /// Draws text in a colour. A font sized in World units is drawn in the page unit: the same size in
-        /// Windows GDI+, where libgdiplus (Mono) would take World as pixels.
+        /// Draws text in a colour, in a pixel page unit with the document scale moved into the world transform:
+        /// libgdiplus (Mono) clips text laid out in a rectangle under a millimetre page unit. A World font is
+        /// sized in document units, any other font keeps its own size.
         /// </summary>
         internal static void DrawText(Graphics g, string text, Font font, Color color, RectangleF rect, StringFormat format) {
-            GraphicsUnit unit = g.PageUnit == GraphicsUnit.Display ? GraphicsUnit.Pixel : g.PageUnit;
-            Font drawn = font.Unit == GraphicsUnit.World ? new Font(font.FontFamily, font.Size, font.Style, unit) : font;
+            float ppu = g.PageScale * FlowChart.PixelsPer(g.PageUnit, g.DpiX);
+            float size = font.Unit == GraphicsUnit.World ? font.Size : font.SizeInPoints * g.DpiY / 72 / ppu;
+            GraphicsUnit pageUnit = g.PageUnit;
+            float pageScale = g.PageScale;
+            Matrix transform = g.Transform;
+            g.PageUnit = GraphicsUnit.Pixel;
+            g.PageScale = 1;
+            using (Matrix scale = new Matrix(ppu, 0, 0, ppu, 0, 0)) {
+                g.MultiplyTransform(scale, MatrixOrder.Append);
+            }
+            using (Font drawn = new Font(font.FontFamily, size, font.Style, GraphicsUnit.World))
             using (SolidBrush brush = new SolidBrush(color)) {
                 g.DrawString(text, drawn, brush, rect, format);
             }
-            if (drawn != font) {
-                drawn.Dispose();
-            }
+            g.Transform = transform;
+            g.PageUnit = pageUnit;
+            g.PageScale = pageScale;
+            transform.Dispose();
         }
 
         /// <summary>Draws the item in document units.</summary>

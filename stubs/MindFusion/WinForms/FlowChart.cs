@@ -305,19 +305,22 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>Pixels per document unit at 96 dpi.</summary>
         internal float PixelsPerUnit {
-            get {
-                switch (_measureUnit) {
-                    case GraphicsUnit.Millimeter:
-                        return 96 / 25.4f;
-                    case GraphicsUnit.Inch:
-                        return 96;
-                    case GraphicsUnit.Point:
-                        return 96 / 72f;
-                    case GraphicsUnit.Document:
-                        return 96 / 300f;
-                    default:
-                        return 1;
-                }
+            get { return PixelsPer(_measureUnit, 96); }
+        }
+
+        /// <summary>Pixels per unit at the given resolution; World and Display count as pixels.</summary>
+        internal static float PixelsPer(GraphicsUnit unit, float dpi) {
+            switch (unit) {
+                case GraphicsUnit.Millimeter:
+                    return dpi / 25.4f;
+                case GraphicsUnit.Inch:
+                    return dpi;
+                case GraphicsUnit.Point:
+                    return dpi / 72;
+                case GraphicsUnit.Document:
+                    return dpi / 300;
+                default:
+                    return 1;
             }
         }
 

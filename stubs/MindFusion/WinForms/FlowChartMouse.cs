@@ -12,6 +12,10 @@ namespace MindFusion.Diagramming.WinForms {
         private DragMode _dragMode;
         private ChartObject _dragItem;
         private PointF _dragStart, _dragPoint;
+        private ChartObject[] _selectionAtPress;
+
+        /// <summary>Raised when a click or a drag of the mouse has changed the selection.</summary>
+        public event EventHandler SelectionChanged;
 
         /// <summary>The topmost visible item at the point; a node attached to a group stands for the group's main node.</summary>
         private ChartObject ItemAt(PointF point) {
@@ -35,6 +39,7 @@ namespace MindFusion.Diagramming.WinForms {
             _dragMode = DragMode.None;
             _dragStart = _dragPoint = ClientToDocF(e.Location);
             _dragItem = ItemAt(_dragStart);
+            _selectionAtPress = _selection.Objects.ToArray();
         }
 
         protected override void OnMouseMove(MouseEventArgs e) {
@@ -91,11 +96,17 @@ namespace MindFusion.Diagramming.WinForms {
                 Node origin = (Node)_dragItem;
                 Node destination = ItemAt(point) as Node;
                 if (destination != null && destination != origin) {
+                    if (SelectAfterCreate) {
+                        _selection.Objects.Clear();
+                    }
                     CreateArrow(origin, origin.NearestAnchor(_dragStart, true), destination, destination.NearestAnchor(point, false));
                 }
             }
             _dragMode = DragMode.None;
             Invalidate();
+            if (SelectionChanged != null && !_selectionAtPress.SequenceEqual(_selection.Objects)) {
+                SelectionChanged(this, EventArgs.Empty);
+            }
         }
 
         /// <summary>Selects the item alone, or toggles it in the selection when adding.</summary>

@@ -118,7 +118,7 @@ namespace Se.Tests.Server
         {
             string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" +
                 operation + " xmlns=\"" + ServiceNamespace + "\">" + parameters + "</" + operation + "></soap:Body></soap:Envelope>";
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(BaseUrl + Extension + "ProcessMapService.asmx");
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(BaseUrl + "Extensions/ProcessMapServer/ProcessMapService.asmx");
             request.Method = "POST";
             request.ContentType = "text/xml; charset=utf-8";
             request.Headers.Add("SOAPAction", "\"" + ServiceNamespace + operation + "\"");

@@ -79,7 +79,9 @@ namespace Se.AlteTec.Windows.Forms
 			get
 			{
 				// ColorPickerToolbarButtonType values are used directly as indexes into the image
-				// list.
+				// list; null when the list lacks the image.
+				if ((int)ColorPickerToolbarButtonType >= imageList1.Images.Count)
+					return null;
 				return imageList1.Images[(int)ColorPickerToolbarButtonType];
 			}
 		}
@@ -132,7 +134,14 @@ namespace Se.AlteTec.Windows.Forms
 			// imageList1
 			// 
 			this.imageList1.ImageSize = new System.Drawing.Size(16, 13);
-			this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			try
+			{
+				this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			}
+			catch (System.Resources.MissingManifestResourceException)
+			{
+				// The image resources are not shipped: the list stays empty and only the color is drawn.
+			}
 			this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
 			// 
 			// ColorPickerToolbarButton
@@ -207,7 +216,8 @@ namespace Se.AlteTec.Windows.Forms
 			Graphics g = Graphics.FromImage(i);
 
 			//draw button image
-			g.DrawImage(ColorImage, 0, 0);
+			if (ColorImage != null)
+				g.DrawImage(ColorImage, 0, 0);
 			
 			//draw selected color
 			Brush brush = new SolidBrush(SelectedColor);

@@ -139,7 +139,7 @@ namespace Se.AlteTec.Windows.Forms
 		{
 			get
 			{
-				if (_dropDownImage == null)
+				if (_dropDownImage == null && imageList1.Images.Count > 0)
 					_dropDownImage = imageList1.Images[0];
 				return _dropDownImage;
 			}
@@ -265,7 +265,14 @@ namespace Se.AlteTec.Windows.Forms
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(ToolBarButton));
 			this.imageList1 = new System.Windows.Forms.ImageList(this.components);
 			this.imageList1.ImageSize = new System.Drawing.Size(5, 3);
-			this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			try
+			{
+				this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			}
+			catch (System.Resources.MissingManifestResourceException)
+			{
+				// The image resources are not shipped: the list stays empty and no image is drawn.
+			}
 			this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
 			this.Click += new System.EventHandler(this.ToolBarButton_Click);
 

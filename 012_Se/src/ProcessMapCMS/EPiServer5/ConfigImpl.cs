@@ -1,4 +1,6 @@
 using System;
+using System.Net.Configuration;
+using System.Web.Configuration;
 
 using EPiServer.Core;
 using Se.Beldavia.EPiServer.Extensions.ProcessMapExtension;
@@ -50,11 +52,20 @@ namespace ProcessMapCMS.EPiServer5
         /// </summary>
         public string AbsoluteEditUrl()
         {
-            return HostUrl() + EditUrl() + "/";
+            return new Uri(EPiServer.Configuration.Settings.Instance.SiteUrl, EditUrl()) + "/";
         }
 
+		/// <summary>
+		/// The jobs' mails (System.Web.Mail, port 25) go to the host that web.config names in
+		/// system.net/mailSettings/smtp/network; without one the default server stays.
+		/// </summary>
 		public void InitSmtpServer()
 		{
+			SmtpSection smtp = WebConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
+			if (smtp != null && !string.IsNullOrEmpty(smtp.Network.Host))
+			{
+				System.Web.Mail.SmtpMail.SmtpServer = smtp.Network.Host;
+			}
 		}
 
 		public string Translate(string key, string fallback)

@@ -152,6 +152,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			SvgPathOperationType operationType = SvgPathOperationType.None;
 			PointF controlCoordinate = PointF.Empty;
 			PointF endCoordinate = PointF.Empty;
+			bool hasEndCoordinate = false;
 
 			for( int tokenIndex = 0; tokenIndex < tokens.Count; tokenIndex++ )
 			{
@@ -290,11 +291,11 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						break;
 				}
 
-				// The first end point that is not empty is kept as the target of a later
-				// close-path line.
-				if( operationType != SvgPathOperationType.None && endCoordinate == PointF.Empty )
+				// The first end point is kept as the target of a later close-path line.
+				if( operationType != SvgPathOperationType.None && !hasEndCoordinate )
 				{
 					endCoordinate = endPoint;
+					hasEndCoordinate = true;
 				}
 			}
 

@@ -91,7 +91,12 @@ namespace Se.Beldavia.EPiServer.Schedule
           {
             try
             {
+              // The property names the receiver as a user (or role) name.
               object data = OriginatingPage[BrokenLinksAdditionalMailRecieverProperty];
+              if(data!=null)
+              {
+                _additionalMailReciever = new SecurityImpl().GetUser(data.ToString());
+              }
             }
             catch(Exception exception)
             {
@@ -181,7 +186,11 @@ namespace Se.Beldavia.EPiServer.Schedule
           UserList editors = new UserList();
           for(int linkPos=0; linkPos<Count; linkPos++)
           {
-            editors.Add(this[linkPos].Editor);
+            // Each editor once; an editor that is no user of the site gets no mail.
+            if(this[linkPos].Editor!=null && !editors.Contains(this[linkPos].Editor))
+            {
+              editors.Add(this[linkPos].Editor);
+            }
           }
           return editors;
         }
@@ -229,17 +238,21 @@ namespace Se.Beldavia.EPiServer.Schedule
         {
           if(this[position].AdditionalMailReciever!=null)
           {
-            LinkList linkList;
-            // Grouping relies on the key equality of the returned User objects, so each distinct
-            // receiver gets its own list.
-            if(structure.Contains(this[position].AdditionalMailReciever))
+            // Each link has its own User object, so receivers are grouped by name: each distinct
+            // receiver gets one list.
+            User reciever = this[position].AdditionalMailReciever;
+            foreach(User known in structure.Keys)
             {
-              linkList = (LinkList)structure[this[position].AdditionalMailReciever];
+              if(known.Name==reciever.Name)
+              {
+                reciever = known;
+              }
             }
-            else
+            LinkList linkList = (LinkList)structure[reciever];
+            if(linkList==null)
             {
               linkList = new LinkList();
-              structure.Add(this[position].AdditionalMailReciever, linkList);
+              structure.Add(reciever, linkList);
             }
             linkList.Add(this[position]);
           }
@@ -989,7 +1002,7 @@ namespace Se.Beldavia.EPiServer.Schedule
 	</tr>
 	<tr>
 		<td><b>Editor</b></td>
-		<td>"+HttpUtility.HtmlEncode(pageLinks[0].Editor.Name)+@"</td>
+		<td>"+HttpUtility.HtmlEncode(pageLinks[0].Editor!=null ? pageLinks[0].Editor.Name : page.ChangedBy)+@"</td>
 	</tr>
 ");
           foreach (Link link in pageLinks)

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="ProcessMap.Server.WebServices.ProcessMapService, ProcessMap.Server" %>
