@@ -478,8 +478,9 @@ namespace ProcessMapEditor.Diagnostics
         }
         
         /// <summary>
-        /// Text is inserted at the current selection. The colour, alignment and font are set before
-        /// SelectedText so the inserted text takes that style.
+        /// Text is inserted at the current selection, then selected to take the colour, alignment
+        /// and font. (Set on the empty caret instead, a style throws in Mono's RichTextBox when the
+        /// last line is empty and right-aligned.)
         /// </summary>
         private void PrintMessage(string message, bool newMessage, Color color, HorizontalAlignment alignment, Font font)
         {
@@ -493,10 +494,13 @@ namespace ProcessMapEditor.Diagnostics
                 {
                     rtb_message.SelectedText = "\n";
                 }
+                int start = rtb_message.SelectionStart;
+                rtb_message.SelectedText = message;
+                rtb_message.Select(start, message.Length);
                 rtb_message.SelectionColor = color;
                 rtb_message.SelectionAlignment = alignment;
                 rtb_message.SelectionFont = font;
-                rtb_message.SelectedText = message;
+                rtb_message.Select(start + message.Length, 0);
                 return;
             }
 

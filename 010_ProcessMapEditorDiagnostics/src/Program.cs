@@ -23,7 +23,7 @@ namespace ProcessMapEditor.Diagnostics
             foreach (string argument in args)
             {
                 int separator = argument.IndexOf('=');
-                string name = separator > 0 ? argument.Substring(0, separator) : argument;
+                string name = separator > 0 ? argument.Substring(0, separator) : "";
                 string value = argument.Substring(separator + 1);
                 switch (name)
                 {
@@ -34,7 +34,7 @@ namespace ProcessMapEditor.Diagnostics
                     case "FormsAuthenticateCookieValue": control.FormsAuthenticateCookieValue = value; break;
                     case "FormsAuthenticateCookiePath": control.FormsAuthenticateCookiePath = value; break;
                     case "FormsAuthenticateCookieDomain": control.FormsAuthenticateCookieDomain = value; break;
-                    default: throw new ArgumentException("Unknown setting " + name + "; give Name=value with Name one of PageUrl, ProcessMapBasePath, SymbolsVirtualDir, FormsAuthenticateCookieName, FormsAuthenticateCookieValue, FormsAuthenticateCookiePath, FormsAuthenticateCookieDomain.");
+                    default: throw new ArgumentException("Unknown setting " + argument + "; give Name=value with Name one of PageUrl, ProcessMapBasePath, SymbolsVirtualDir, FormsAuthenticateCookieName, FormsAuthenticateCookieValue, FormsAuthenticateCookiePath, FormsAuthenticateCookieDomain.");
                 }
             }
 

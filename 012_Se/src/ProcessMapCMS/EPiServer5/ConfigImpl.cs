@@ -55,16 +55,26 @@ namespace ProcessMapCMS.EPiServer5
             return new Uri(EPiServer.Configuration.Settings.Instance.SiteUrl, EditUrl()) + "/";
         }
 
-		/// <summary>
-		/// The jobs' mails (System.Web.Mail, port 25) go to the host that web.config names in
-		/// system.net/mailSettings/smtp/network; without one the default server stays.
-		/// </summary>
 		public void InitSmtpServer()
+		{
+			InitSmtpServer(null);
+		}
+
+		/// <summary>
+		/// The jobs' mails (System.Web.Mail) go to the server that web.config names in
+		/// system.net/mailSettings/smtp/network; its port goes on the message, the only place
+		/// System.Web.Mail takes one from. Without a host the default server stays.
+		/// </summary>
+		public void InitSmtpServer(System.Web.Mail.MailMessage message)
 		{
 			SmtpSection smtp = WebConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
 			if (smtp != null && !string.IsNullOrEmpty(smtp.Network.Host))
 			{
 				System.Web.Mail.SmtpMail.SmtpServer = smtp.Network.Host;
+				if (message != null)
+				{
+					message.Fields["http://schemas.microsoft.com/cdo/configuration/smtpserverport"] = smtp.Network.Port;
+				}
 			}
 		}
 

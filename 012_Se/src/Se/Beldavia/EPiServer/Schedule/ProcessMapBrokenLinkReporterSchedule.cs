@@ -777,12 +777,9 @@ namespace Se.Beldavia.EPiServer.Schedule
           }
           else if(url.ToLower().IndexOf("file://")==0)
           {
-            url = url.Substring("file://".Length);
-            while(url.StartsWith("/") && url.Length>0)
-            {
-              url = url.Substring(1);
-            }
-            file = new FileInfo(url);
+            // The file's own path: "file:///C:/docs/a.pdf" names C:/docs/a.pdf, and
+            // "file:///srv/docs/a.pdf" the absolute /srv/docs/a.pdf.
+            file = new FileInfo(new Uri(url).LocalPath);
           }
           else if(url.IndexOf("://")>-1)
           {
@@ -941,12 +938,13 @@ namespace Se.Beldavia.EPiServer.Schedule
         message.UrlContentBase = config.HostUrl();
         message.Headers["X-Mailer"]="EPiServer CMS";
         message.BodyFormat=MailFormat.Html;
-        message.Body= GenerateMailBody(links, isEditor, true);
+        // SMTP lines end with CRLF; the body's line ends are those of this source file.
+        message.Body= System.Text.RegularExpressions.Regex.Replace(GenerateMailBody(links, isEditor, true), "\r?\n", "\r\n");
 
         //
         //  Send
         //
-        config.InitSmtpServer();
+        config.InitSmtpServer(message);
         System.Web.Mail.SmtpMail.Send(message);
       }
     }

@@ -342,6 +342,10 @@ namespace Se.Beldavia.EPiServer.Schedule
         /// </summary>
         private static FlowChart GetFlowChart()
         {
+            // A chart is a control, which would give the request thread a Windows Forms
+            // synchronization context; no message loop runs there, so the web requests that
+            // thread makes later (the service calls of this job) would wait for ever.
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
             FlowChart flowChart = new FlowChart();
 
             flowChart.AntiAlias = SmoothingMode.AntiAlias;
@@ -463,7 +467,7 @@ namespace Se.Beldavia.EPiServer.Schedule
 
                 // Initialize the SMTP server information.
 
-                config.InitSmtpServer();
+                config.InitSmtpServer(m);
 
                 // Send the message.
 

@@ -1,0 +1,243 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Web;
+using System.Web.Security;
+using System.Xml;
+using Se.Tests.Server;
+using Xunit;
+
+namespace Se.Tests.WebService
+{
+    /// <summary>
+    /// A site copy (SiteFixture) with a page store and maps of its own: page 30 (map links.xml,
+    /// edited by "editor", owned by "admin") and its child 31 (the same map, edited by the unknown
+    /// "ghost") are map pages, 32 holds an old-format map and 40 is of a type the jobs skip.
+    /// Mail goes to an SMTP sink (Debian's python3-aiosmtpd) that the fixture starts.
+    /// </summary>
+    public class WebServiceSite : SiteFixture, IDisposable
+    {
+        public const string MapFolder = "Extensions/ProcessMapExtension/ProcessMapData/ProcessMap_XMLDefinitions";
+        public const string Responsible = "webmaster@example.com";
+        private const string Property = "Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.PropertyProcessMap, Se.Beldavia.EPiServer";
+
+        /// <summary>
+        /// Items 1 and 2 use the old templates 1 and 2 (written beside the site's templates);
+        /// item 1 links to page 31 and to a document.
+        /// </summary>
+        public const string OldMap = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+            "<ProcessMap xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><MapItems>" +
+            "<ProcessMapItem xsi:type=\"SvgSymbolMapItem\" processMapItemId=\"1\" templateId=\"1\" x=\"10\" y=\"20\" width=\"100\" height=\"50\" childProcessId=\"31\" childProcessTarget=\"_self\">" +
+            "<Documents><DocumentLink name=\"Spec\" urlLink=\"/Extensions/ProcessMapExtension/ProcessMapItems/process.svg\" documentType=\"Pdf\" target=\"_blank\"/></Documents>" +
+            "<Connectors><ProcessMapItemConnector connectorId=\"1\" connectorType=\"Down\"/></Connectors><Title>Start</Title></ProcessMapItem>" +
+            "<ProcessMapItem xsi:type=\"SvgSymbolMapItem\" processMapItemId=\"2\" templateId=\"2\" x=\"10\" y=\"120\" width=\"100\" height=\"50\">" +
+            "<Connectors><ProcessMapItemConnector connectorId=\"1\" connectorType=\"Up\"/></Connectors><Title>End</Title></ProcessMapItem></MapItems>" +
+            "<ConnectorLines><ConnectorLine connectorLineId=\"1\" startProcessMapItemId=\"1\" startProcessMapItemConnectorId=\"1\" stopProcessMapItemId=\"2\" " +
+            "stopProcessMapItemConnectorId=\"1\" x=\"60\" y=\"70\" startDirection=\"Down\"><Segments><ConnectorLineSegment length=\"50\" segmentEndPoint=\"End\"/>" +
+            "</Segments></ConnectorLine></ConnectorLines></ProcessMap>";
+
+        private readonly Process _sink;
+        private readonly StringBuilder _mail = new StringBuilder();
+
+        public WebServiceSite() : this(false)
+        {
+        }
+
+        protected WebServiceSite(bool reportOnly)
+        {
+            File.WriteAllText(Path.Combine(Site, "App_Data", "Pages.xml"),
+                "<pageStore><languages><language id=\"en\" /><language id=\"sv\" /></languages><pageTypes>" +
+                "<pageType id=\"1\" file=\"~/Templates/ProcessMapPage.aspx\" />" +
+                "<pageType id=\"2\" file=\"~/Templates/ProcessMapPage.aspx\"><property name=\"XMLDefinition\" type=\"" + Property + "\" /><property name=\"MapOwner\" type=\"LongString\" /></pageType>" +
+                "<pageType id=\"3\" file=\"~/Templates/ProcessMapPage.aspx\"><property name=\"XMLDefinition\" type=\"" + Property + "\" /></pageType></pageTypes><pages>" +
+                "<page id=\"1\" type=\"1\"><version language=\"en\" name=\"Start\" published=\"true\" /></page>" +
+                "<page id=\"30\" parent=\"1\" type=\"2\"><version language=\"en\" name=\"Ordering\" published=\"true\" changedBy=\"editor\">" +
+                "<value name=\"XMLDefinition\">links.xml</value><value name=\"MapOwner\">admin</value></version></page>" +
+                "<page id=\"31\" parent=\"30\" type=\"2\"><version language=\"en\" name=\"Delivery\" published=\"true\" changedBy=\"ghost\"><value name=\"XMLDefinition\">links.xml</value></version></page>" +
+                "<page id=\"32\" parent=\"1\" type=\"2\"><version language=\"en\" name=\"Old process\" published=\"true\" changedBy=\"editor\"><value name=\"XMLDefinition\">old.xml</value></version></page>" +
+                "<page id=\"40\" parent=\"1\" type=\"3\"><version language=\"en\" name=\"Draft\" published=\"true\" changedBy=\"editor\"><value name=\"XMLDefinition\">draft.xml</value></version></page>" +
+                "</pages></pageStore>");
+
+            // Per map page: one good and one missing page, symbol (relative and on 127.0.0.1) and file.
+            File.WriteAllText(Path.Combine(Site, "App_Data", "present.txt"), "");
+            File.WriteAllText(Path.Combine(Site, MapFolder, "links.xml"), "<Diagram><Boxes><Box Id=\"2\"><Links>" +
+                Link("/Templates/ProcessMapPage.aspx?id=31") + Link("/Templates/ProcessMapPage.aspx?id=99") +
+                Link("/Extensions/ProcessMapExtension/ProcessMapItems/process.svg") + Link(BaseUrl + "Extensions/ProcessMapExtension/ProcessMapItems/none.svg") +
+                Link(new Uri(Path.Combine(Site, "App_Data", "present.txt")).AbsoluteUri) + Link(new Uri(Path.Combine(Site, "App_Data", "absent.txt")).AbsoluteUri) +
+                "</Links></Box></Boxes></Diagram>");
+            File.WriteAllText(Path.Combine(Site, MapFolder, "old.xml"), OldMap);
+            string items = Path.Combine(Site, "Extensions", "ProcessMapExtension", "ProcessMapItems");
+            File.WriteAllText(Path.Combine(items, "old.svg"), "<svg xmlns=\"http://www.w3.org/2000/svg\" version=\"1\" width=\"100\" height=\"50\">" +
+                "<rect x=\"0\" y=\"0\" width=\"100\" height=\"50\" style=\"fill:#0000FF;stroke:#000000\"/></svg>");
+            foreach (int id in new[] { 1, 2 })
+            {
+                File.WriteAllText(Path.Combine(items, id + "_old.xml"), "<ProcessMapItemTemplate xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
+                    "xsi:type=\"SvgSymbolTemplate\" templateId=\"" + id + "\" name=\"Old " + id + "\" width=\"100\" height=\"50\" resizable=\"true\" rotate=\"true\" linksDisabled=\"false\">" +
+                    "<SvgIconImage imageName=\"old.svg\"/><SvgImage imageName=\"old.svg\"/><Connectors>" +
+                    "<ProcessMapItemConnector connectorId=\"1\" x=\"50\" y=\"0\" connectorType=\"Up\"/><ProcessMapItemConnector connectorId=\"2\" x=\"50\" y=\"50\" connectorType=\"Down\"/>" +
+                    "</Connectors></ProcessMapItemTemplate>");
+            }
+            File.WriteAllText(Path.Combine(Site, "SignIn.ashx"), "<%@ WebHandler Language=\"C#\" Class=\"Se.Tests.WebService.SignIn\" %>");
+
+            int port = FreePort();
+            XmlDocument config = new XmlDocument();
+            config.Load(Path.Combine(Site, "web.config"));
+            Setting(config, "ProcessMapPageTypeIDs", "2");
+            Setting(config, "SendBrokenLinkReportsToEditor", "true");
+            Setting(config, "BrokenLinksResponsibleMailAddress", Responsible);
+            Setting(config, "BrokenLinksAdditionalMailRecieverProperty", "MapOwner");
+            Setting(config, "ProcessMapConverterResponsibleMailAddress", Responsible);
+            Setting(config, "ProcessMapConverterReportOnly", reportOnly ? "true" : "false");
+            ((XmlElement)config.SelectSingleNode("/configuration/system.net/mailSettings/smtp/network")).SetAttribute("port", port.ToString());
+            config.Save(Path.Combine(Site, "web.config"));
+
+            ProcessStartInfo start = new ProcessStartInfo("/usr/bin/python3", "-u -m aiosmtpd -n -l 127.0.0.1:" + port);
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            _sink = Process.Start(start);
+            _sink.OutputDataReceived += (sender, e) => { lock (_mail) { _mail.AppendLine(e.Data); } };
+            _sink.BeginOutputReadLine();
+            for (int tries = 0; ; tries++)
+            {
+                Assert.False(_sink.HasExited || tries > 100, "The SMTP sink (Debian's python3-aiosmtpd) did not start.");
+                try
+                {
+                    new TcpClient("127.0.0.1", port).Close();
+                    break;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        public string ExtensionUrl
+        {
+            get { return BaseUrl + Extension; }
+        }
+
+        private static string Link(string url)
+        {
+            return "<Link Data=\"|_blank|||link|||" + Escape(url) + "\" />";
+        }
+
+        private static void Setting(XmlDocument config, string key, string value)
+        {
+            XmlElement section = (XmlElement)config.SelectSingleNode("/configuration/se.beldavia.epiServer.extensions/processMapExtension");
+            XmlElement add = (XmlElement)section.SelectSingleNode("add[@key='" + key + "']");
+            if (add == null)
+            {
+                add = (XmlElement)section.AppendChild(config.CreateElement("add"));
+                add.SetAttribute("key", key);
+            }
+            add.SetAttribute("value", value);
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public string MapPath(string name)
+        {
+            return Path.Combine(Site, MapFolder, name);
+        }
+
+        /// <summary>
+        /// Runs the scheduled job from the stand-in's job list and returns the text it returned.
+        /// </summary>
+        public string Run(string job)
+        {
+            string page = GetText("UI/admin/default.aspx?run=" + HttpUtility.UrlEncode(job));
+            System.Text.RegularExpressions.Match result = System.Text.RegularExpressions.Regex.Match(page, "<p id=\"(result|error)\">([^<]*)</p>");
+            Assert.True(result.Success, page);
+            return HttpUtility.HtmlDecode(result.Groups[2].Value);
+        }
+
+        /// <summary>
+        /// The one report file the job wrote into its output folder.
+        /// </summary>
+        public string Report(string folder)
+        {
+            return File.ReadAllText(Directory.GetFiles(Path.Combine(Site, "App_Data", folder), "*.html").Single());
+        }
+
+        /// <summary>
+        /// The mails with that subject that the sink got, each with its headers: all that came
+        /// within half a second after there were that many (or after ten seconds).
+        /// </summary>
+        public string[] Mails(string subject, int count)
+        {
+            for (int tries = 0; tries < 100 && Received(subject).Length < count; tries++)
+            {
+                Thread.Sleep(100);
+            }
+            Thread.Sleep(500);
+            return Received(subject);
+        }
+
+        private string[] Received(string subject)
+        {
+            lock (_mail)
+            {
+                return _mail.ToString().Split(new[] { "---------- MESSAGE FOLLOWS ----------" }, StringSplitOptions.None)
+                    .Where(m => m.Contains("\nSubject: " + subject + "\n") && m.Contains("------------ END MESSAGE ------------")).ToArray();
+            }
+        }
+
+        public new void Dispose()
+        {
+            if (!_sink.HasExited)
+            {
+                _sink.Kill();
+                _sink.WaitForExit();
+            }
+            base.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The same site with the converter in report-only mode, as the site ships.
+    /// </summary>
+    public class ReportOnlySite : WebServiceSite
+    {
+        public ReportOnlySite() : base(true)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Signs the ?user= in with the forms cookie.
+    /// </summary>
+    public class SignIn : IHttpHandler
+    {
+        public bool IsReusable
+        {
+            get { return true; }
+        }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            FormsAuthentication.SetAuthCookie(context.Request.QueryString["user"], false);
+        }
+    }
+
+    /// <summary>
+    /// One site for the collection; its tests run alone, since DataFactory.Instance (which they
+    /// point at the site) is one for the whole test run.
+    /// </summary>
+    [CollectionDefinition("WebService", DisableParallelization = true)]
+    public class WebServiceCollection : ICollectionFixture<WebServiceSite>
+    {
+    }
+}
