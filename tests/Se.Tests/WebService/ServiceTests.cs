@@ -52,6 +52,17 @@ namespace Se.Tests.WebService
         }
 
         [Fact]
+        public void MapsStayInThePluginFolderAfterARequestToTheServer()
+        {
+            // The server's data service (005) points BaseEPiUtil's folders at its own.
+            Assert.Equal(System.Net.HttpStatusCode.OK, _site.Get("sample.xml/ProcessMapImage.axd").Status);
+            Service.SaveProcessMap("after.xml", "<Diagram>3</Diagram>", true);
+
+            Assert.True(File.Exists(_site.MapPath("after.xml")));
+            Assert.Equal("<Diagram>3</Diagram>", Service.LoadProcessMap("after.xml"));
+        }
+
+        [Fact]
         public void SettingsTranslationTemplateAndLanguageComeFromTheSiteFiles()
         {
             ProcessMapConfiguration settings = new ProcessMapConfiguration(_site.MapPath(ProcessMapConfiguration.ConfigurationFileName));

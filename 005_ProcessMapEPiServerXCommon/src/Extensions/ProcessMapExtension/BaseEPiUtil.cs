@@ -454,8 +454,13 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 
 		public static string LoadProcessMap(string filename)
 		{
+			return LoadProcessMap(XMLDataPath, filename);
+		}
+
+		protected static string LoadProcessMap(string folder, string filename)
+		{
 			string result = null;
-			DirectoryInfo dirInfo = new DirectoryInfo(XMLDataPath);
+			DirectoryInfo dirInfo = new DirectoryInfo(folder);
 			FileInfo fileInfo = new FileInfo(dirInfo.FullName + "/" + filename);
 			// Comparing the parent folder stops names such as "..\x.xml" or "sub/x.xml" from
 			// reaching outside the data folder; such names and missing files give null.
@@ -470,6 +475,11 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 
 		public static string SaveProcessMap(string filename, string xmlDefinition, bool overwrite)
 		{
+			return SaveProcessMap(XMLDataPath, filename, xmlDefinition, overwrite);
+		}
+
+		protected static string SaveProcessMap(string folder, string filename, string xmlDefinition, bool overwrite)
+		{
 			// A null name or one not ending in ".xml" always becomes a new GUID name, and no
 			// existing file can then be overwritten.
 			if (filename == null || !filename.EndsWith(".xml"))
@@ -478,13 +488,13 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 				overwrite = false;
 			}
 
-			DirectoryInfo dirInfo = new DirectoryInfo(XMLDataPath);
+			DirectoryInfo dirInfo = new DirectoryInfo(folder);
 			FileInfo fileInfo = new FileInfo(dirInfo.FullName + "/" + filename);
 
 			// A name that leaves the folder, or an existing file without overwrite, is retried
 			// with a generated name; the generated name is returned to the caller.
 			if (fileInfo.DirectoryName != dirInfo.FullName || (fileInfo.Exists && !overwrite))
-				return SaveProcessMap(null, xmlDefinition, overwrite);
+				return SaveProcessMap(folder, null, xmlDefinition, overwrite);
 
 			// FileMode.Create truncates an existing file, and FileShare.None blocks other readers
 			// while it is written.

@@ -10,14 +10,18 @@ using ProcessMapEditor.Data.Configuration;
 namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
 {
 	/// <summary>
-	/// The paths, templates and settings of the plug-in. The paths are BaseEPiUtil's, which
-	/// PluginStartup sets from the first request; the settings are the editor and viewer settings of
-	/// this plug-in (ProcessMapConfiguration) and its web.config section processMapExtension.
+	/// The paths, templates and settings of the plug-in. The virtual paths are BaseEPiUtil's; the
+	/// data and template folders are the plug-in's own, which PluginStartup sets from the first
+	/// request, since the server's data service (005) points BaseEPiUtil's at its folders when both
+	/// run in one site. The settings are the editor and viewer settings of this plug-in
+	/// (ProcessMapConfiguration) and its web.config section processMapExtension.
 	/// </summary>
 	public abstract class EPiUtil : BaseEPiUtil
 	{
 		public const string ConfigurationSectionName = "se.beldavia.epiServer.extensions/processMapExtension";
 
+		private static string _xmlDataPath;
+		private static string _svgImagePath;
 		private static ProcessMapItemTemplateList _templates;
 		private static string _templatesPath;
 		private static DateTime _templatesWriteTime;
@@ -31,6 +35,28 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
 		private static NameValueCollection Settings
 		{
 			get { return ConfigurationManager.GetSection(ConfigurationSectionName) as NameValueCollection ?? new NameValueCollection(); }
+		}
+
+		public new static string XMLDataPath
+		{
+			get { return _xmlDataPath; }
+			set { _xmlDataPath = value; }
+		}
+
+		public new static string SvgImagePath
+		{
+			get { return _svgImagePath; }
+			set { _svgImagePath = value; }
+		}
+
+		public new static string LoadProcessMap(string filename)
+		{
+			return LoadProcessMap(XMLDataPath, filename);
+		}
+
+		public new static string SaveProcessMap(string filename, string xmlDefinition, bool overwrite)
+		{
+			return SaveProcessMap(XMLDataPath, filename, xmlDefinition, overwrite);
 		}
 
 		/// <summary>
