@@ -41,6 +41,7 @@ namespace ProcessMapEditor
 
         private ProcessMap _processMap;
         private bool _isChanged;
+        private bool _isMapLoaded;
         private bool _isLoadingProperties;
 
         /// <summary>
@@ -154,7 +155,7 @@ namespace ProcessMapEditor
                 xmlData = DataFactory.Instance.ProcessMapService.LoadProcessMap(ProcessMapOriginalFilename);
             }
             ctrlFlowChart.ClearAll();
-            _processMap.LoadMap(xmlData);
+            _isMapLoaded = _processMap.LoadMap(xmlData);
             ctrlFlowChart.Dirty = false;
             _isChanged = false;
             lblLoading.Visible = false;
@@ -162,14 +163,14 @@ namespace ProcessMapEditor
         }
 
         /// <summary>
-        /// TRUE when the map cannot be edited as it is: its page cannot be read, or the map has no
-        /// file to be saved to.
+        /// TRUE when the map cannot be edited as it is: its page cannot be read, the map has no
+        /// file to be saved to, or it was not loaded (an old map the settings do not convert).
         /// </summary>
         public bool CheckStatus()
         {
             string xmlDefinition = new ProcessMapUtil().ProcessMapLoad_EPiServer(StartPageId, StartWorkPageId > 0 ? StartWorkPageId : -1);
             string filename = ProcessMapNewFilename != null && ProcessMapNewFilename.Length > 0 ? ProcessMapNewFilename : ProcessMapOriginalFilename;
-            return xmlDefinition == null || xmlDefinition.Length == 0 || filename == null || filename.Length == 0;
+            return xmlDefinition == null || xmlDefinition.Length == 0 || filename == null || filename.Length == 0 || !_isMapLoaded;
         }
 
         #endregion
@@ -204,6 +205,7 @@ namespace ProcessMapEditor
             btnRotate.Text = "R";
             btnBackgroundColor.ColorPickerToolbarButtonType = ColorPickerToolbarButtonTypes.Background;
             btnTextColor.ColorPickerToolbarButtonType = ColorPickerToolbarButtonTypes.Text;
+            btnBackgroundColor.Text = "B";
             btnTextColor.Text = "A";
             ctrlToolBar.ButtonClick += new ToolBarButtonClickEventHandler(ctrlToolBar_ButtonClick);
             ctrlFlowChart.Dock = DockStyle.Fill;

@@ -3,9 +3,7 @@ namespace MindFusion.Drawing {
     using System.Drawing;
 
     public abstract class Brush {
-        /// <summary>
-        /// Creates a GDI+ brush that paints this brush over the given bounds. The caller disposes it.
-        /// </summary>
+        /// <summary>Creates a GDI+ brush that paints this brush over the given bounds. The caller disposes it.</summary>
         public abstract System.Drawing.Brush CreateGdiBrush(RectangleF bounds);
     }
 }

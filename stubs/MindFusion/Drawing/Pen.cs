@@ -7,9 +7,7 @@ namespace MindFusion.Drawing {
         public Pen(Color color) : this(color, 0) {
         }
 
-        /// <summary>
-        /// A width of 0 draws the thinnest line the device can show.
-        /// </summary>
+        /// <summary>A width of 0 draws the thinnest line the device can show.</summary>
         public Pen(Color color, float width) {
             Color = color;
             Width = width;
@@ -22,9 +20,7 @@ namespace MindFusion.Drawing {
 
         public DashStyle DashStyle { get; set; }
 
-        /// <summary>
-        /// Creates the GDI+ pen for this pen. The caller disposes it.
-        /// </summary>
+        /// <summary>Creates the GDI+ pen for this pen. The caller disposes it.</summary>
         public System.Drawing.Pen CreateGdiPen() {
             System.Drawing.Pen pen = new System.Drawing.Pen(Color, Width);
             pen.DashStyle = DashStyle;

@@ -1,8 +1,10 @@
 // Stand-in for the MindFusion diagram component (old FlowChart API): a link between two nodes, drawn through its control points with a head at each end.
 namespace MindFusion.Diagramming.WinForms {
     using System;
+    using System.Collections.Generic;
     using System.Drawing;
     using System.Drawing.Drawing2D;
+    using System.Linq;
 
     public class Arrow : ChartObject {
         private readonly PointCollection _points = new PointCollection();
@@ -25,22 +27,9 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>Copies the look, text, tag and control points of an arrow and connects the copy to the given nodes.</summary>
         public Arrow(Arrow source, Node origin, Node destination) {
-            Visible = source.Visible;
-            Tag = source.Tag;
-            _style = source._style;
-            AutoRoute = source.AutoRoute;
-            ArrowHead = source.ArrowHead;
-            ArrowBase = source.ArrowBase;
-            ArrowHeadSize = source.ArrowHeadSize;
-            ArrowBaseSize = source.ArrowBaseSize;
-            PenWidth = source.PenWidth;
-            PenColor = source.PenColor;
-            FillColor = source.FillColor;
+            CopyProperties(source);
             HeadPen = new MindFusion.Drawing.Pen(source.HeadPen.Color, source.HeadPen.Width) { DashStyle = source.HeadPen.DashStyle };
-            _text = source._text;
-            Font = source.Font;
-            TextColor = source.TextColor;
-            TextStyle = source.TextStyle;
+            _points.Clear();
             _points.AddRange(source._points);
             Connect(origin, source._orgnAnchor, destination, source._destAnchor);
         }
@@ -86,17 +75,11 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>Stored only: arrows are not routed around obstacles.</summary>
         public bool AutoRoute { get; set; }
-
         public ArrowHead ArrowHead { get; set; }
-
         public ArrowHead ArrowBase { get; set; }
-
         public float ArrowHeadSize { get; set; }
-
         public float ArrowBaseSize { get; set; }
-
         public float PenWidth { get; set; }
-
         public Color PenColor { get; set; }
 
         /// <summary>Fills the closed heads.</summary>
@@ -114,9 +97,7 @@ namespace MindFusion.Diagramming.WinForms {
         }
 
         public Font Font { get; set; }
-
         public Color TextColor { get; set; }
-
         public ArrowTextStyle TextStyle { get; set; }
 
         /// <summary>Takes the control points as they are now, moving only the two ends onto their nodes.</summary>
@@ -222,75 +203,52 @@ namespace MindFusion.Diagramming.WinForms {
         }
 
         /// <summary>
-        /// Adds a head of size 1 with its tip at the origin, the arrow coming from the negative x side.
-        /// Returns whether the head is filled.
+        /// The heads of size 1 as polygons (x, y pairs) with the tip at the origin, the arrow coming from the
+        /// negative x side. The heads in OpenHeads are stroked open; the others are closed and filled.
         /// </summary>
-        private static bool HeadShape(GraphicsPath p, ArrowHead head) {
-            switch (head) {
-                case ArrowHead.Arrow:
-                    Lines(p, false, -1, -0.5f, 0, 0, -1, 0.5f);
-                    return false;
-                case ArrowHead.Triangle:
-                    Lines(p, true, 0, 0, -1, -0.5f, -1, 0.5f);
-                    return true;
-                case ArrowHead.Pointer:
-                    Lines(p, true, 0, 0, -1, -0.5f, -0.7f, 0, -1, 0.5f);
-                    return true;
-                case ArrowHead.DoubleArrow:
-                    Lines(p, true, 0, 0, -0.5f, -0.4f, -0.5f, 0.4f);
-                    Lines(p, true, -0.5f, 0, -1, -0.4f, -1, 0.4f);
-                    return true;
-                case ArrowHead.BowArrow:
-                    Lines(p, true, 0, 0, -1, -0.6f, -0.4f, 0, -1, 0.6f);
-                    return true;
-                case ArrowHead.Quill:
-                    Lines(p, true, 0, 0, -0.4f, -0.5f, -1, -0.5f, -0.6f, 0, -1, 0.5f, -0.4f, 0.5f);
-                    return true;
-                case ArrowHead.Circle:
-                    p.AddEllipse(-1, -0.5f, 1, 1);
-                    return true;
-                case ArrowHead.Rhombus:
-                    Lines(p, true, 0, 0, -0.5f, -0.4f, -1, 0, -0.5f, 0.4f);
-                    return true;
-                case ArrowHead.Tetragon:
-                    Lines(p, true, 0, -0.5f, -1, -0.5f, -1, 0.5f, 0, 0.5f);
-                    return true;
-                case ArrowHead.Pentagon:
-                    Lines(p, true, 0, 0, -0.4f, -0.5f, -1, -0.5f, -1, 0.5f, -0.4f, 0.5f);
-                    return true;
-                case ArrowHead.Reversed:
-                    Lines(p, false, 0, -0.5f, -1, 0, 0, 0.5f);
-                    return false;
-                case ArrowHead.ReversedTriangle:
-                    Lines(p, true, -1, 0, 0, -0.5f, 0, 0.5f);
-                    return true;
-                case ArrowHead.ReversedWithCircle:
-                    Lines(p, false, 0, -0.5f, -1, 0, 0, 0.5f);
-                    p.AddEllipse(-1.6f, -0.3f, 0.6f, 0.6f);
-                    return false;
-                case ArrowHead.ReversedWithLine:
-                    Lines(p, false, 0, -0.5f, -1, 0, 0, 0.5f);
-                    Lines(p, false, -1.2f, -0.5f, -1.2f, 0.5f);
-                    return false;
-                case ArrowHead.Slash:
-                    Lines(p, false, -0.2f, 0.5f, -0.8f, -0.5f);
-                    return false;
-                default:
-                    Lines(p, false, -0.2f, -0.5f, -0.8f, 0.5f);
-                    return false;
-            }
-        }
+        private static readonly Dictionary<ArrowHead, float[][]> Heads = new Dictionary<ArrowHead, float[][]> {
+            { ArrowHead.Arrow, new[] { new[] { -1, -0.5f, 0, 0, -1, 0.5f } } },
+            { ArrowHead.Triangle, new[] { new[] { 0, 0, -1, -0.5f, -1, 0.5f } } },
+            { ArrowHead.Pointer, new[] { new[] { 0, 0, -1, -0.5f, -0.7f, 0, -1, 0.5f } } },
+            { ArrowHead.DoubleArrow, new[] { new[] { 0, 0, -0.5f, -0.4f, -0.5f, 0.4f }, new[] { -0.5f, 0, -1, -0.4f, -1, 0.4f } } },
+            { ArrowHead.BowArrow, new[] { new[] { 0, 0, -1, -0.6f, -0.4f, 0, -1, 0.6f } } },
+            { ArrowHead.Quill, new[] { new[] { 0, 0, -0.4f, -0.5f, -1, -0.5f, -0.6f, 0, -1, 0.5f, -0.4f, 0.5f } } },
+            { ArrowHead.Circle, new float[0][] },
+            { ArrowHead.Rhombus, new[] { new[] { 0, 0, -0.5f, -0.4f, -1, 0, -0.5f, 0.4f } } },
+            { ArrowHead.Tetragon, new[] { new[] { 0, -0.5f, -1, -0.5f, -1, 0.5f, 0, 0.5f } } },
+            { ArrowHead.Pentagon, new[] { new[] { 0, 0, -0.4f, -0.5f, -1, -0.5f, -1, 0.5f, -0.4f, 0.5f } } },
+            { ArrowHead.Reversed, new[] { new[] { 0, -0.5f, -1, 0, 0, 0.5f } } },
+            { ArrowHead.ReversedTriangle, new[] { new[] { -1, 0, 0, -0.5f, 0, 0.5f } } },
+            { ArrowHead.ReversedWithCircle, new[] { new[] { 0, -0.5f, -1, 0, 0, 0.5f } } },
+            { ArrowHead.ReversedWithLine, new[] { new[] { 0, -0.5f, -1, 0, 0, 0.5f }, new[] { -1.2f, -0.5f, -1.2f, 0.5f } } },
+            { ArrowHead.Slash, new[] { new[] { -0.2f, 0.5f, -0.8f, -0.5f } } },
+            { ArrowHead.BackSlash, new[] { new[] { -0.2f, -0.5f, -0.8f, 0.5f } } }
+        };
 
-        private static void Lines(GraphicsPath path, bool closed, params float[] xy) {
-            PointF[] pts = new PointF[xy.Length / 2];
-            for (int i = 0; i < pts.Length; i++) {
-                pts[i] = new PointF(xy[2 * i], xy[2 * i + 1]);
+        private static readonly ArrowHead[] OpenHeads = {
+            ArrowHead.Arrow, ArrowHead.Reversed, ArrowHead.ReversedWithCircle, ArrowHead.ReversedWithLine, ArrowHead.Slash, ArrowHead.BackSlash
+        };
+
+        /// <summary>Adds a head of size 1 to the path and returns whether it is filled.</summary>
+        private static bool HeadShape(GraphicsPath path, ArrowHead head) {
+            bool closed = !OpenHeads.Contains(head);
+            foreach (float[] xy in Heads[head]) {
+                PointF[] pts = new PointF[xy.Length / 2];
+                for (int i = 0; i < pts.Length; i++) {
+                    pts[i] = new PointF(xy[2 * i], xy[2 * i + 1]);
+                }
+                path.StartFigure();
+                path.AddLines(pts);
+                if (closed) {
+                    path.CloseFigure();
+                }
             }
-            path.StartFigure();
-            path.AddLines(pts);
-            if (closed) {
-                path.CloseFigure();
+            if (head == ArrowHead.Circle) {
+                path.AddEllipse(-1, -0.5f, 1, 1);
+            } else if (head == ArrowHead.ReversedWithCircle) {
+                path.AddEllipse(-1.6f, -0.3f, 0.6f, 0.6f);
             }
+            return closed;
         }
 
         /// <summary>Centre and Rotated use the middle segment, OverLongestSegment the longest; both of the latter turn the text along it.</summary>
@@ -338,14 +296,7 @@ namespace MindFusion.Diagramming.WinForms {
         }
 
         internal override RectangleF GetBounds() {
-            float l = float.MaxValue, t = float.MaxValue, r = float.MinValue, b = float.MinValue;
-            foreach (PointF p in _points) {
-                l = Math.Min(l, p.X);
-                t = Math.Min(t, p.Y);
-                r = Math.Max(r, p.X);
-                b = Math.Max(b, p.Y);
-            }
-            RectangleF bounds = RectangleF.FromLTRB(l, t, r, b);
+            RectangleF bounds = BoundsOf(_points);
             float head = Math.Max(ArrowHeadSize, ArrowBaseSize) / 2;
             bounds.Inflate(head, head);
             return bounds;

@@ -31,40 +31,8 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>Copies the look, text, tag and bounds of a box. The copy is on no chart and in no group.</summary>
         public Box(Box source) {
-            BoundingRect = source.BoundingRect;
-            RotationAngle = source.RotationAngle;
-            Obstacle = source.Obstacle;
-            Locked = source.Locked;
-            AnchorPattern = source.AnchorPattern;
-            Visible = source.Visible;
-            Tag = source.Tag;
-            Style = source.Style;
-            Shape = source.Shape;
-            _text = source._text;
-            Font = source.Font;
-            TextColor = source.TextColor;
+            CopyProperties(source);
             TextFormat = (StringFormat)source.TextFormat.Clone();
-            _fillColor = source._fillColor;
-            _brush = source._brush;
-            FrameColor = source.FrameColor;
-            PenWidth = source.PenWidth;
-            PenDashStyle = source.PenDashStyle;
-            ShadowColor = source.ShadowColor;
-            ShadowOffsetX = source.ShadowOffsetX;
-            ShadowOffsetY = source.ShadowOffsetY;
-            Transparent = source.Transparent;
-            RotateContents = source.RotateContents;
-            PolyTextLayout = source.PolyTextLayout;
-            HandlesStyle = source.HandlesStyle;
-            EnabledHandles = source.EnabledHandles;
-            HyperLink = source.HyperLink;
-            ToolTip = source.ToolTip;
-            Image = source.Image;
-            ImageAlign = source.ImageAlign;
-            Expanded = source.Expanded;
-            Printable = source.Printable;
-            ShapeOrientation = source.ShapeOrientation;
-            Weight = source.Weight;
         }
 
         public BoxStyle Style { get; set; }
@@ -81,9 +49,7 @@ namespace MindFusion.Diagramming.WinForms {
         }
 
         public Font Font { get; set; }
-
         public Color TextColor { get; set; }
-
         public StringFormat TextFormat { get; set; }
 
         /// <summary>Setting it replaces the brush with this colour.</summary>
@@ -109,9 +75,7 @@ namespace MindFusion.Diagramming.WinForms {
         }
 
         public Color FrameColor { get; set; }
-
         public float PenWidth { get; set; }
-
         public DashStyle PenDashStyle { get; set; }
 
         /// <summary>The frame pen, made of FrameColor, PenWidth and PenDashStyle; setting it sets those three.</summary>
@@ -126,9 +90,7 @@ namespace MindFusion.Diagramming.WinForms {
         }
 
         public Color ShadowColor { get; set; }
-
         public float ShadowOffsetX { get; set; }
-
         public float ShadowOffsetY { get; set; }
 
         /// <summary>A transparent box draws neither fill nor frame, only its text.</summary>
@@ -136,28 +98,18 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>When true the text turns with the box.</summary>
         public bool RotateContents { get; set; }
-
         public bool PolyTextLayout { get; set; }
-
         public HandlesStyle HandlesStyle { get; set; }
-
         public Handles EnabledHandles { get; set; }
 
         /// <summary>The link HtmlBuilder puts in the image map.</summary>
         public string HyperLink { get; set; }
-
         public string ToolTip { get; set; }
-
         public Image Image { get; set; }
-
         public ImageAlign ImageAlign { get; set; }
-
         public bool Expanded { get; set; }
-
         public bool Printable { get; set; }
-
         public float ShapeOrientation { get; set; }
-
         public float Weight { get; set; }
 
         internal override void Draw(Graphics g) {

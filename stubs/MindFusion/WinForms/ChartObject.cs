@@ -1,7 +1,11 @@
 // Stand-in for the MindFusion diagram component (old FlowChart API): base of the items a FlowChart holds.
 namespace MindFusion.Diagramming.WinForms {
+    using System;
+    using System.Collections.Generic;
     using System.Drawing;
     using System.Drawing.Drawing2D;
+    using System.Linq;
+    using System.Reflection;
 
     public abstract class ChartObject {
         /// <summary>The chart the item was added to; null until FlowChart.Add.</summary>
@@ -18,9 +22,7 @@ namespace MindFusion.Diagramming.WinForms {
             }
         }
 
-        /// <summary>
-        /// The position in the chart's drawing order, 0 being drawn first. -1 while the item is in no chart.
-        /// </summary>
+        /// <summary>The position in the chart's drawing order, 0 being drawn first. -1 while the item is in no chart.</summary>
         public int ZIndex {
             get { return chart == null ? -1 : chart.ZOrder.IndexOf(this); }
             set {
@@ -40,6 +42,22 @@ namespace MindFusion.Diagramming.WinForms {
 
         internal bool Selected {
             get { return chart != null && chart.Selection.Objects.Contains(this); }
+        }
+
+        /// <summary>The public properties that can be read and set, base class ones last.</summary>
+        internal static IEnumerable<PropertyInfo> SettableProperties(Type type) {
+            return type.GetProperties().Where(p => p.CanRead && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0);
+        }
+
+        /// <summary>Copies every public read/write property of an item of the same type (the chart position is kept apart).</summary>
+        internal void CopyProperties(ChartObject source) {
+            foreach (PropertyInfo property in SettableProperties(GetType())) {
+                property.SetValue(this, property.GetValue(source, null), null);
+            }
+        }
+
+        internal static RectangleF BoundsOf(IEnumerable<PointF> points) {
+            return RectangleF.FromLTRB(points.Min(p => p.X), points.Min(p => p.Y), points.Max(p => p.X), points.Max(p => p.Y));
         }
 
         internal void Invalidate() {

@@ -17,7 +17,6 @@ namespace MindFusion.Diagramming.WinForms {
     public partial class FlowChart : ScrollableControl {
         private readonly List<ChartObject> _zOrder = new List<ChartObject>();
         private readonly List<Box> _boxes = new List<Box>();
-        private readonly List<Table> _tables = new List<Table>();
         private readonly List<Arrow> _arrows = new List<Arrow>();
         private readonly List<Group> _groups = new List<Group>();
         private readonly Selection _selection;
@@ -62,41 +61,26 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>Whether the document grows to take in items outside DocExtents, when drawn or exported.</summary>
         public AutoSize AutoSizeDoc { get; set; }
-
         public CustomDraw BoxCustomDraw { get; set; }
-
         public SmoothingMode AntiAlias { get; set; }
 
         /// <summary>None keeps new boxes without shadow offsets; a box draws a shadow when it has an offset and a visible ShadowColor.</summary>
         public ShadowsStyle ShadowsStyle { get; set; }
-
         public float ShadowOffsetX { get; set; }
-
         public float ShadowOffsetY { get; set; }
-
         public bool ShowGrid { get; set; }
 
         /// <summary>Nodes moved with the mouse land on the grid.</summary>
         public bool AlignToGrid { get; set; }
-
         public float GridSizeX { get; set; }
-
         public float GridSizeY { get; set; }
-
         public GridStyle GridStyle { get; set; }
-
         public Color GridColor { get; set; }
-
         public bool Dirty { get; set; }
-
         public bool SelectAfterCreate { get; set; }
-
         public BehaviorType Behavior { get; set; }
-
         public HandlesStyle BoxHandlesStyle { get; set; }
-
         public HandlesStyle ArrowHandlesStyle { get; set; }
-
         public ShowAnchors ShowAnchors { get; set; }
 
         /// <summary>Arrows drawn with the mouse end at the nearest anchor point.</summary>
@@ -104,36 +88,22 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>Defaults for new boxes and arrows.</summary>
         public Color BoxFrameColor { get; set; }
-
         public Color ArrowColor { get; set; }
-
         public Color ArrowFillColor { get; set; }
-
         public float ArrowHeadSize { get; set; }
-
         public float ArrowBaseSize { get; set; }
 
         // The settings below are stored only.
         public Color ActiveMnpColor { get; set; }
-
         public float ArrowIntermSize { get; set; }
-
         public ArrowCrossings ArrowCrossings { get; set; }
-
         public bool AllowSplitArrows { get; set; }
-
         public bool AllowUnanchoredArrows { get; set; }
-
         public bool AllowUnconnectedArrows { get; set; }
-
         public bool ArrowsSnapToBorders { get; set; }
-
         public bool SelectionOnTop { get; set; }
-
         public bool AllowInplaceEdit { get; set; }
-
         public Type DefaultControlType { get; set; }
-
         public RestrictToDoc RestrObjsToDoc { get; set; }
 
         public RoutingOptions RoutingOptions {
@@ -155,10 +125,6 @@ namespace MindFusion.Diagramming.WinForms {
 
         public ReadOnlyCollection<Arrow> Arrows {
             get { return _arrows.AsReadOnly(); }
-        }
-
-        internal List<Table> Tables {
-            get { return _tables; }
         }
 
         internal List<Group> Groups {
@@ -186,8 +152,6 @@ namespace MindFusion.Diagramming.WinForms {
             _zOrder.Add(item);
             if (item is Box) {
                 _boxes.Add((Box)item);
-            } else if (item is Table) {
-                _tables.Add((Table)item);
             } else if (item is Arrow) {
                 _arrows.Add((Arrow)item);
                 if (((Arrow)item).ControlPoints.Count < 2) {
@@ -242,7 +206,6 @@ namespace MindFusion.Diagramming.WinForms {
             Node node = item as Node;
             if (node != null) {
                 _boxes.Remove(item as Box);
-                _tables.Remove(item as Table);
                 foreach (Arrow arrow in _arrows.Where(a => a.Origin == node || a.Destination == node).ToArray()) {
                     DeleteObject(arrow);
                 }
@@ -271,7 +234,6 @@ namespace MindFusion.Diagramming.WinForms {
             }
             _zOrder.Clear();
             _boxes.Clear();
-            _tables.Clear();
             _arrows.Clear();
             _groups.Clear();
             _selection.Objects.Clear();
@@ -310,18 +272,8 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>Pixels per unit at the given resolution; World and Display count as pixels.</summary>
         internal static float PixelsPer(GraphicsUnit unit, float dpi) {
-            switch (unit) {
-                case GraphicsUnit.Millimeter:
-                    return dpi / 25.4f;
-                case GraphicsUnit.Inch:
-                    return dpi;
-                case GraphicsUnit.Point:
-                    return dpi / 72;
-                case GraphicsUnit.Document:
-                    return dpi / 300;
-                default:
-                    return 1;
-            }
+            return unit == GraphicsUnit.Millimeter ? dpi / 25.4f : unit == GraphicsUnit.Inch ? dpi : unit == GraphicsUnit.Point ? dpi / 72
+                : unit == GraphicsUnit.Document ? dpi / 300 : 1;
         }
 
         /// <summary>The area the visible items cover, or an empty rectangle when there is none.</summary>

@@ -24,7 +24,6 @@ namespace MindFusion.Diagramming.WinForms {
         }
 
         public Node MainObject { get; private set; }
-
         public object Tag { get; set; }
 
         /// <summary>When true, deleting the main node deletes the attached nodes too.</summary>

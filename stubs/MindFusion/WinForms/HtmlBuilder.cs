@@ -26,11 +26,10 @@ namespace MindFusion.Diagramming.WinForms {
                 if (!box.Visible || string.IsNullOrEmpty(box.HyperLink)) {
                     continue;
                 }
-                RectangleF r = box.BoundingRect;
-                PointF[] corners = box.RotationAngle == 0
-                    ? new[] { r.Location, new PointF(r.Right, r.Bottom) }
-                    : new[] { r.Location, new PointF(r.Right, r.Top), new PointF(r.Right, r.Bottom), new PointF(r.Left, r.Bottom) }
-                        .Select(p => box.Rotate(p, 1)).ToArray();
+                PointF[] corners = box.Corners();
+                if (box.RotationAngle == 0) {
+                    corners = new[] { corners[0], corners[2] };
+                }
                 string coords = string.Join(",", corners.Select(p =>
                     ((int)Math.Round((p.X - doc.X) * ppu)).ToString(CultureInfo.InvariantCulture) + "," +
                     ((int)Math.Round((p.Y - doc.Y) * ppu)).ToString(CultureInfo.InvariantCulture)));

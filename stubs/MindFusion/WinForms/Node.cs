@@ -3,14 +3,13 @@ namespace MindFusion.Diagramming.WinForms {
     using System;
     using System.Drawing;
     using System.Drawing.Drawing2D;
+    using System.Linq;
 
     public abstract class Node : ChartObject {
         private RectangleF _bounds;
         private float _rotationAngle;
 
-        /// <summary>
-        /// Setting it moves the items attached to the node's group and the ends of its arrows along.
-        /// </summary>
+        /// <summary>Setting it moves the items attached to the node's group and the ends of its arrows along.</summary>
         public RectangleF BoundingRect {
             get { return _bounds; }
             set {
@@ -41,7 +40,6 @@ namespace MindFusion.Diagramming.WinForms {
 
         /// <summary>A locked node is not moved with the mouse.</summary>
         public bool Locked { get; set; }
-
         public AnchorPattern AnchorPattern { get; set; }
 
         /// <summary>The group whose main object this node is.</summary>
@@ -148,19 +146,16 @@ namespace MindFusion.Diagramming.WinForms {
             return r.Contains(Rotate(point, -1));
         }
 
-        internal override RectangleF GetBounds() {
+        /// <summary>The corners of the bounds, turned with the node, clockwise from the top left.</summary>
+        internal PointF[] Corners() {
             PointF[] corners = {
-                Rotate(_bounds.Location, 1), Rotate(new PointF(_bounds.Right, _bounds.Top), 1),
-                Rotate(new PointF(_bounds.Right, _bounds.Bottom), 1), Rotate(new PointF(_bounds.Left, _bounds.Bottom), 1)
+                _bounds.Location, new PointF(_bounds.Right, _bounds.Top), new PointF(_bounds.Right, _bounds.Bottom), new PointF(_bounds.Left, _bounds.Bottom)
             };
-            float l = float.MaxValue, t = float.MaxValue, r = float.MinValue, b = float.MinValue;
-            foreach (PointF p in corners) {
-                l = Math.Min(l, p.X);
-                t = Math.Min(t, p.Y);
-                r = Math.Max(r, p.X);
-                b = Math.Max(b, p.Y);
-            }
-            return RectangleF.FromLTRB(l, t, r, b);
+            return corners.Select(p => Rotate(p, 1)).ToArray();
+        }
+
+        internal override RectangleF GetBounds() {
+            return BoundsOf(Corners());
         }
 
         internal void DrawAnchors(Graphics g, float size) {

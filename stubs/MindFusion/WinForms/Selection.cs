@@ -11,9 +11,7 @@ namespace MindFusion.Diagramming.WinForms {
             AllowMultiSel = true;
         }
 
-        /// <summary>
-        /// When false, a mouse click selects one item only. Items added in code are always kept.
-        /// </summary>
+        /// <summary>When false, a mouse click selects one item only. Items added in code are always kept.</summary>
         public bool AllowMultiSel { get; set; }
 
         public ChartObjectCollection Objects {

@@ -1,28 +1,14 @@
-// Stand-in for the MindFusion diagram component (old FlowChart API): a table node, drawn as a framed rectangle.
+// Stand-in for the MindFusion diagram component (old FlowChart API): a table node, drawn as a framed rectangle (callers only copy tables; they are not saved to XML).
 namespace MindFusion.Diagramming.WinForms {
     using System.Drawing;
 
     public class Table : Node {
-        public Table(FlowChart flowChart) {
-            FillColor = Color.White;
-            FrameColor = flowChart.BoxFrameColor;
-        }
-
         /// <summary>Copies the bounds, look and tag of a table. The copy is on no chart.</summary>
         public Table(Table source) {
-            BoundingRect = source.BoundingRect;
-            RotationAngle = source.RotationAngle;
-            Obstacle = source.Obstacle;
-            Locked = source.Locked;
-            AnchorPattern = source.AnchorPattern;
-            Visible = source.Visible;
-            Tag = source.Tag;
-            FillColor = source.FillColor;
-            FrameColor = source.FrameColor;
+            CopyProperties(source);
         }
 
         public Color FillColor { get; set; }
-
         public Color FrameColor { get; set; }
 
         internal override void Draw(Graphics g) {

@@ -55,11 +55,6 @@ namespace MindFusion.Diagramming.Xml {
             P<Box>("Weight", b => Number(b.Weight), (b, s) => b.Weight = ParseNumber(s))
         };
 
-        internal static readonly Property<Table>[] TableProperties = {
-            P<Table>("FillColor", t => ColorText(t.FillColor), (t, s) => t.FillColor = ParseColor(s)),
-            P<Table>("FrameColor", t => ColorText(t.FrameColor), (t, s) => t.FrameColor = ParseColor(s))
-        };
-
         /// <summary>Style comes first: setting it lays out new control points, which the reader then replaces.</summary>
         internal static readonly Property<Arrow>[] ArrowProperties = {
             P<Arrow>("Style", a => a.Style.ToString(), (a, s) => a.Style = Parse<ArrowStyle>(s)),

@@ -56,13 +56,6 @@ namespace MindFusion.Diagramming.Xml {
                 }
                 AddItem(box, e, nodes, zOrder);
             }
-            foreach (XmlElement e in Items(root, "Tables", "Table")) {
-                Table table = new Table(_chart);
-                ReadProperties(e, table, XmlFormat.NodeProperties);
-                ReadProperties(e, table, XmlFormat.TableProperties);
-                table.AnchorPattern = ReadAnchors(e["Anchors"]);
-                AddItem(table, e, nodes, zOrder);
-            }
             foreach (XmlElement e in Items(root, "Arrows", "Arrow")) {
                 Arrow arrow = new Arrow(_chart);
                 ReadProperties(e, arrow, XmlFormat.ArrowProperties);

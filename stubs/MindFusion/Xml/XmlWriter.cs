@@ -8,7 +8,7 @@ namespace MindFusion.Diagramming.Xml {
     using MindFusion.Diagramming.WinForms;
 
     /// <summary>
-    /// Boxes are numbered by their order in FlowChart.Boxes (Box/@Id), tables after them; arrows and groups
+    /// Boxes are numbered by their order in FlowChart.Boxes (Box/@Id); arrows and groups
     /// refer to nodes by those numbers.
     /// </summary>
     public class XmlWriter {
@@ -29,7 +29,7 @@ namespace MindFusion.Diagramming.Xml {
         /// <summary>Writes the diagram and flushes the writer.</summary>
         public void Write(System.Xml.XmlWriter writer) {
             Dictionary<Node, int> ids = new Dictionary<Node, int>();
-            foreach (Node node in _chart.Boxes.Cast<Node>().Concat(_chart.Tables)) {
+            foreach (Node node in _chart.Boxes) {
                 ids[node] = ids.Count;
             }
             if (_options.WriteXMLDecl) {
@@ -59,16 +59,6 @@ namespace MindFusion.Diagramming.Xml {
                     }
                 }
                 EndItem(writer, box, box.Tag);
-            }
-            writer.WriteEndElement();
-
-            writer.WriteStartElement("Tables");
-            foreach (Table table in _chart.Tables) {
-                StartItem(writer, "Table", table, ids[table]);
-                WriteProperties(writer, table, XmlFormat.NodeProperties);
-                WriteProperties(writer, table, XmlFormat.TableProperties);
-                WriteAnchors(writer, table.AnchorPattern);
-                EndItem(writer, table, table.Tag);
             }
             writer.WriteEndElement();
 
