@@ -11,7 +11,6 @@ namespace MindFusion.Diagramming.WinForms {
         private Node _origin, _destination;
         private int _orgnAnchor = -1, _destAnchor = -1;
         private ArrowStyle _style;
-        private string _text = "";
 
         /// <summary>Makes an arrow with the chart's defaults; FlowChart.CreateArrow and the XML reader connect it.</summary>
         internal Arrow(FlowChart flowChart) {
@@ -88,16 +87,6 @@ namespace MindFusion.Diagramming.WinForms {
         /// <summary>Outlines the heads.</summary>
         public MindFusion.Drawing.Pen HeadPen { get; set; }
 
-        public string Text {
-            get { return _text; }
-            set {
-                _text = value ?? "";
-                Invalidate();
-            }
-        }
-
-        public Font Font { get; set; }
-        public Color TextColor { get; set; }
         public ArrowTextStyle TextStyle { get; set; }
 
         /// <summary>Takes the control points as they are now, moving only the two ends onto their nodes.</summary>
@@ -175,7 +164,7 @@ namespace MindFusion.Diagramming.WinForms {
             }
             DrawHead(g, ArrowHead, pts[n - 1], pts[n - 2], ArrowHeadSize);
             DrawHead(g, ArrowBase, pts[0], pts[1], ArrowBaseSize);
-            if (_text.Length > 0 && TextColor.A > 0) {
+            if (Text.Length > 0 && TextColor.A > 0) {
                 DrawText(g, pts);
             }
         }
@@ -273,7 +262,7 @@ namespace MindFusion.Diagramming.WinForms {
             g.TranslateTransform((a.X + b.X) / 2, (a.Y + b.Y) / 2);
             g.RotateTransform(angle);
             using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Far }) {
-                DrawText(g, _text, Font, TextColor, new RectangleF(-500, -500, 1000, 500), format);
+                DrawText(g, Text, Font, TextColor, new RectangleF(-500, -500, 1000, 500), format);
             }
             g.Restore(state);
         }

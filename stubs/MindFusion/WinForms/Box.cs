@@ -9,7 +9,6 @@ namespace MindFusion.Diagramming.WinForms {
 
         private MindFusion.Drawing.Brush _brush;
         private Color _fillColor = Color.White;
-        private string _text = "";
 
         /// <summary>Makes a box with the chart's defaults. FlowChart.Add puts it on the chart.</summary>
         public Box(FlowChart flowChart) {
@@ -40,16 +39,6 @@ namespace MindFusion.Diagramming.WinForms {
         /// <summary>The outline drawn when Style is Custom.</summary>
         public ShapeTemplate Shape { get; set; }
 
-        public string Text {
-            get { return _text; }
-            set {
-                _text = value ?? "";
-                Invalidate();
-            }
-        }
-
-        public Font Font { get; set; }
-        public Color TextColor { get; set; }
         public StringFormat TextFormat { get; set; }
 
         /// <summary>Setting it replaces the brush with this colour.</summary>
@@ -154,7 +143,7 @@ namespace MindFusion.Diagramming.WinForms {
                     }
                 }
             }
-            if (_text.Length > 0 && TextColor.A > 0) {
+            if (Text.Length > 0 && TextColor.A > 0) {
                 if (!RotateContents) {
                     g.Restore(state);
                     state = g.Save();
@@ -165,7 +154,7 @@ namespace MindFusion.Diagramming.WinForms {
                         textRect = area.GetBounds();
                     }
                 }
-                DrawText(g, _text, Font, TextColor, textRect, TextFormat);
+                DrawText(g, Text, Font, TextColor, textRect, TextFormat);
             }
             g.Restore(state);
         }

@@ -11,8 +11,20 @@ namespace MindFusion.Diagramming.WinForms {
         /// <summary>The chart the item was added to; null until FlowChart.Add.</summary>
         internal FlowChart chart;
         private bool _visible = true;
+        private string _text = "";
 
         public object Tag { get; set; }
+
+        public string Text {
+            get { return _text; }
+            set {
+                _text = value ?? "";
+                Invalidate();
+            }
+        }
+
+        public Font Font { get; set; }
+        public Color TextColor { get; set; }
 
         public bool Visible {
             get { return _visible; }
