@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using Se.Tests.Server;
 using Xunit;
@@ -22,6 +23,9 @@ namespace Se.Tests.Cms
             Assert.Contains("The assembly is missing license information.", html);
             Assert.DoesNotContain("ProcessMap_published/12", html);
             Assert.DoesNotContain("<map", html);
+            Assert.Contains("The assembly is missing license information.", _site.GetText("Templates/ProcessMapPage.aspx?id=12&epslanguage=sv"));
+            // Without a licence no map image or image map is written either.
+            Assert.Empty(Directory.GetFiles(Path.Combine(_site.Site, Forms.Extension, "ProcessMapData", "ProcessMap_published"), "12*"));
         }
 
         [Fact]

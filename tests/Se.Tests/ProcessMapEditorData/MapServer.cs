@@ -9,6 +9,7 @@ using System.Xml.Serialization;
 using ProcessMapEditor.Data;
 using ProcessMapEditor.Data.Configuration;
 using ProcessMapEditor.Data.V2.Conversion;
+using Se.Tests.Server;
 using Xunit;
 
 namespace Se.Tests.ProcessMapEditorData
@@ -69,7 +70,7 @@ namespace Se.Tests.ProcessMapEditorData
             Files["new.svg"] = NewSvg;
             Configuration.SelectedTemplates = new[] { 100, 101, 102, 103 };
 
-            int port = new Random().Next(20000, 40000);
+            int port = SiteFixture.FreePort();
             BasePath = "http://localhost:" + port + "/pm/";
             _listener.Prefixes.Add(BasePath);
             _listener.Start();

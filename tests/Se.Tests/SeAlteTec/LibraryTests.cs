@@ -231,16 +231,17 @@ namespace Se.Tests.SeAlteTec
         public void PropertyGridEditorOpensItsForm()
         {
             object shown = null;
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
+            // The dialog's message loop goes idle once the form is up.
+            EventHandler idle = (s, e) =>
             {
-                PropertyGridEditorForm form = Application.OpenForms.OfType<PropertyGridEditorForm>().FirstOrDefault();
-                if (form != null) { timer.Stop(); shown = form.Value; form.Close(); }
+                PropertyGridEditorForm form = Application.OpenForms.OfType<PropertyGridEditorForm>().FirstOrDefault(f => f.Visible);
+                if (form != null && shown == null) { shown = form.Value; form.Close(); }
             };
-            timer.Start();
+            Application.Idle += idle;
             Font value = SystemFonts.DefaultFont;
 
             object result = new PropertyGridEditor().EditValue(null, new EditorService(), value);
+            Application.Idle -= idle;
 
             Assert.Same(value, result);
             Assert.Same(value, shown);

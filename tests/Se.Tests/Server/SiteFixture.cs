@@ -35,10 +35,7 @@ namespace Se.Tests.Server
             File.WriteAllText(config, File.ReadAllText(config).Replace("<linkPlugins />",
                 "<linkPlugins><add type=\"Se.Tests.Server.TestLinkPlugin, Se.Tests\" /></linkPlugins>"));
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
             BaseUrl = "http://127.0.0.1:" + port + "/";
 
             ProcessStartInfo start = new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" {2}", Path.Combine(Site, "bin", "WebHost.exe"), Site, port));
@@ -47,6 +44,18 @@ namespace Se.Tests.Server
             _host = Process.Start(start);
             string line = _host.StandardOutput.ReadLine();
             Assert.True(line != null && line.StartsWith("Serving"), "The host did not start: " + line);
+        }
+
+        /// <summary>
+        /// A loopback port that nothing listens on now.
+        /// </summary>
+        internal static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         private static string SourceFile([CallerFilePath] string path = null)

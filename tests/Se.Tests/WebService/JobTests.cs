@@ -44,7 +44,7 @@ namespace Se.Tests.WebService
             string report = _site.Report("ConverterReports");
             Assert.Contains("<h3>Converting page Old process</h3>", report);
             Assert.Contains("No translation for symbol found! TemplateId = 1<br>Saving data<br>Conversion done!", report);
-            string mail = _site.Mails("ProcessMap convertion report", 1).Single();
+            string mail = _site.Mails("ProcessMap convertion report").Single();
             Assert.Equal(WebServiceSite.Responsible, To(mail));
             Assert.Contains("<h3>Converting page Old process</h3>", mail);
         }
@@ -60,7 +60,7 @@ namespace Se.Tests.WebService
             Assert.Equal((0, 0, 2), (Count(report, "process.svg"), Count(report, "present.txt"), Count(report, "Not Found")));
             Assert.Contains("<td>ghost</td>", report);
 
-            string[] mails = _site.Mails("Broken ProcessMap links", 3);
+            string[] mails = _site.Mails("Broken ProcessMap links");
             Assert.Equal(new[] { "admin@example.com", "editor@example.com", WebServiceSite.Responsible }, mails.Select(To).OrderBy(t => t));
             string all = mails.Single(m => To(m) == WebServiceSite.Responsible);
             Assert.Equal((1, 1), (Count(all, "<h3>Ordering</h3>"), Count(all, "<h3>Delivery</h3>")));

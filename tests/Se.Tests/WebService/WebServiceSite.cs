@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Mail;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -42,6 +43,7 @@ namespace Se.Tests.WebService
             "</Segments></ConnectorLine></ConnectorLines></ProcessMap>";
 
         private readonly Process _sink;
+        private readonly int _smtpPort;
         private readonly StringBuilder _mail = new StringBuilder();
 
         public WebServiceSite() : this(false)
@@ -84,7 +86,7 @@ namespace Se.Tests.WebService
             }
             File.WriteAllText(Path.Combine(Site, "SignIn.ashx"), "<%@ WebHandler Language=\"C#\" Class=\"Se.Tests.WebService.SignIn\" %>");
 
-            int port = FreePort();
+            int port = _smtpPort = FreePort();
             XmlDocument config = new XmlDocument();
             config.Load(Path.Combine(Site, "web.config"));
             Setting(config, "ProcessMapPageTypeIDs", "2");
@@ -104,7 +106,7 @@ namespace Se.Tests.WebService
             _sink.BeginOutputReadLine();
             for (int tries = 0; ; tries++)
             {
-                Assert.False(_sink.HasExited || tries > 100, "The SMTP sink (Debian's python3-aiosmtpd) did not start.");
+                Assert.False(_sink.HasExited || tries > 600, "The SMTP sink (Debian's python3-aiosmtpd) did not start.");
                 try
                 {
                     new TcpClient("127.0.0.1", port).Close();
@@ -139,15 +141,6 @@ namespace Se.Tests.WebService
             add.SetAttribute("value", value);
         }
 
-        private static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         public string MapPath(string name)
         {
             return Path.Combine(Site, MapFolder, name);
@@ -173,16 +166,18 @@ namespace Se.Tests.WebService
         }
 
         /// <summary>
-        /// The mails with that subject that the sink got, each with its headers: all that came
-        /// within half a second after there were that many (or after ten seconds).
+        /// The mails with that subject that the sink got, each with its headers. The sink prints
+        /// mails in the order they come, so once a mail sent now is printed, so are all that a job
+        /// sent before.
         /// </summary>
-        public string[] Mails(string subject, int count)
+        public string[] Mails(string subject)
         {
-            for (int tries = 0; tries < 100 && Received(subject).Length < count; tries++)
+            string marker = Guid.NewGuid().ToString("N");
+            new SmtpClient("127.0.0.1", _smtpPort).Send(Responsible, Responsible, marker, "");
+            for (int tries = 0; tries < 600 && Received(marker).Length == 0; tries++)
             {
                 Thread.Sleep(100);
             }
-            Thread.Sleep(500);
             return Received(subject);
         }
 

@@ -6,13 +6,14 @@ using System.Web.UI;
 
 using EPiServer;
 using EPiServer.Core;
+using Se.AlteTec.License;
 
 namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
 {
     /// <summary>
     /// The control of a ProcessMap property. In view mode it shows the map through ProcessViewer,
     /// after Drawer has written the image and image-map files that the page version lacks (page
-    /// events delete them). In edit mode it writes the map editor with its parameters, the field
+    /// events delete them), once the licence is valid. In edit mode it writes the map editor with its parameters, the field
     /// that holds the property value, and the button of the copy pop-up, which calls back
     /// &lt;ClientID&gt;SetMap.
     /// </summary>
@@ -71,7 +72,12 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
             {
                 try
                 {
+                    PluginStartup.ValidateLicense();
                     DrawMissingFiles();
+                }
+                catch (LicenseException)
+                {
+                    // Without a licence nothing is drawn; the viewer shows the licence message.
                 }
                 catch (Exception ex)
                 {
