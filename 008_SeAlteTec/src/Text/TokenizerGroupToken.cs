@@ -132,8 +132,8 @@ namespace Se.AlteTec.Text
                 // An item runs from the end of the previous delimiter to the start of the next
                 // one. For "a, b" with whitespace included in delimiters, the delimiter ", " spans
                 // 1..3, so item 0 is "a" and item 1 is "b".
-                int start = 0;
-                int end = this.Source.Length;
+                int start = this.InnerIndex;
+                int end = this.InnerEndIndex;
                 if (index > 0)
                     start = ParsedTokens[index - 1].EndIndex;
                 if (index < this.Count - 1)
@@ -966,8 +966,7 @@ namespace Se.AlteTec.Text
         /// </summary>
         public string[] Split()
         {
-            // Items come from the full Source, not the inner value, and nested groups stay unsplit
-            // inside their items.
+            // Nested groups stay unsplit inside their items.
             string[] result = new string[this.Count];
             for (int i = 0; i < this.Count; i++)
                 result[i] = this[i];

@@ -78,6 +78,7 @@ namespace Se.Tests.SeAlteTec
             TokenizerGroupToken inner = tokenizer.Groups[1];
             Assert.Equal(2, inner.Groups.Count);
             Assert.Equal("||", inner[0, true].Trim());
+            Assert.Equal(new[] { "b < 2", "c >= 3" }, inner.Split().Select(s => s.Trim()).ToArray());
             GroupCollection predicate = inner.Groups[1].MatchGroups;
             Assert.Equal(new[] { "c", ">=", "3" }, new[] { predicate[1].Value, predicate[2].Value, predicate[3].Value });
         }
@@ -95,6 +96,9 @@ namespace Se.Tests.SeAlteTec
             eq = new EquationExpression("sx*80+10").Equals("w");
             eq["w"] = 170;
             Assert.Equal(2, eq.Solve("sx"), 3);
+
+            Assert.Equal(10, Equation.Parse("x-4 = 6").Solve("x"), 3);
+            Assert.Equal(10, Equation.Parse("3*x-4 = 2*x+6").Solve("x"), 3);
         }
 
         [Fact]

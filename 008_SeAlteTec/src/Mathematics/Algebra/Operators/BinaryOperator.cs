@@ -147,7 +147,7 @@ namespace Se.AlteTec.Mathematics.Algebra.Operators
 
 				// build hashtable of Equation item types and move division operations first.
 				Hashtable operators = new Hashtable(), positiveNodes = new Hashtable(), 
-					lastNodes = new Hashtable();
+					lastNodes = new Hashtable(), lastAlternates = new Hashtable();
 				IEquationItem currentItem = null;
 				while(binOpEnum.MoveNext())
 				{
@@ -170,12 +170,12 @@ namespace Se.AlteTec.Mathematics.Algebra.Operators
 					}
 
 					IEquationItem lastNode = lastNodes[key] as IEquationItem;
-					// A repeated key extends that key's chain; the operator kind comes from the
-					// enumerator's alternate flag for the current term.
+					// A repeated key extends that key's chain; the chain nests to the right, so the
+					// operator is alternate when the current term's sign differs from the last one's.
 					if(lastNode != null)
 					{
 						BinaryOperator newOperator = CreateOperator(PrecedenceLevel, 
-							binOpEnum.IsAlternate, lastNode, null);
+							binOpEnum.IsAlternate != (bool)lastAlternates[key], lastNode, null);
 						BinaryOperator lastPositiveOperator = 
 							positiveNodes[key] as BinaryOperator;
 
@@ -200,6 +200,7 @@ namespace Se.AlteTec.Mathematics.Algebra.Operators
 					}
 
 					lastNodes[key] = currentItem;
+					lastAlternates[key] = binOpEnum.IsAlternate;
 
 					// The enumerator alternates item and operator; past the final item each open
 					// chain gets its last item as the right operand.
