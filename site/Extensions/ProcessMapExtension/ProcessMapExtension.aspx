@@ -123,7 +123,7 @@
                     </select></td></tr>
                 <tr><td>Line colour</td><td>
                     <input type="hidden" id="hf_lineColor" runat="server" />
-                    <div id="div_lineColor" runat="server" style="display:inline-block;width:20px;height:20px;border:solid 1px gray"></div>
+                    <div id="div_lineColor" runat="server" style="display:inline-block;width:20px;height:20px;border:solid 1px gray;"></div>
                     <input type="text" value="<%= LineColor %>" onchange="setLineColor(this.value)" /></td></tr>
                 <tr><td>Arrow size</td><td><input type="text" name="ArrowSize" value="<%= ArrowSize %>" /></td></tr>
                 <tr><td>Connectors</td><td>

@@ -45,6 +45,7 @@ namespace Se.Tests.Cms
             string again = _site.GetText(SettingsPage);
             Assert.Contains("name=\"EditorWidth\" value=\"1000\"", again);
             Assert.Contains("<option value=\"hidden\" selected>", again);
+            Assert.Contains("border:solid 1px gray;Background-Color:Red;", again);
             Assert.Matches("id=\"selSelectedTemplates\"[^>]*>\\s*<option value=\"101\">Start and end</option>\\s*<option value=\"100\">Process</option>\\s*</select>", again);
         }
 

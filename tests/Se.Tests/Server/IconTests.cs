@@ -46,11 +46,20 @@ namespace Se.Tests.Server
         [Theory]
         [InlineData("ProcessMapImage.axd?DocumentType=Custom")]
         [InlineData(SiteFixture.Extension + "ProcessMapService.svc/icons/DocumentTypes.Custom")]
-        [InlineData(SiteFixture.Extension + "ProcessMapService.svc/icons/DocumentTypes.NoSuchType")]
-        public void UnknownIcon_Is404(string path)
+        public void ATypeWithoutAnIcon_GetsTheUnknownIcon(string path)
         {
-            // Custom has no icon file (and there is no Unknown icon to fall back on).
-            Assert.Equal(HttpStatusCode.NotFound, _site.Get(path).Status);
+            // Custom has no icon file, so the Unknown icon stands in.
+            Reply response = _site.Get(path);
+
+            Assert.Equal(HttpStatusCode.OK, response.Status);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(_site.Site, "App_Data", "Templates", "DocumentTypeImages", "Unknown.png")), response.Body);
+        }
+
+        [Fact]
+        public void UnknownIcon_Is404()
+        {
+            // A name that is no document type.
+            Assert.Equal(HttpStatusCode.NotFound, _site.Get(SiteFixture.Extension + "ProcessMapService.svc/icons/DocumentTypes.NoSuchType").Status);
         }
     }
 }

@@ -39,6 +39,8 @@ namespace Se.Tests.WebService
             Assert.Contains("<Diagram", map);
             Assert.Contains("<Tag>ProcessMapEditor.Data.V2.ProcessItem|100</Tag>", map);
             Assert.Contains("<Tag>ProcessMapEditor.Data.V2.ProcessItem|101</Tag>", map);
+            Assert.Contains("<Tag>ProcessMapEditor.Data.V2.ProcessItem|102</Tag>", map);
+            Assert.Contains("Order form", map);
             Assert.Contains("/Templates/ProcessMapPage.aspx?id=31&amp;epslanguage=en", map);
             Assert.Equal(WebServiceSite.OldMap, File.ReadAllText(_site.MapPath("old.xml.bak")));
             string report = _site.Report("ConverterReports");

@@ -28,8 +28,8 @@ namespace Se.Tests.WebService
         private const string Property = "Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.PropertyProcessMap, Se.Beldavia.EPiServer";
 
         /// <summary>
-        /// Items 1 and 2 use the old templates 1 and 2 (written beside the site's templates);
-        /// item 1 links to page 31 and to a document.
+        /// Item 1 uses the old template 1 (written beside the site's templates, and not translated),
+        /// items 2 and 3 the site's old templates 2 and 3; item 1 links to page 31 and to a document.
         /// </summary>
         public const string OldMap = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
             "<ProcessMap xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><MapItems>" +
@@ -37,7 +37,8 @@ namespace Se.Tests.WebService
             "<Documents><DocumentLink name=\"Spec\" urlLink=\"/Extensions/ProcessMapExtension/ProcessMapItems/process.svg\" documentType=\"Pdf\" target=\"_blank\"/></Documents>" +
             "<Connectors><ProcessMapItemConnector connectorId=\"1\" connectorType=\"Down\"/></Connectors><Title>Start</Title></ProcessMapItem>" +
             "<ProcessMapItem xsi:type=\"SvgSymbolMapItem\" processMapItemId=\"2\" templateId=\"2\" x=\"10\" y=\"120\" width=\"100\" height=\"50\">" +
-            "<Connectors><ProcessMapItemConnector connectorId=\"1\" connectorType=\"Up\"/></Connectors><Title>End</Title></ProcessMapItem></MapItems>" +
+            "<Connectors><ProcessMapItemConnector connectorId=\"1\" connectorType=\"Up\"/></Connectors><Title>End</Title></ProcessMapItem>" +
+            "<ProcessMapItem xsi:type=\"SvgSymbolMapItem\" processMapItemId=\"3\" templateId=\"3\" x=\"120\" y=\"120\" width=\"100\" height=\"50\"><Title>Order form</Title></ProcessMapItem></MapItems>" +
             "<ConnectorLines><ConnectorLine connectorLineId=\"1\" startProcessMapItemId=\"1\" startProcessMapItemConnectorId=\"1\" stopProcessMapItemId=\"2\" " +
             "stopProcessMapItemConnectorId=\"1\" x=\"60\" y=\"70\" startDirection=\"Down\"><Segments><ConnectorLineSegment length=\"50\" segmentEndPoint=\"End\"/>" +
             "</Segments></ConnectorLine></ConnectorLines></ProcessMap>";
@@ -76,14 +77,11 @@ namespace Se.Tests.WebService
             string items = Path.Combine(Site, "Extensions", "ProcessMapExtension", "ProcessMapItems");
             File.WriteAllText(Path.Combine(items, "old.svg"), "<svg xmlns=\"http://www.w3.org/2000/svg\" version=\"1\" width=\"100\" height=\"50\">" +
                 "<rect x=\"0\" y=\"0\" width=\"100\" height=\"50\" style=\"fill:#0000FF;stroke:#000000\"/></svg>");
-            foreach (int id in new[] { 1, 2 })
-            {
-                File.WriteAllText(Path.Combine(items, id + "_old.xml"), "<ProcessMapItemTemplate xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
-                    "xsi:type=\"SvgSymbolTemplate\" templateId=\"" + id + "\" name=\"Old " + id + "\" width=\"100\" height=\"50\" resizable=\"true\" rotate=\"true\" linksDisabled=\"false\">" +
-                    "<SvgIconImage imageName=\"old.svg\"/><SvgImage imageName=\"old.svg\"/><Connectors>" +
-                    "<ProcessMapItemConnector connectorId=\"1\" x=\"50\" y=\"0\" connectorType=\"Up\"/><ProcessMapItemConnector connectorId=\"2\" x=\"50\" y=\"50\" connectorType=\"Down\"/>" +
-                    "</Connectors></ProcessMapItemTemplate>");
-            }
+            File.WriteAllText(Path.Combine(items, "1_old.xml"), "<ProcessMapItemTemplate xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
+                "xsi:type=\"SvgSymbolTemplate\" templateId=\"1\" name=\"Old 1\" width=\"100\" height=\"50\" resizable=\"true\" rotate=\"true\" linksDisabled=\"false\">" +
+                "<SvgIconImage imageName=\"old.svg\"/><SvgImage imageName=\"old.svg\"/><Connectors>" +
+                "<ProcessMapItemConnector connectorId=\"1\" x=\"50\" y=\"0\" connectorType=\"Up\"/><ProcessMapItemConnector connectorId=\"2\" x=\"50\" y=\"50\" connectorType=\"Down\"/>" +
+                "</Connectors></ProcessMapItemTemplate>");
             File.WriteAllText(Path.Combine(Site, "SignIn.ashx"), "<%@ WebHandler Language=\"C#\" Class=\"Se.Tests.WebService.SignIn\" %>");
 
             int port = _smtpPort = FreePort();
