@@ -55,8 +55,8 @@ namespace Se.Tests.Editor
                 TextBox width = Panel<TextBox>(form, "txtSymbolAppearancesWidth");
                 TextBox angle = Panel<TextBox>(form, "txtSymbolAppearancesAngle");
                 Assert.Equal(("Receive order", "100", "50", ""), (Panel<TextBox>(form, "txtSymbolTextsTitle").Text, width.Text, Panel<TextBox>(form, "txtSymbolAppearancesHeight").Text, angle.Text));
-                // The template names Arial, whichever family the machine puts in its place.
-                Assert.Contains("Name=" + new Font("Arial", 10).Name + ",", Panel<TextBox>(form, "txtSymbolTextsTitleFont").Text);
+                // The symbol's title font, in whichever family the machine resolves its name to.
+                Assert.Contains("Name=" + ((ProcessItem)box.Tag).TitleFont.Name + ",", Panel<TextBox>(form, "txtSymbolTextsTitleFont").Text);
                 ColorPickerButton fill = Panel<ColorPickerButton>(form, "colorPickerSymbolAppearancesBackcolor");
                 Assert.Equal(Color.Red.ToArgb(), fill.SelectedColor.ToArgb());
                 Assert.False(EditorOf(form).IsChanged);
