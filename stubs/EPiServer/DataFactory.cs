@@ -208,7 +208,7 @@ namespace EPiServer
                     target.WorkID = action == SaveAction.Publish ? 0 : Store.Pages.Where(p => p.ID == source.ID).Max(p => p.WorkID) + 1;
                     Store.Pages.Add(target);
                 }
-                target.Name = page.PageName;
+                target.Name = (string)page["PageName"];
                 target.ChangedBy = PrincipalInfo.Current.Name;
                 target.Published = action == SaveAction.Publish;
                 foreach (KeyValuePair<string, string> definition in Store.PageTypes[source.PageTypeID].Properties)

@@ -72,15 +72,15 @@ namespace MindFusion.Diagramming.Xml {
                 AddItem(arrow, e, null, zOrder);
             }
             foreach (XmlElement e in Items(root, "Groups", "Group")) {
-                Node main = FindNode(nodes, e.GetAttribute("MainObject"));
+                Node main = e["MainObject"] == null ? null : FindNode(nodes, e["MainObject"].GetAttribute("Id"));
                 if (main == null) {
                     continue;
                 }
                 Group group = _chart.CreateGroup(main);
                 group.AutoDeleteItems = e.GetAttribute("AutoDeleteItems") == bool.TrueString;
                 group.FollowMasterRotation = e.GetAttribute("FollowMasterRotation") == bool.TrueString;
-                foreach (XmlElement a in e.ChildNodes.OfType<XmlElement>().Where(c => c.Name == "Attach")) {
-                    Node node = FindNode(nodes, a.GetAttribute("Node"));
+                foreach (XmlElement a in Items(e, "Attachments", "Attachment")) {
+                    Node node = a["Object"] == null ? null : FindNode(nodes, a["Object"].InnerText);
                     if (node != null) {
                         group.Attach(node, a.GetAttribute("Kind") == "Proportional", XmlFormat.ParseNumbers(a.GetAttribute("Values")));
                     }

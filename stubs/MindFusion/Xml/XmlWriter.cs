@@ -1,4 +1,4 @@
-// Stand-in for the MindFusion diagram component (old FlowChart API): writes a FlowChart as XML (/Diagram/Boxes/Box[@Id], /Diagram/Arrows/Arrow, ...).
+// Stand-in for the MindFusion diagram component (old FlowChart API): writes a FlowChart as XML (/Diagram/Boxes/Box[@Id], /Diagram/Arrows/Arrow, /Diagram/Groups/Group/MainObject[@Id], ...).
 namespace MindFusion.Diagramming.Xml {
     using System;
     using System.Collections.Generic;
@@ -86,16 +86,20 @@ namespace MindFusion.Diagramming.Xml {
             writer.WriteStartElement("Groups");
             foreach (Group group in _chart.Groups.Where(g => ids.ContainsKey(g.MainObject))) {
                 writer.WriteStartElement("Group");
-                writer.WriteAttributeString("MainObject", ids[group.MainObject].ToString());
                 writer.WriteAttributeString("AutoDeleteItems", group.AutoDeleteItems.ToString());
                 writer.WriteAttributeString("FollowMasterRotation", group.FollowMasterRotation.ToString());
+                writer.WriteStartElement("MainObject");
+                writer.WriteAttributeString("Id", ids[group.MainObject].ToString());
+                writer.WriteEndElement();
+                writer.WriteStartElement("Attachments");
                 foreach (Group.Attachment a in group.Attachments.Where(a => ids.ContainsKey(a.Node))) {
-                    writer.WriteStartElement("Attach");
-                    writer.WriteAttributeString("Node", ids[a.Node].ToString());
+                    writer.WriteStartElement("Attachment");
                     writer.WriteAttributeString("Kind", a.Proportional ? "Proportional" : "SideMiddle");
                     writer.WriteAttributeString("Values", XmlFormat.Numbers(a.Values));
+                    writer.WriteElementString("Object", ids[a.Node].ToString());
                     writer.WriteEndElement();
                 }
+                writer.WriteEndElement();
                 EndItem(writer, group, group.Tag);
             }
             writer.WriteEndElement();

@@ -61,6 +61,7 @@ namespace Se.Tests.WebService
             Assert.Equal((4, 4, 4), (Count(report, "id=99"), Count(report, "none.svg"), Count(report, "absent.txt")));
             Assert.Equal((0, 0, 2), (Count(report, "process.svg"), Count(report, "present.txt"), Count(report, "Not Found")));
             Assert.Contains("<td>ghost</td>", report);
+            Assert.Equal(6, Count(report, "<td>\n" + WebServiceSite.SymbolTitle + "\n"));
 
             string[] mails = _site.Mails("Broken ProcessMap links");
             Assert.Equal(new[] { "admin@example.com", "editor@example.com", WebServiceSite.Responsible }, mails.Select(To).OrderBy(t => t));

@@ -88,7 +88,7 @@ namespace Se.Tests.WebService
         }
 
         [Fact]
-        public void PageIsReadChangedAndSavedAsAWorkVersionThenPublished()
+        public void PageIsReadChangedAndSavedAsAWorkVersionThenPublishedAndRenamedInANewOne()
         {
             RawPage page = Service.GetPage(Page(40));
             Assert.Equal("Draft", DataFactory.GetPropertyValue(page.Property, "PageName"));
@@ -106,6 +106,12 @@ namespace Se.Tests.WebService
 
             Assert.Equal(0, Service.Save(Service.GetPage(saved), SaveAction.Publish).WorkID);
             Assert.Equal("changed.xml", DataFactory.GetPropertyValue(Service.GetPage(Page(40)).Property, "XMLDefinition"));
+
+            page = Service.GetPage(Page(40));
+            RawProperty name = DataFactory.GetProperty(page.Property, "PageName");
+            name.Value = "Renamed draft";
+            name.IsModified = true;
+            Assert.Equal("Renamed draft", DataFactory.GetPropertyValue(Service.GetPage(Service.Save(page, SaveAction.ForceCurrentVersion)).Property, "PageName"));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -10,8 +11,12 @@ using System.Threading;
 using System.Web;
 using System.Web.Security;
 using System.Xml;
+using MindFusion.Diagramming.WinForms;
+using ProcessMapEditor.Data;
+using ProcessMapEditor.Data.V2;
 using Se.Tests.Server;
 using Xunit;
+using V2Map = ProcessMapEditor.Data.V2.ProcessMap;
 
 namespace Se.Tests.WebService
 {
@@ -25,6 +30,7 @@ namespace Se.Tests.WebService
     {
         public const string MapFolder = "Extensions/ProcessMapExtension/ProcessMapData/ProcessMap_XMLDefinitions";
         public const string Responsible = "webmaster@example.com";
+        public const string SymbolTitle = "Check stock";
         private const string Property = "Se.Beldavia.EPiServer.Extensions.ProcessMapExtension.PropertyProcessMap, Se.Beldavia.EPiServer";
 
         /// <summary>
@@ -66,13 +72,18 @@ namespace Se.Tests.WebService
                 "<page id=\"40\" parent=\"1\" type=\"3\"><version language=\"en\" name=\"Draft\" published=\"true\" changedBy=\"editor\"><value name=\"XMLDefinition\">draft.xml</value></version></page>" +
                 "</pages></pageStore>");
 
-            // Per map page: one good and one missing page, symbol (relative and on 127.0.0.1) and file.
+            // Per map page: one good and one missing page, symbol (relative and on 127.0.0.1) and file,
+            // all on one symbol titled SymbolTitle, saved as the editor saves it.
             File.WriteAllText(Path.Combine(Site, "App_Data", "present.txt"), "");
-            File.WriteAllText(Path.Combine(Site, MapFolder, "links.xml"), "<Diagram><Boxes><Box Id=\"2\"><Links>" +
-                Link("/Templates/ProcessMapPage.aspx?id=31") + Link("/Templates/ProcessMapPage.aspx?id=99") +
-                Link("/Extensions/ProcessMapExtension/ProcessMapItems/process.svg") + Link(BaseUrl + "Extensions/ProcessMapExtension/ProcessMapItems/none.svg") +
-                Link(new Uri(Path.Combine(Site, "App_Data", "present.txt")).AbsoluteUri) + Link(new Uri(Path.Combine(Site, "App_Data", "absent.txt")).AbsoluteUri) +
-                "</Links></Box></Boxes></Diagram>");
+            DataFactory.ProcessMapBasePath = ExtensionUrl;
+            FlowChart chart = new FlowChart();
+            ProcessItem symbol = new ProcessItem(chart, DataFactory.Instance.ProcessMapService.GetTemplate(100), new PointF(10, 10));
+            symbol.TitleText = SymbolTitle;
+            symbol.Links = new ProcessItemLinks {
+                Link("/Templates/ProcessMapPage.aspx?id=31"), Link("/Templates/ProcessMapPage.aspx?id=99"),
+                Link("/Extensions/ProcessMapExtension/ProcessMapItems/process.svg"), Link(BaseUrl + "Extensions/ProcessMapExtension/ProcessMapItems/none.svg"),
+                Link(new Uri(Path.Combine(Site, "App_Data", "present.txt")).AbsoluteUri), Link(new Uri(Path.Combine(Site, "App_Data", "absent.txt")).AbsoluteUri) };
+            DataFactory.Instance.ProcessMapService.SaveProcessMap("links.xml", new V2Map(chart).SaveMap(), true);
             File.WriteAllText(Path.Combine(Site, MapFolder, "old.xml"), OldMap);
             string items = Path.Combine(Site, "Extensions", "ProcessMapExtension", "ProcessMapItems");
             File.WriteAllText(Path.Combine(items, "old.svg"), "<svg xmlns=\"http://www.w3.org/2000/svg\" version=\"1\" width=\"100\" height=\"50\">" +
@@ -122,9 +133,9 @@ namespace Se.Tests.WebService
             get { return BaseUrl + Extension; }
         }
 
-        private static string Link(string url)
+        private static ProcessItemLink Link(string url)
         {
-            return "<Link Data=\"|_blank|||link|||" + Escape(url) + "\" />";
+            return new ProcessItemLink("link", "|_blank|||link|||" + url, DocumentTypes.EPiPage);
         }
 
         private static void Setting(XmlDocument config, string key, string value)
