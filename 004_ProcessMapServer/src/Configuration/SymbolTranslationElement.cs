@@ -7,13 +7,11 @@ namespace ProcessMap.Server.Configuration
         /// <summary>
         /// -1 is used when the defaultTemplateId attribute is absent.
         /// </summary>
-        private int _defaultTemplateId = -1;
-        
-        [ConfigurationProperty("defaultTemplateId")]
+        [ConfigurationProperty("defaultTemplateId", DefaultValue = -1)]
 		public int DefaultTemplateId
 		{
-			get { return _defaultTemplateId; }
-			set { _defaultTemplateId = value; }
+			get { return (int)this["defaultTemplateId"]; }
+			set { this["defaultTemplateId"] = value; }
 		}
     }
 }
