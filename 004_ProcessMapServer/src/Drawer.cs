@@ -51,7 +51,7 @@ namespace ProcessMap.Server
         /// </summary>
         private const string OpenLayerByIdName = "OpenLayerById";
 
-        private static Dictionary<string, ILinkPlugin> _linkPlugins = null;
+        private static volatile Dictionary<string, ILinkPlugin> _linkPlugins = null;
         private static readonly object LinkPluginsLock = new object();
 
         public static Dictionary<string, ILinkPlugin> LinkPlugins
@@ -64,13 +64,13 @@ namespace ProcessMap.Server
                     {
                         if (_linkPlugins == null)
                         {
-                            _linkPlugins = new Dictionary<string, ILinkPlugin>();
+                            Dictionary<string, ILinkPlugin> plugins = new Dictionary<string, ILinkPlugin>();
                             foreach (TypeConfigurationElement typeElement in ProcessMapConfigurationSection.Instance.LinkPlugins)
                             {
                                 try
                                 {
                                     ILinkPlugin linkPlugin = typeElement.CreateInstance<ILinkPlugin>();
-                                    _linkPlugins.Add(linkPlugin.Name, linkPlugin);
+                                    plugins.Add(linkPlugin.Name, linkPlugin);
                                 }
                                 catch(Exception ex)
                                 {
@@ -78,6 +78,7 @@ namespace ProcessMap.Server
                                     throw;
                                 }
                             }
+                            _linkPlugins = plugins;
                         }
                     }
                 }
