@@ -148,12 +148,13 @@ namespace ProcessMap.Server
             }
 
             System.Drawing.Image image = null;
+            System.IO.MemoryStream originalMs = null;
             try
             {
-                using (System.IO.MemoryStream originalMs = new System.IO.MemoryStream(imageData))
+                originalMs = new System.IO.MemoryStream(imageData);
                 {
-                    // The image is loaded before the stream is disposed; the original is disposed
-                    // in the finally block whether or not resizing succeeds.
+                    // The stream stays open while the image is in use; the original image and the
+                    // stream are disposed in the finally block whether or not resizing succeeds.
                     image = System.Drawing.Image.FromStream(originalMs);
                 }
                 
@@ -171,6 +172,10 @@ namespace ProcessMap.Server
                 if (image != null)
                 {
                     image.Dispose();
+                }
+                if (originalMs != null)
+                {
+                    originalMs.Dispose();
                 }
             }
         }
