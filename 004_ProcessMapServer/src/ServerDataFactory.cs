@@ -174,9 +174,9 @@ namespace ProcessMap.Server
                                 // value once; the relative URL is resolved against the page that
                                 // uses it.
                                 Type documentTypeType = typeof(DocumentTypes);
-                                // Assigned before it is filled, so a thread that checks it outside
-                                // the lock can see a partly filled dictionary.
-                                _documentTypeUrls = new Dictionary<DocumentTypes, string>();
+                                // Filled in a local and assigned only when complete, so a thread
+                                // that checks it outside the lock sees a whole dictionary.
+                                var documentTypeUrls = new Dictionary<DocumentTypes, string>();
 
                                 foreach (object o in Enum.GetValues(documentTypeType))
                                 {
@@ -185,8 +185,10 @@ namespace ProcessMap.Server
                                     var parameters = new ProcessMapImageParameters(documentType);
                                     var imageSource = "ProcessMapImage.axd?" + parameters.ToQueryParameters();
 
-                                    _documentTypeUrls.Add(documentType, imageSource);
+                                    documentTypeUrls.Add(documentType, imageSource);
                                 }
+
+                                _documentTypeUrls = documentTypeUrls;
                             }
                             catch (Exception e)
                             {
