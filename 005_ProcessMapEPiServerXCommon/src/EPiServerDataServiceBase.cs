@@ -16,7 +16,7 @@ namespace ProcessMap.EpiserverX.Common
     public abstract class EPiServerDataServiceBase : ServerDataServiceBase
     {
         private readonly object _documentTypeImagesLock = new object();
-        private Dictionary<DocumentTypes, ImageData> _documentTypeImages;
+        private volatile Dictionary<DocumentTypes, ImageData> _documentTypeImages;
         private string _webConfigXmlDataPath;
 
         private Dictionary<DocumentTypes, ImageData> DocumentTypeImages
@@ -31,7 +31,7 @@ namespace ProcessMap.EpiserverX.Common
                     {
                         if (_documentTypeImages == null)
                         {
-                            _documentTypeImages = new Dictionary<DocumentTypes, ImageData>();
+                            var images = new Dictionary<DocumentTypes, ImageData>();
                             // Reads TemplateFolder\DocumentTypeImages; the file name given to
                             // AddImage decides which document type each image serves.
                             var dirInfo = new DirectoryInfo(Path.Combine(ProcessMapConfigurationSection.Instance.AppSettings["TemplateFolder"].Value, "DocumentTypeImages"));
@@ -47,10 +47,11 @@ namespace ProcessMap.EpiserverX.Common
                                         // files over 2 GB would overflow the int cast.
                                         var buffer = new byte[fs.Length];
                                         fs.Read(buffer, 0, (int)fs.Length);
-                                        _documentTypeImages.AddImage(fileInfo.Name, buffer);
+                                        images.AddImage(fileInfo.Name, buffer);
                                     }
                                 }
                             }
+                            _documentTypeImages = images;
                         }
                     }
                 }
