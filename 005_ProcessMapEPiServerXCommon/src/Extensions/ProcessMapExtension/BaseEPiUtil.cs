@@ -38,6 +38,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 
 		private static FileInfo _logFile = null;
 		private static bool _logFilePathRead = false;
+		private static readonly object _logLock = new object();
 
 		private static EditorConfiguration _configuration = null;
 		private static ProcessMapItemTemplateList _templates = null;
@@ -370,7 +371,8 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 		{
 			get
 			{
-				if (_configuration == null)
+				EditorConfiguration configuration = _configuration;
+				if (configuration == null)
 				{
 					// A file that fails to parse gives defaults in memory but is left untouched on
 					// disk.
@@ -378,24 +380,25 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 					{
 						try
 						{
-							_configuration = EditorConfiguration.GetFromXmlFile(ConfigurationFilePath);
+							configuration = EditorConfiguration.GetFromXmlFile(ConfigurationFilePath);
 						}
 						catch
 						{
-							_configuration = new EditorConfiguration();
+							configuration = new EditorConfiguration();
 						}
 					}
 					else
 					{
 						// A missing file is written with defaults first and then read back, so the
 						// cache holds what is actually on disk.
-						_configuration = new EditorConfiguration();
-						SaveConfiguration(_configuration);
-						_configuration = EditorConfiguration.GetFromXmlFile(ConfigurationFilePath);
+						configuration = new EditorConfiguration();
+						SaveConfiguration(configuration);
+						configuration = EditorConfiguration.GetFromXmlFile(ConfigurationFilePath);
 					}
+					_configuration = configuration;
 				}
 
-				return _configuration;
+				return configuration;
 			}
 		}
 
@@ -415,11 +418,13 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 		{
 			get
 			{
-				if (_templates == null)
+				ProcessMapItemTemplateList templates = _templates;
+				if (templates == null)
 				{
-					_templates = LoadTemplates();
+					templates = LoadTemplates();
+					_templates = templates;
 				}
-				return _templates;
+				return templates;
 			}
 		}
 
@@ -493,7 +498,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 
 			// A name that leaves the folder, or an existing file without overwrite, is retried
 			// with a generated name; the generated name is returned to the caller.
-			if (fileInfo.DirectoryName != dirInfo.FullName || (fileInfo.Exists && !overwrite))
+			if ((fileInfo.DirectoryName != dirInfo.FullName && fileInfo.DirectoryName != dirInfo.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)) || (fileInfo.Exists && !overwrite))
 				return SaveProcessMap(folder, null, xmlDefinition, overwrite);
 
 			// FileMode.Create truncates an existing file, and FileShare.None blocks other readers
@@ -537,11 +542,14 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 				{
 					callerInfo = "No caller info available";
 				}
-				StreamWriter sw = new StreamWriter(LogFile.FullName, true);
-				// Line format is time, tab, caller, tab, message, for example "2020-01-31
-				// 13:05:00\tNs.Type.Method\ttext".
-				sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + callerInfo + "\t" + message);
-				sw.Close();
+				lock (_logLock)
+				{
+					StreamWriter sw = new StreamWriter(LogFile.FullName, true);
+					// Line format is time, tab, caller, tab, message, for example "2020-01-31
+					// 13:05:00\tNs.Type.Method\ttext".
+					sw.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + callerInfo + "\t" + message);
+					sw.Close();
+				}
 			}
 		}
 
