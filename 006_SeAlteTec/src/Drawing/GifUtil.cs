@@ -34,17 +34,16 @@ namespace Se.AlteTec.Drawing
         /// <returns>Transparent image.</returns>
         public unsafe static Bitmap MakeTransparentGifImage(Bitmap img, Color transparentColor)
 		{
+            MemoryStream ms = null;
             // Convert to an indexed GIF image if not already indexed
             if (img.PixelFormat != System.Drawing.Imaging.PixelFormat.Format8bppIndexed)
 			{
 				// Non-indexed input is re-encoded as GIF so it gets an 8-bit palette the loops
 				// below can read as one byte per pixel. The caller's bitmap is disposed here.
-				MemoryStream ms = new MemoryStream();
+				ms = new MemoryStream();
 				img.Save(ms, System.Drawing.Imaging.ImageFormat.Gif);
 				img.Dispose();
 				img = new Bitmap(ms);
-			    ms.Close();
-				ms = null;
 			}
 
 			// The new image copies the palette entry for entry, so each pixel index means the same
@@ -118,6 +117,7 @@ namespace Se.AlteTec.Drawing
 			// The input bitmap is disposed, so callers must use the returned image and not the one
 			// they passed in.
 			img.Dispose();
+			if (ms != null) ms.Close();
 			img = newImage;
 			return img;
 		}
