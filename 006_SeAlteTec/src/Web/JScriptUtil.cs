@@ -6,7 +6,6 @@ namespace Se.AlteTec.Web {
         private static readonly log4net.ILog _log = log4net.LogManager.GetLogger(typeof(JScriptUtil));
 
         private static string _applicationBasePath = null;
-        private static string _applicationBaseUrl = null;
 
         public static string ApplicationBasePath {
             get {
@@ -27,20 +26,21 @@ namespace Se.AlteTec.Web {
 
         public static string ApplicationBaseUrl {
             get {
-                if (_applicationBaseUrl == null) {
+                string applicationBaseUrl = null;
+                {
                     try {
                         // Get local url
                         System.Uri url = System.Web.HttpContext.Current.Request.Url;
                         string localBaseUrl = url.Scheme + System.Uri.SchemeDelimiter + url.Host + (url.IsDefaultPort ? "" : ":" + url.Port);
 
-                        // ApplicationBasePath always ends in a slash, so the cached URL does too;
+                        // ApplicationBasePath always ends in a slash, so the URL does too;
                         // it is null if the base path could not be read.
-                        _applicationBaseUrl = localBaseUrl + ApplicationBasePath;
+                        applicationBaseUrl = localBaseUrl + ApplicationBasePath;
                     } catch {
                         // Continue
                     }
                 }
-                return _applicationBaseUrl;
+                return applicationBaseUrl;
             }
         }
 
@@ -165,6 +165,7 @@ namespace Se.AlteTec.Web {
             // backslashes those steps insert would be doubled too.
             param = param.Replace("\\", "\\\\");
             param = param.Replace("\n", "\\n");
+            param = param.Replace("\r", "\\r");
             // Only single quotes are escaped because the value is wrapped in single quotes; "null"
             // is returned unquoted so the script gets a real null.
             param = param.Replace("'", "\\'");
@@ -246,8 +247,8 @@ namespace Se.AlteTec.Web {
         public static string GetAttributesString(System.Web.UI.AttributeCollection attrCol) {
             string atributesString = "";
             foreach (string attrKey in attrCol.Keys) {
-                // Values are written between single quotes without encoding.
-                atributesString += attrKey + "='" + attrCol[attrKey] + "' ";
+                // Values are attribute-encoded and written between double quotes.
+                atributesString += attrKey + "=\"" + System.Web.HttpUtility.HtmlAttributeEncode(attrCol[attrKey]) + "\" ";
             }
             return atributesString;
         }
