@@ -1858,9 +1858,9 @@ namespace ProcessMapEditor.Controls
 
         private void LoadTextPanel(MindFusion.Diagramming.WinForms.Box box)
         {
-            // The flag suppresses textTextBox_TextChanged and txtTextAngle_TextChanged while the
-            // controls are filled, so loading does not save a half-filled panel. Only those two
-            // handlers check it.
+            // The flag suppresses textTextBox_TextChanged, txtTextAngle_TextChanged and
+            // colorPickerTextColor_SelectedColorChanged while the controls are filled, so loading
+            // does not save a half-filled panel. Only those three handlers check it.
             _istextTextBoxEventsDisabled = true;
             ProcessItem symbol = (ProcessItem)box.Tag;
 
@@ -2872,7 +2872,10 @@ namespace ProcessMapEditor.Controls
 
         private void colorPickerTextColor_SelectedColorChanged(object sender, EventArgs e)
         {
-            SaveTextPanel(_box);
+            if (_istextTextBoxEventsDisabled == false)
+            {
+                SaveTextPanel(_box);
+            }
         }
     }
 }
