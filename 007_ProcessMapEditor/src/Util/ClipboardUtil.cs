@@ -132,7 +132,7 @@ namespace ProcessMapEditor.Util
 					}
 				} 
         else
-				if(box.Tag.GetType() == typeof(String) && (string)box.Tag == "GROUP")
+				if(box.Tag != null && box.Tag.GetType() == typeof(String) && (string)box.Tag == "GROUP")
 				{
 					Box newBox = target.CreateBox(box.BoundingRect.X, box.BoundingRect.Y, box.BoundingRect.Width, box.BoundingRect.Height);
 					newBox.Style = BoxStyle.Rectangle;
@@ -186,7 +186,8 @@ namespace ProcessMapEditor.Util
 					}	// foreach
 			
 					// Deleting the copied group also deletes its attached sub-boxes.
-					newBox.SubordinateGroup.AutoDeleteItems = true;
+					if(newBox.SubordinateGroup != null)
+						newBox.SubordinateGroup.AutoDeleteItems = true;
 
 				}
 				else
@@ -202,6 +203,7 @@ namespace ProcessMapEditor.Util
 				target.Add(newTable);
 				hash.Add(table, newTable);
 				newObjects.Add(newTable);
+				newNodes.Add(newTable);
 			}
 
 			// copy arrows
