@@ -168,7 +168,15 @@ namespace ProcessMapEditor
         /// </summary>
         public bool CheckStatus()
         {
-            string xmlDefinition = new ProcessMapUtil().ProcessMapLoad_EPiServer(StartPageId, StartWorkPageId > 0 ? StartWorkPageId : -1);
+            string xmlDefinition;
+            try
+            {
+                xmlDefinition = new ProcessMapUtil().ProcessMapLoad_EPiServer(StartPageId, StartWorkPageId > 0 ? StartWorkPageId : -1);
+            }
+            catch (Exception)
+            {
+                return true;
+            }
             string filename = ProcessMapNewFilename != null && ProcessMapNewFilename.Length > 0 ? ProcessMapNewFilename : ProcessMapOriginalFilename;
             return xmlDefinition == null || xmlDefinition.Length == 0 || filename == null || filename.Length == 0 || !_isMapLoaded;
         }

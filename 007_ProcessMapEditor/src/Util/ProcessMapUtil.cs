@@ -40,10 +40,9 @@ namespace ProcessMapEditor.Util
       catch (Exception e)
       {
         string Message = e.Message;
+        // Failures are passed on to the caller, so an empty result means an empty definition.
+        throw;
       }
-      // Any failure yields an empty string, so an empty result can mean either a failed load or an
-      // empty definition.
-      return "";
     }
 
     public void ProcessMapUpdate_EPiServer(string XMLString)
@@ -62,6 +61,7 @@ namespace ProcessMapEditor.Util
       catch (Exception e)
       {
         string Message = e.Message;
+        throw;
       }
     }
 

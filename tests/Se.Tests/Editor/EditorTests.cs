@@ -164,7 +164,7 @@ namespace Se.Tests.Editor
                 util.ProcessMapUpdate_EPiServer("changed.xml");
                 Assert.Equal("changed.xml", new ProcessMapUtil().ProcessMapLoad_EPiServer(12, 5));
                 Assert.Equal("order.xml", new ProcessMapUtil().ProcessMapLoad_EPiServer(12));
-                Assert.Equal("", new ProcessMapUtil().ProcessMapLoad_EPiServer(99));
+                Assert.ThrowsAny<Exception>(() => new ProcessMapUtil().ProcessMapLoad_EPiServer(99));
             }
         }
 
@@ -176,6 +176,8 @@ namespace Se.Tests.Editor
                 ProcessMapControl editor = EditorOf(form);
                 Assert.False(editor.CheckStatus());
                 editor.StartPageId = 1;
+                Assert.True(editor.CheckStatus());
+                editor.StartPageId = 99;
                 Assert.True(editor.CheckStatus());
             }
         }
