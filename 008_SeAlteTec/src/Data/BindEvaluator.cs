@@ -180,10 +180,9 @@ namespace Se.AlteTec.Data
 			object[] values = null;
 			try
 			{
-				// Parsing works as for indexers. An empty argument list `()` splits into one empty
-				// string, which throws, so methods with no arguments cannot be called through this
-				// path.
-				string[] parmsReq = m.Groups[2].Value.Split(',');
+				// Parsing works as for indexers. An empty argument list `()` gives no arguments,
+				// so methods with no arguments can be called through this path.
+				string[] parmsReq = m.Groups[2].Value.Trim().Length == 0 ? new string[0] : m.Groups[2].Value.Split(',');
 				types = new Type[parmsReq.Length];
 				values = new object[parmsReq.Length];
 				for(int z = 0; z < parmsReq.Length; z++) 
@@ -278,12 +277,11 @@ namespace Se.AlteTec.Data
 			{
 				return "[BindDataString:No Data Bound]";
 			}
-			// A HashtableString is looked up by key, and the looked-up text becomes this
-			// evaluator's output. _value is left unset, so GetValue then sees a non-empty result
-			// and throws it.
+			// A HashtableString is looked up by key, and the looked-up text becomes _value.
 			if(_dataObject is HashtableString) 
 			{
-				return ((HashtableString)_dataObject)[value];
+				_value = ((HashtableString)_dataObject)[value];
+				return "";
 			}
 			PropertyInfo p = _dataObject.GetType().GetProperty(value);
 			if(p == null) 
