@@ -347,9 +347,14 @@ namespace Se.AlteTec.Drawing
 					return Color.FromArgb(red, green, blue);
 				}
 
-				// Unknown names do not give Color.Empty, so the brush parsing below treats them as
-				// colours.
-				return Color.FromName(col);
+				// Unknown names give Color.Empty, so the brush parsing below keeps them as rest
+				// data. The SVG "none" (no paint) stays a transparent colour, so an unfilled
+				// element still supplies its colour first.
+				Color named = Color.FromName(col);
+				if(named.IsKnownColor || String.Compare(col, "none", true) == 0)
+				{
+					return named;
+				}
 
 			}
 			catch(Exception Ex)
