@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace Se.AlteTec.Drawing.Svg.Elements
@@ -19,21 +20,27 @@ namespace Se.AlteTec.Drawing.Svg.Elements
         }
 
         /// <summary>
-        /// This is a single elliptical arc from the center back to the same point. By the SVG arc
-        /// rules, identical endpoints draw nothing, so the resulting path is empty.
+        /// This is two elliptical arcs, from the leftmost point to the rightmost point and back,
+        /// which together form the full circle.
         /// </summary>
         protected override string GetPathData()
         {
             System.Text.StringBuilder result = new System.Text.StringBuilder();
             result.Append("M ");
-            result.Append(CenterX + " ");
-            result.Append(CenterY + " ");
+            result.Append((CenterX - Radius).ToString(CultureInfo.InvariantCulture) + " ");
+            result.Append(CenterY.ToString(CultureInfo.InvariantCulture) + " ");
             result.Append("A ");
-            result.Append(Radius + " ");
-            result.Append(Radius + " ");
+            result.Append(Radius.ToString(CultureInfo.InvariantCulture) + " ");
+            result.Append(Radius.ToString(CultureInfo.InvariantCulture) + " ");
             result.Append("0 1 0 ");
-            result.Append(CenterX + " ");
-            result.Append(CenterY + " Z");
+            result.Append((CenterX + Radius).ToString(CultureInfo.InvariantCulture) + " ");
+            result.Append(CenterY.ToString(CultureInfo.InvariantCulture) + " ");
+            result.Append("A ");
+            result.Append(Radius.ToString(CultureInfo.InvariantCulture) + " ");
+            result.Append(Radius.ToString(CultureInfo.InvariantCulture) + " ");
+            result.Append("0 1 0 ");
+            result.Append((CenterX - Radius).ToString(CultureInfo.InvariantCulture) + " ");
+            result.Append(CenterY.ToString(CultureInfo.InvariantCulture) + " Z");
 
             return result.ToString();
         }
