@@ -34,7 +34,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 		[XmlAttribute("style")]
 		public string Style 
 		{ 
-			get { return _styles.ToString( ":", ";" ); }
+			get { return _styles == null ? null : _styles.ToString( ":", ";" ); }
 			set
 			{ 
 				if( value != null )
