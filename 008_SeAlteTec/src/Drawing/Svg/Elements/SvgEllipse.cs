@@ -22,21 +22,28 @@ namespace Se.AlteTec.Drawing.Svg.Elements
         }
 
         /// <summary>
-        /// The arc starts and ends at the center, and SVG draws nothing between identical
-        /// endpoints, so the resulting path is empty.
+        /// The ellipse is drawn as two half arcs between the left and right ends
+        /// of its horizontal axis.
         /// </summary>
         protected override string GetPathData()
         {
+            System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
             System.Text.StringBuilder result = new System.Text.StringBuilder();
             result.Append("M ");
-            result.Append(CenterX + " ");
-            result.Append(CenterY + " ");
+            result.Append((CenterX - RadiusX).ToString(ci) + " ");
+            result.Append(CenterY.ToString(ci) + " ");
             result.Append("A ");
-            result.Append(RadiusX + " ");
-            result.Append(RadiusY + " ");
+            result.Append(RadiusX.ToString(ci) + " ");
+            result.Append(RadiusY.ToString(ci) + " ");
             result.Append("0 1 0 ");
-            result.Append(CenterX + " ");
-            result.Append(CenterY + " Z");
+            result.Append((CenterX + RadiusX).ToString(ci) + " ");
+            result.Append(CenterY.ToString(ci) + " ");
+            result.Append("A ");
+            result.Append(RadiusX.ToString(ci) + " ");
+            result.Append(RadiusY.ToString(ci) + " ");
+            result.Append("0 1 0 ");
+            result.Append((CenterX - RadiusX).ToString(ci) + " ");
+            result.Append(CenterY.ToString(ci) + " Z");
 
             return result.ToString();
         }
