@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 namespace Se.AlteTec.Drawing.Svg.Elements
 {
     /// <summary>
-    /// This is a closed polygon path built from the point list.
+    /// This is an open path built from the point list.
     /// </summary>
     public class SvgPolyline : SvgPath
     {
@@ -35,8 +35,8 @@ namespace Se.AlteTec.Drawing.Svg.Elements
         protected override string GetPathData()
         {
             // Points are written straight after the M command. The later pairs are treated by SVG
-            // as implied line-to commands, and Z closes the shape.
-            return "M " + this.Points + " Z";
+            // as implied line-to commands, and the shape is left open.
+            return "M " + this.Points;
         }
 
 
