@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using System.Text;
+using System.Globalization;
 
 namespace Se.AlteTec.Drawing.Svg.Elements {
 #region Class SvgRect
@@ -36,40 +37,40 @@ namespace Se.AlteTec.Drawing.Svg.Elements {
 				// Every corner uses the same arc; flags 0 0 0 mean no rotation, the small arc and
 				// counter-clockwise sweep, which matches the path running top, left, bottom,
 				// right.
-				string Ashape ="A "+RadiusX + " "+ RadiusY+" 0 0 0 " ;
+				string Ashape ="A "+RadiusX.ToString(CultureInfo.InvariantCulture) + " "+ RadiusY.ToString(CultureInfo.InvariantCulture)+" 0 0 0 " ;
 				//top_line
-				data.Append( (X+RadiusX).ToString()+" ") ;
-				data.Append( Y.ToString()+" ") ;
+				data.Append( (X+RadiusX).ToString(CultureInfo.InvariantCulture)+" ") ;
+				data.Append( Y.ToString(CultureInfo.InvariantCulture)+" ") ;
 				data.Append(Ashape); 
 				//left_line
-				data.Append( X.ToString()+" ") ;
-				data.Append((Y+RadiusY).ToString()+" ");
+				data.Append( X.ToString(CultureInfo.InvariantCulture)+" ") ;
+				data.Append((Y+RadiusY).ToString(CultureInfo.InvariantCulture)+" ");
 				data.Append("V "); 
-				data.Append((Y+Height-RadiusY).ToString()+" ");
+				data.Append((Y+Height-RadiusY).ToString(CultureInfo.InvariantCulture)+" ");
 				data.Append(Ashape); 
 				//bottom_line
-				data.Append((X+RadiusX).ToString()+" ");
-				data.Append( (Y+Height).ToString()+" ");
+				data.Append((X+RadiusX).ToString(CultureInfo.InvariantCulture)+" ");
+				data.Append( (Y+Height).ToString(CultureInfo.InvariantCulture)+" ");
 				data.Append("H ");
-				data.Append((X+Width-RadiusX).ToString()+" ");
+				data.Append((X+Width-RadiusX).ToString(CultureInfo.InvariantCulture)+" ");
 				data.Append(Ashape);
 				//right_line
-				data.Append((X+Width).ToString()+" ");
-				data.Append((Y+Height-RadiusY).ToString()+" ");
+				data.Append((X+Width).ToString(CultureInfo.InvariantCulture)+" ");
+				data.Append((Y+Height-RadiusY).ToString(CultureInfo.InvariantCulture)+" ");
 				data.Append("V " );
-				data.Append((Y+RadiusY).ToString()+" ");
+				data.Append((Y+RadiusY).ToString(CultureInfo.InvariantCulture)+" ");
 				data.Append(Ashape);
 				// Ends where the top edge started, X+RadiusX to X+Width-RadiusX, and Z closes the
 				// top straight edge. For x=0,y=0,w=10,h=4,r=1 the start is 1 0 and the end is 9 0.
-				data.Append((X+Width-RadiusX).ToString()+" ");
-				data.Append( Y.ToString()+" ");
+				data.Append((X+Width-RadiusX).ToString(CultureInfo.InvariantCulture)+" ");
+				data.Append( Y.ToString(CultureInfo.InvariantCulture)+" ");
 			} else {
 				// Without an explicit command letter the coordinate pairs after the first are read
 				// as implicit line-to points.
-				data.Append (X.ToString()+ " "+ Y.ToString() + " ");
-				data.Append((X+Width).ToString()+" "+ Y.ToString()+" " );
-				data.Append( (X+Width).ToString()+ " "+ (Y+Height).ToString()+" ");
-				data.Append(X.ToString()+ " "+ (Y+Height).ToString()+" ");
+				data.Append (X.ToString(CultureInfo.InvariantCulture)+ " "+ Y.ToString(CultureInfo.InvariantCulture) + " ");
+				data.Append((X+Width).ToString(CultureInfo.InvariantCulture)+" "+ Y.ToString(CultureInfo.InvariantCulture)+" " );
+				data.Append( (X+Width).ToString(CultureInfo.InvariantCulture)+ " "+ (Y+Height).ToString(CultureInfo.InvariantCulture)+" ");
+				data.Append(X.ToString(CultureInfo.InvariantCulture)+ " "+ (Y+Height).ToString(CultureInfo.InvariantCulture)+" ");
 			}
 			data.Append ("Z");
 
