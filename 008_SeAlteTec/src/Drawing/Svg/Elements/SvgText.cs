@@ -74,6 +74,8 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			set 
 			{ 
 				_x = value;
+				_origin = PointF.Empty;
+				_textRectangle = RectangleF.Empty;
 				// Every setter that affects layout clears the cached drawing rectangle so that
 				// GetTextRectangle measures again.
 				_drawingRectangle = RectangleF.Empty;
@@ -87,6 +89,8 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			set 
 			{ 
 				_y = value;
+				_origin = PointF.Empty;
+				_textRectangle = RectangleF.Empty;
 				_drawingRectangle = RectangleF.Empty;
 			}
 		}
@@ -98,6 +102,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			set 
 			{ 
 				_width = value;
+				_textRectangle = RectangleF.Empty;
 				_drawingRectangle = RectangleF.Empty;
 			}
 		}
@@ -109,6 +114,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			set 
 			{ 
 				_height = value;
+				_textRectangle = RectangleF.Empty;
 				_drawingRectangle = RectangleF.Empty;
 			}
 		}
@@ -132,6 +138,8 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			{
 				_textFont = value;
 				FontUtil.SaveFontToStyles(this.Styles, _textFont);
+				_origin = PointF.Empty;
+				_textRectangle = RectangleF.Empty;
 				_drawingRectangle = RectangleF.Empty;
 			}
 		}
@@ -279,8 +287,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 		{
 			get
 			{
-				// Cached the first time it is read and never cleared, so later changes to X, Y or
-				// the font do not move it.
+				// Cached the first time it is read and cleared by the X, Y and TextFont setters.
 				if(_origin.IsEmpty == true)
 				{
 					// All texts are above the baseline y-coordinate.
@@ -294,7 +301,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 		{
 			get
 			{
-				// Cached like Origin and not reset by the Width or Height setters.
+				// Cached like Origin and cleared by the X, Y, Width, Height and TextFont setters.
 				if(_textRectangle.IsEmpty == true)
 				{
 					_textRectangle = new RectangleF(Origin, new SizeF(Width, Height));
