@@ -230,6 +230,7 @@ namespace Se.AlteTec.Drawing.Svg
 			FileStream fs=new System.IO.FileStream(path,FileMode.Open,FileAccess.Read,FileShare.Read);
 			XmlTextReader stream=new XmlTextReader(fs);
 			SvgDocument result=GetFromStream(stream);
+			result._filePath=path;
 			return result;
 		}
 		/// <summary>
@@ -266,8 +267,8 @@ namespace Se.AlteTec.Drawing.Svg
 		/// </summary>
 		public void SaveToXmlFile()
 		{
-			// This needs a document built with the file-path constructor. A document loaded
-			// through GetFromXmlFile has no stored path.
+			// This needs a document built with the file-path constructor or loaded through
+			// GetFromXmlFile, so that a path is stored.
 			this.SaveToXmlFile(this._filePath);
 		}
 		/// <summary>
@@ -1127,12 +1128,14 @@ namespace Se.AlteTec.Drawing.Svg
 			writer.WriteAttributeString("version", this.Version.ToString());
 			writer.WriteAttributeString("width", this.Width.ToString());
 			writer.WriteAttributeString("height", this.Height.ToString());
+			// The pm: attributes below are written by their literal names, so the prefix is declared here.
+			writer.WriteAttributeString("xmlns", "pm", null, mkNs);
 
 			object type=null;
 			for(int i=0;i<this.InnerList.Count;i++)
 			{
 				type=this.InnerList[i];
-				if(type==typeof(SvgPolyline))
+				if(type is SvgPolyline)
 				{
 					SvgPolyline svgPolyline=(SvgPolyline)type;
 					writer.WriteStartElement("polyline");
@@ -1164,9 +1167,10 @@ namespace Se.AlteTec.Drawing.Svg
 					{
 						writer.WriteAttributeString("pm:useDefaultBackground", svgPolyline.UseDefaultBackground.ToString());
 					}
-
+					writer.WriteEndElement();
 				}
-				if(type==typeof(SvgPath))
+				// Exact type: polylines, rects, circles and ellipses derive from SvgPath and must not be written again as paths.
+				if(type.GetType()==typeof(SvgPath))
 				{
 					SvgPath svgPath=(SvgPath)type;
 					writer.WriteStartElement("path");
@@ -1198,8 +1202,9 @@ namespace Se.AlteTec.Drawing.Svg
 					{
 						writer.WriteAttributeString("pm:backgroundTransparent", svgPath.BackgroundTransparent.ToString());
 					}
+					writer.WriteEndElement();
 				}
-				if(type==typeof(SvgRect))
+				if(type is SvgRect)
 				{
 					SvgRect svgRect=(SvgRect)type;
 					writer.WriteStartElement("rect");
@@ -1217,11 +1222,15 @@ namespace Se.AlteTec.Drawing.Svg
 					}
 					if(svgRect.Y.ToString()!=null)
 					{
-						writer.WriteAttributeString("y", svgRect.RadiusY.ToString());
+						writer.WriteAttributeString("y", svgRect.Y.ToString());
 					}
 					if(svgRect.RadiusX.ToString()!=null)
 					{
 						writer.WriteAttributeString("rx", svgRect.RadiusX.ToString());
+					}
+					if(svgRect.RadiusY.ToString()!=null)
+					{
+						writer.WriteAttributeString("ry", svgRect.RadiusY.ToString());
 					}
 					if(svgRect.Height.ToString()!=null)
 					{
@@ -1247,7 +1256,7 @@ namespace Se.AlteTec.Drawing.Svg
 					{
 						writer.WriteAttributeString("type", svgRect.Type);
 					}
-
+					writer.WriteEndElement();
 				}
 			}
 		}
