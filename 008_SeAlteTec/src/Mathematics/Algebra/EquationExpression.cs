@@ -95,6 +95,9 @@ namespace Se.AlteTec.Mathematics.Algebra
 				if(token is TokenizerGroupToken) 
 				{
 					item = ParseExpression(token.InnerValue, eq);
+					if(negativeTerm)
+						item = new MultiplicationOperator(new EquationIntegerValue(-1), item);
+					negativeTerm = false;
 				} 
 				else if(token is ItemToken) 
 				{
@@ -105,7 +108,7 @@ namespace Se.AlteTec.Mathematics.Algebra
 					} 
 					else if((m = Regex.Match(data, @"^(\d+[.,]\d+)$")).Success) // Double
 					{
-						item = new EquationValue(((negativeTerm) ? -1 : 1)*double.Parse(m.Groups[1].Value));
+						item = new EquationValue(((negativeTerm) ? -1 : 1)*double.Parse(m.Groups[1].Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture));
 					} 
 					else if((m = Regex.Match(data, @"^([A-Za-z][\w]*)$")).Success) // Variable
 					{
@@ -121,7 +124,7 @@ namespace Se.AlteTec.Mathematics.Algebra
 				{
 					// When an operator arrives with no operand pending, a '-' negates the next
 					// item. Any other operator in that position is an error. The negation applies
-					// only to numbers and variables, not to parenthesised groups.
+					// to the next number, variable or parenthesised group.
 					if(chain.Items.Count == chain.Operators.Count) 
 					{
 						if(token.Value == "-") 
