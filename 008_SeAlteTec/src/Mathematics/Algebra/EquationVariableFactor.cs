@@ -78,9 +78,10 @@ namespace Se.AlteTec.Mathematics.Algebra
 				_nominator = new EquationValue(this.Nominator.Value - var.Nominator.Value);
 				return;
 			}
-			if(_denominator is EquationIntegerValue && var.Denominator is EquationIntegerValue)
+			if(_denominator is EquationIntegerValue && var.Denominator is EquationIntegerValue
+				&& this.Nominator.Value == Math.Floor(this.Nominator.Value) && var.Nominator.Value == Math.Floor(var.Nominator.Value))
 			{
-				// Products are cast to int, so fractional or very large values are truncated or
+				// Products are cast to int, so very large values
 				// overflow. For 1/2 - 1/3: b = 6, a = 3 - 2 = 1, so the result is 1/6.
 				int b = (int)(this.Denominator.Value * var.Denominator.Value);
 				int a = (int)(this.Nominator.Value  * var.Denominator.Value - 
@@ -115,7 +116,8 @@ namespace Se.AlteTec.Mathematics.Algebra
 				return;
 			}
 
-			if(_denominator is EquationIntegerValue && var.Denominator is EquationIntegerValue)
+			if(_denominator is EquationIntegerValue && var.Denominator is EquationIntegerValue
+				&& this.Nominator.Value == Math.Floor(this.Nominator.Value) && var.Nominator.Value == Math.Floor(var.Nominator.Value))
 			{
 				// For 1/2 + 1/3: b = 6, a = 3 + 2 = 5, so the result is 5/6 after dividing both by
 				// their common divisor.
@@ -187,7 +189,7 @@ namespace Se.AlteTec.Mathematics.Algebra
 		{
 			string ret = "";
 			// A coefficient of 1 is not printed, so 1/1*x shows as x and 2/3*x shows as 2/3*x.
-			if(this.Nominator.Value != 1) ret += this.Nominator.Value;
+			if(this.Nominator.Value != 1 || this.Denominator.Value != 1) ret += this.Nominator.Value;
 			if(this.Denominator.Value != 1) ret += "/"+this.Denominator.Value;
 			if(ret.Length > 0) ret += "*";
 			ret += this.Variable.ToString();
