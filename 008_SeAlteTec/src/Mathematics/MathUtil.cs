@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace Se.AlteTec.Mathematics
@@ -75,9 +76,10 @@ namespace Se.AlteTec.Mathematics
             double floatingPart = nr - integerPart;
 
             double pow = Math.Pow(10, nrOfDecimals);
-            // Binary floating point can move the value under a whole number, so 0.29 * 100 may
-            // floor to 28.
+            // Binary floating point can move the value under a whole number, so the product is
+            // rounded to the 15 significant digits a double holds before it is floored.
             floatingPart *= pow;
+            floatingPart = double.Parse(floatingPart.ToString("G15", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
             floatingPart = Math.Floor(floatingPart);
             floatingPart /= pow;
 
