@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Security.Permissions;
 using System.Drawing;
 
@@ -17,6 +18,12 @@ namespace Se.AlteTec.Reflection
 		#region Constructors
 
 		private CloneUtil(){}
+
+		private class ReferenceComparer : IEqualityComparer
+		{
+			bool IEqualityComparer.Equals(object x, object y) { return object.ReferenceEquals(x, y); }
+			int IEqualityComparer.GetHashCode(object obj) { return RuntimeHelpers.GetHashCode(obj); }
+		}
 
 		#endregion
 
@@ -35,7 +42,7 @@ namespace Se.AlteTec.Reflection
 
 				// The table maps each source object to its clone, so shared references and cycles
 				// are cloned only once.
-				return (CloneUtil.Clone(source, new Hashtable()));
+				return (CloneUtil.Clone(source, new Hashtable(new ReferenceComparer())));
 			}
 
 			/// <summary>
@@ -196,7 +203,7 @@ namespace Se.AlteTec.Reflection
 			{
 				if (!CloneUtilPermission.IsUnrestricted()) { throw new ApplicationException ("Access Denied. CloneUtil has unsuficcient ReflectionPermission to complete the operation."); }
 
-				return CloneArray(source, new Hashtable());
+				return CloneArray(source, new Hashtable(new ReferenceComparer()));
 			}
 
 			/// <summary>
@@ -286,7 +293,7 @@ namespace Se.AlteTec.Reflection
 			{
 				if (!CloneUtilPermission.IsUnrestricted()) { throw new ApplicationException ("Access Denied. CloneUtil has unsuficcient ReflectionPermission to complete the operation."); }
 
-				return (CloneUtil.IsEqual(a, b, new Hashtable()));
+				return (CloneUtil.IsEqual(a, b, new Hashtable(new ReferenceComparer())));
 			}
 
 			/// <summary>
@@ -316,7 +323,12 @@ namespace Se.AlteTec.Reflection
 				// if we came all the way to this place we have a complex type
 				// i.e. an object that needs to be checked deeper to determined 
 				// if it is identical to the other object or not.
-				objectGraph.Add(a, b);
+				// Each A object maps to the set of B objects it has been paired with. A pair met
+				// again (shared or cyclic references) counts as equal; a new partner is compared.
+				Hashtable partners = objectGraph[a] as Hashtable;
+				if (partners == null) { partners = new Hashtable(new ReferenceComparer()); objectGraph.Add(a, partners); }
+				if (partners.ContainsKey(b)) { return true; }
+				partners.Add(b, null);
 			
 				// traverse any array and compare how it's member variable object.
 				//test if the fields a arrays
@@ -332,20 +344,12 @@ namespace Se.AlteTec.Reflection
 					{
 						object fieldValueA = field.GetValue(a);
 						object fieldValueB = field.GetValue(b);
-						// Nulls, values and strings are always compared; reference fields are
-						// compared only when their A object has not been visited.
-						if (   fieldValueA == null 
-							|| fieldValueB == null 
-							||    typeof(ValueType).IsAssignableFrom(field.FieldType) 
-							||    typeof(string).IsAssignableFrom(field.FieldType) 
-							|| !objectGraph.ContainsKey (fieldValueA) )
+						// Every field is compared; a pair already compared is taken as equal by
+						// the call, which ends cycles.
+						if (!IsEqual (fieldValueA, fieldValueB, objectGraph) )
 						{
-							// evaluate all non evaluated complex member references
-							if (!IsEqual (fieldValueA, fieldValueB, objectGraph) )
-							{
-								// One of the member references is not equal
-								return false;
-							}
+							// One of the member references is not equal
+							return false;
 						}
 					}
 				}
