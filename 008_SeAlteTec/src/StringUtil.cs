@@ -233,9 +233,10 @@ namespace Se.AlteTec
 				int textStart = start + startDelimiter.Length;
 				if(startAfterNewLine)
 				{
-					// If no newline follows, IndexOf returns -1 and the +1 makes textStart 0, so
+					// If no newline follows, textStart is set to the end of source, so
 					// textEnd cannot be greater than textStart and nothing is extracted.
-					textStart = source.IndexOf(Environment.NewLine, textStart) +1;
+					int newLine = source.IndexOf(Environment.NewLine, textStart);
+					textStart = newLine > -1 ? newLine + 1 : source.Length;
 				}
 				int textEnd = source.IndexOf(endDelimiter, textStart);
 				// An empty section between the delimiters also fails this test and leaves source
