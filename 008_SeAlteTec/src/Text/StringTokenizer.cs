@@ -317,7 +317,10 @@ namespace Se.AlteTec.Text
 		{
 			// The grouping list is copied first so the base copy can point at the cloned list
 			// instead of the original.
-			clone._groupingTokens = _groupingTokens.Clone(null);
+			if (_groupingTokens != null)
+			{
+				clone.GroupingTokens = _groupingTokens.Clone(null);
+			}
 			clone._groupOptions = _groupOptions;
 			// copy collection and objects and those referenced as well
 			CopyFieldsToClone(clone, clone._groupingTokens);
