@@ -130,6 +130,7 @@ namespace Se.AlteTec.Text
 
 		public IEnumerator GetEnumerator()
 		{
+			Reset();
 			return this;
 		}
 
