@@ -117,13 +117,12 @@ namespace Se.AlteTec.Text
         {
             get
             {
-                // The range check already rejects index == Count, so the null branch below is
-                // never reached.
+                // The last item has no delimiter after it, so the null branch below covers it.
                 if (index < 0 || index >= Count)
                     throw new ArgumentOutOfRangeException("index", "Index " + index + " is out of range (0-" + (Count - 1) + ")");
                 if (getDelimiter)
                 {
-                    if (index == Count)
+                    if (index == Count - 1)
                         return null;
                     else
                         return ParsedTokens[index].Value;
@@ -644,7 +643,7 @@ namespace Se.AlteTec.Text
 
         public int IndexOf(string value, int startIndex, bool searchInGroupTokens)
         {
-            return IndexOf(value, startIndex, this.Source.Length, searchInGroupTokens);
+            return IndexOf(value, startIndex, this.Source.Length - startIndex, searchInGroupTokens);
         }
 
 
@@ -658,9 +657,9 @@ namespace Se.AlteTec.Text
             int sourceCount = count;
             do 
             {
-                // The remaining count is computed from both startIndex and the original offset, so
-                // it shrinks by the offset twice and can go negative after a skip.
-                count = sourceCount-(startIndex+offset);
+                // The remaining count is what is left of the original count after the characters
+                // already skipped past the original offset.
+                count = sourceCount-(startIndex-offset);
                 int i = Source.IndexOf(value, startIndex, count);
                 
                 if (i < 0)
@@ -712,7 +711,7 @@ namespace Se.AlteTec.Text
         public string GetModifiedValue(TokenizerGroupToken startToken, TokenizerGroupToken endToken, bool addDataBeforeSelection, bool addDataAfterSelection) 
         {
             if (Groups.Count == 0)
-                return this.Value;
+                return this.ModifiedValue;
 
             string result = "";
 
