@@ -113,7 +113,15 @@ namespace Se.AlteTec.Text
 
 		public bool IsInGroupContents(int index)
 		{
-			return IsInGroupContents(index, index);
+			// A single position is in the contents when InnerIndex <= index < InnerEndIndex, so
+			// the end token itself is not.
+			foreach(TokenizerGroupToken token in this)
+			{
+				if(token.InnerIndex <= index && token.InnerEndIndex > index)
+					return true;
+			}
+
+			return false;
 		}
 
 		public bool IsInGroupContents(TokenizerToken token)
@@ -127,7 +135,7 @@ namespace Se.AlteTec.Text
 			{
 				// This works like IsInGroup but tests the inner range, which leaves out the
 				// grouping delimiters themselves.
-				if(token.InnerIndex <= startIndex && token.InnerEndIndex > startIndex || token.InnerIndex <= stopIndex && token.InnerEndIndex > stopIndex || startIndex <= token.InnerIndex && stopIndex > token.InnerIndex)
+				if(token.InnerIndex <= startIndex && token.InnerEndIndex > startIndex || token.InnerIndex < stopIndex && token.InnerEndIndex >= stopIndex || startIndex <= token.InnerIndex && stopIndex > token.InnerIndex)
 					return true;
 			}
 
