@@ -250,6 +250,11 @@ namespace Se.AlteTec.Windows.Forms
 
             // Rebuilt buckets start unpushed, so the current colour is pushed again on the new
             // controls.
+            if (_selectedButton != null)
+            {
+                _selectedButton.Pushed = false;
+                _selectedButton = null;
+            }
             UpdateSelectedColor();
 
 			ResumeLayout();
