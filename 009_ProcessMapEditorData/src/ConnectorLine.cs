@@ -541,6 +541,7 @@ namespace ProcessMapEditor.Data
 						ConnectorLineSegment start = new ConnectorLineSegment(this, false);
 						start.Direction = StopConnector.ConnectorType;
 						start.Length = MinLength;
+						Segments.Add(start);
 					}
 					catch (Exception ex)
 					{
@@ -1214,6 +1215,11 @@ namespace ProcessMapEditor.Data
 					centerSegment = Segments[i];
 					break;
 				}
+			}
+
+			if (centerSegment == null)
+			{
+				return;
 			}
 
 			// Text is slightly off because of the thickness of the line.
