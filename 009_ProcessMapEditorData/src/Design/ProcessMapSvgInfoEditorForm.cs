@@ -253,7 +253,10 @@ namespace ProcessMapEditor.Data.Design
 		{
 			FileInfo fileInfo = this.comboBox1.SelectedItem as FileInfo;
 			// Kept in the field so SelectedImageName returns the choice after the dialog closes.
-			_selectedImageName = fileInfo.Name;
+			if(fileInfo != null)
+			{
+				_selectedImageName = fileInfo.Name;
+			}
 			this.DialogResult = DialogResult.OK;
 			this.Hide();
 		}
