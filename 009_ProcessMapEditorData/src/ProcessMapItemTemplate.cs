@@ -622,8 +622,8 @@ namespace ProcessMapEditor.Data
         protected void WriteXml(XmlWriter writer)
         {
             // Writing _symbolType back preserves the subclass for Load; a template created in code
-            // has a null type here.
-            writer.WriteAttributeString("xsi", "type", "http://www.w3.org/2001/XMLSchema-instance", _symbolType);
+            // has a null type here, so its class name is written instead.
+            writer.WriteAttributeString("xsi", "type", "http://www.w3.org/2001/XMLSchema-instance", _symbolType ?? GetType().Name);
             writer.WriteAttributeString("templateId", _id.ToString());
             writer.WriteAttributeString("name", _name);
             writer.WriteAttributeString("zLayer", _zLayer.ToString());
