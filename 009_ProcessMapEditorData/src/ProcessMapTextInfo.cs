@@ -259,10 +259,12 @@ namespace ProcessMapEditor.Data
         /// <param name="textInfo">ProcessMapTextInfo object.</param>
         public ProcessMapTextInfo(ProcessMapTextInfo textInfo)
         {
-            // Copies only width, location, font and string format data; FontColor,
-            // UseDefaultTextColor and ContentLinkedColor keep their defaults in the copy.
+            // Copies width, location, font and string format data, and the colour settings.
             _maxWidth = textInfo._maxWidth;
             _location = textInfo._location;
+            _fontColor = textInfo._fontColor;
+            _useDefaultTextColor = textInfo._useDefaultTextColor;
+            _contentLinkedColor = textInfo._contentLinkedColor;
 // ReSharper disable DirectAssignmentToNonDefaultConstructorInitializedField
             FontData = textInfo.FontData;
             StringFormatData = textInfo.StringFormatData;
@@ -280,8 +282,8 @@ namespace ProcessMapEditor.Data
         
         public object Clone()
         {
-            // Not a full copy: colour settings are not carried over, and the cached Font and
-            // StringFormat are re-parsed from the copied data.
+            // The cached Font and StringFormat are not copied; they are re-parsed from the
+            // copied data.
             return new ProcessMapTextInfo(this);
         }
 
