@@ -60,9 +60,9 @@ namespace ProcessMapEditor.Data.V3
             }
             set
             {
-                // Changing X or Y does not reset _bounds the way setting Location does, so
-                // previously computed Bounds keep the old position.
+                // Changing X or Y resets _bounds the same way setting Location does.
                 _location.X = value;
+                _bounds = Rectangle.Empty;
             }
         }//eof property
 
@@ -82,6 +82,7 @@ namespace ProcessMapEditor.Data.V3
             set
             {
                 _location.Y = value;
+                _bounds = Rectangle.Empty;
             }
         }//eof property
 
@@ -135,7 +136,7 @@ namespace ProcessMapEditor.Data.V3
             }
             set
             {
-                // A value set here is kept until Location or Size is assigned. Setting
+                // A value set here is kept until the location or size is changed. Setting
                 // Rectangle.Empty brings back the computed default.
                 _bounds = value;
             }
@@ -166,9 +167,10 @@ namespace ProcessMapEditor.Data.V3
             }
             set
             {
-                // Like X and Y, the Width and Height setters leave _bounds as it is; only
-                // assigning Size resets the cached bounds.
+                // Like X and Y, the Width and Height setters reset the cached bounds, as
+                // assigning Size does.
                 _size.Width = value;
+                _bounds = Rectangle.Empty;
             }
         }//eof width
 
@@ -189,6 +191,7 @@ namespace ProcessMapEditor.Data.V3
             set
             {
                 _size.Height = value;
+                _bounds = Rectangle.Empty;
             }
         }//eof height
 
