@@ -269,11 +269,12 @@ namespace Se.AlteTec.Data
 
 			if(_dataObject==null) return "[BindDataString:No Data Bound]";
 
-			// For HashtableString the name is used as a key. The lookup result is returned as text
-			// and not stored in _value, so any tail after the key is ignored.
+			// For HashtableString the name is used as a key. The lookup result is stored in
+			// _value, and any tail after the key is ignored.
 			if(_dataObject is HashtableString) 
 			{
-				return ((HashtableString)(_dataObject))[propertyName];
+				_value=((HashtableString)(_dataObject))[propertyName];
+				return "";
 			}
 
 			PropertyInfo pi=_dataObject.GetType().GetProperty(propertyName);
