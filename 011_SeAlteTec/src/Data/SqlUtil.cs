@@ -480,7 +480,7 @@ namespace Se.AlteTec.Data
 				return _reader.GetDateTime(i);
 
 			if (_dataTable != null) 
-				return DateTime.Parse(_dataTable.Rows[_position][i].ToString());
+				return Convert.ToDateTime(_dataTable.Rows[_position][i]);
 
 			throw new ArgumentException("Can't perform action on an uninitialized SqlUtil!");
 		}
@@ -613,9 +613,9 @@ namespace Se.AlteTec.Data
 							} 
 							catch(SqlException ex)
 							{
-								if(!first)
+								if(first)
 								{
-									// We do not throw an error if it is not the first iteration
+									// We do not throw an error while batches still make progress
 									// this enables as to recurisively rerun the script allowing any change in dependant
 									// SqLElements
 									cutOut.Add(array[i]);
