@@ -427,9 +427,11 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
 
 			EPiUtil.Configuration.ArrowSize									= StringUtil.ToFloat(Request["ArrowSize"], EPiUtil.Configuration.ArrowSize);
 
-			// These lists are stored as posted; when nothing is selected they hold null.
+			// These lists are stored as posted; when nothing is selected they are empty.
 			string[] textColors			= this.Request.Form.GetValues(selTextColors.ClientID);
 			string[] backgroundColors	= this.Request.Form.GetValues(selBackgroundColors.ClientID);
+			if(textColors == null) textColors = new string[0];
+			if(backgroundColors == null) backgroundColors = new string[0];
 
 			EPiUtil.Configuration.EditorTextColors			= textColors;
 			EPiUtil.Configuration.EditorBackgroundColors	= backgroundColors;
