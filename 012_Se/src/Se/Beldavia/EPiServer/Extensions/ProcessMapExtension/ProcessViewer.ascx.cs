@@ -33,11 +33,11 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
         /// </summary>
         private PageReference CurrentProcessMap = new PageReference();
         /// <summary>
-        /// These static fields are shared by every instance and request, and InitiateProcessMap
-        /// rewrites them on each load.
+        /// These fields belong to this instance, and InitiateProcessMap
+        /// sets them on each load.
         /// </summary>
-        private static string ProcessMapPath = "";
-        private static string ProcessMapVirtualDir = "";
+        private string ProcessMapPath = "";
+        private string ProcessMapVirtualDir = "";
         public int MenuOpacity
         {
             get { return EPiUtil.Configuration.MenuOpacity; }
@@ -88,8 +88,8 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
             catch (Exception ex)
             {
                 EnsureChildControls();
-                // The full stack trace is written into the page output.
-                this.LayersMap.Text = "Could not load processmap. Message: " + ex.Message + "<br><pre>" + ex.StackTrace + "</pre>";
+                // Only the encoded exception message is written into the page output.
+                this.LayersMap.Text = "Could not load processmap. Message: " + HttpUtility.HtmlEncode(ex.Message);
                 this.ProcessMapImage.Visible = false;
             }
         }
