@@ -8,6 +8,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 	using System.Xml;
 	using System.Drawing;
 	using System.Drawing.Drawing2D;
+	using System.Globalization;
 
 	using Se.AlteTec.Text;
     using MindFusion.Diagramming.WinForms;
@@ -186,20 +187,20 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						}
 						else
 						{
-							endPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+							endPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 							currentCoordinate = GetPoint( endPoint, currentCoordinate, operationType );
 						}
 
 						break;
 					case SvgPathOperationType.Line:
-						endPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						endPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 						endPoint = GetPoint( endPoint, currentCoordinate, operationType );
 
 						lines.Add( new LineTemplate( currentCoordinate.X * helper.ScaleX, currentCoordinate.Y * helper.ScaleY, endPoint.X * helper.ScaleX, endPoint.Y * helper.ScaleY ) );
 						currentCoordinate = endPoint;
 						break;
 					case SvgPathOperationType.HorizontalLine:
-						endPoint = new PointF( float.Parse( tokens[++tokenIndex] ), 0 );
+						endPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), 0 );
 						endPoint = GetPoint( endPoint, currentCoordinate, operationType );
 						// Only X comes from the token; Y is pinned to the current point.
 						endPoint.Y = currentCoordinate.Y;
@@ -208,7 +209,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endPoint;
 						break;
 					case SvgPathOperationType.VerticalLine:
-						endPoint = new PointF( 0, float.Parse( tokens[++tokenIndex] ) );
+						endPoint = new PointF( 0, float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 						endPoint = GetPoint( endPoint, currentCoordinate, operationType );
 						// Only Y comes from the token; X is pinned to the current point.
 						endPoint.X = currentCoordinate.X;
@@ -217,13 +218,13 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endPoint;
 						break;
 					case SvgPathOperationType.Arc:
-						float rx = float.Parse( tokens[++tokenIndex] );
-						float ry = float.Parse( tokens[++tokenIndex] );
-						float xaxisrotation = float.Parse( tokens[++tokenIndex] );
+						float rx = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
+						float ry = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
+						float xaxisrotation = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
 						bool largearc = tokens[++tokenIndex] == "1";
 						bool sweep = tokens[++tokenIndex] == "1";
-						float x = float.Parse( tokens[++tokenIndex] );
-						float y = float.Parse( tokens[++tokenIndex] );
+						float x = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
+						float y = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
 
 						endPoint = new PointF( x, y );
 						endPoint = GetPoint( endPoint, currentCoordinate, operationType );
@@ -232,8 +233,8 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endPoint;
 						break;
 					case SvgPathOperationType.QuadraticBezier:
-						controlCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
-						endPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						controlCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
+						endPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 
 						controlCoordinate = GetPoint( controlCoordinate, currentCoordinate, operationType );
 						endPoint = GetPoint( endPoint, currentCoordinate, operationType );
@@ -253,16 +254,16 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 							controlCoordinate = currentCoordinate;
 						}
 
-						endPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						endPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 
 						endPoint = GetPoint( endPoint, currentCoordinate, operationType );
 
                         currentCoordinate = endPoint;
 						break;
 					case SvgPathOperationType.CubicBezier:
-						controlPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
-						controlCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
-						endPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						controlPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
+						controlCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
+						endPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
                         
 						controlPoint = GetPoint( controlPoint, currentCoordinate, operationType );
 						controlCoordinate = GetPoint( controlCoordinate, currentCoordinate, operationType );
@@ -279,8 +280,8 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 							controlPoint.Y = 2 * currentCoordinate.Y - controlCoordinate.Y;
 						}
 
-						controlCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
-						endPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						controlCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
+						endPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 						controlCoordinate = GetPoint( controlCoordinate, currentCoordinate, operationType );
 						endPoint = GetPoint( endPoint, currentCoordinate, operationType );
 
@@ -353,20 +354,20 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 							// Starts a new figure so the moved-to point is not joined to the
 							// previous segment.
 							path.StartFigure();
-							endCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+							endCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 							currentCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
 						}
 
 						break;
 					case SvgPathOperationType.Line:
-						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
 
 						path.AddLine( currentCoordinate, endCoordinate );
 						currentCoordinate = endCoordinate;
 						break;
 					case SvgPathOperationType.HorizontalLine:
-						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), 0 );
+						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), 0 );
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
 						endCoordinate.Y = currentCoordinate.Y;
 
@@ -374,7 +375,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endCoordinate;
 						break;
 					case SvgPathOperationType.VerticalLine:
-						endCoordinate = new PointF( 0, float.Parse( tokens[++tokenIndex] ) );
+						endCoordinate = new PointF( 0, float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
 						endCoordinate.X = currentCoordinate.X;
 
@@ -382,13 +383,13 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endCoordinate;
 						break;
 					case SvgPathOperationType.Arc:
-						float rx = float.Parse( tokens[++tokenIndex] );
-						float ry = float.Parse( tokens[++tokenIndex] );
-						float xaxisrotation = float.Parse( tokens[++tokenIndex] );
+						float rx = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
+						float ry = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
+						float xaxisrotation = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
 						bool largearc = tokens[++tokenIndex] == "1";
 						bool sweep = tokens[++tokenIndex] == "1";
-						float x = float.Parse( tokens[++tokenIndex] );
-						float y = float.Parse( tokens[++tokenIndex] );
+						float x = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
+						float y = float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture );
 
 						endCoordinate = new PointF( x, y );
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
@@ -397,8 +398,8 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endCoordinate;
 						break;
 					case SvgPathOperationType.QuadraticBezier:
-						controlPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
-						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						controlPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
+						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 
 						controlPoint = GetPoint( controlPoint, currentCoordinate, operationType );
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
@@ -421,7 +422,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 							controlPoint = currentCoordinate;
 						}
 
-						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
 
@@ -430,9 +431,9 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endCoordinate;
 						break;
 					case SvgPathOperationType.CubicBezier:
-						controlCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
-						controlPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
-						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						controlCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
+						controlPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
+						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 
 						controlCoordinate = GetPoint( controlCoordinate, currentCoordinate , operationType );
 						controlPoint = GetPoint( controlPoint, currentCoordinate, operationType );
@@ -451,8 +452,8 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 							controlCoordinate.Y = 2 * currentCoordinate.Y - controlPoint.Y;
 						}
 						
-						controlPoint = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
-						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex] ), float.Parse( tokens[++tokenIndex] ) );
+						controlPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
+						endCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 						controlPoint = GetPoint( controlPoint, currentCoordinate, operationType );
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
 
