@@ -11,6 +11,7 @@ using Se.AlteTec;
 using Se.AlteTec.Data;
 using Se.AlteTec.Drawing;
 using Se.AlteTec.Drawing.Svg;
+using Se.AlteTec.Drawing.Svg.Elements;
 using Se.AlteTec.License;
 using Se.AlteTec.License.RestrictionTypes;
 using Se.AlteTec.Mathematics.Algebra;
@@ -59,6 +60,45 @@ namespace Se.Tests.SeAlteTec
                 "<path d=\"M 0 0 H 10 M 20 20 L 30 30\" style=\"stroke:#000000\"/></svg>");
             System.Drawing.Drawing2D.GraphicsPath path = svg[0].GetGraphicsPath();
             Assert.Equal(2, path.PathTypes.Count(t => t == 0));
+        }
+
+        [Fact]
+        public void ACircleWithADecimalCentreRendersInADecimalCommaCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                SvgCircle circle = new SvgCircle { CenterX = 20.5f, CenterY = 20, Radius = 10 };
+                RectangleF bounds = circle.GetGraphicsPath().GetBounds();
+                Assert.Equal(10.5f, bounds.X, 2);
+                Assert.Equal(20f, bounds.Width, 2);
+                Assert.Equal(20f, bounds.Height, 2);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ASavedDocumentKeepsItsShapes()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllText(file, Symbol.Replace("</svg>",
+                    "<polyline points=\"0,0,10,0,10,10\" style=\"stroke:#000000\"/><path d=\"M 0 0 L 5 5\"/></svg>"));
+                SvgDocument.GetFromXmlFile(file).SaveToXmlFile();
+                SvgDocument saved = SvgDocument.GetFromXmlFile(file);
+
+                Assert.Equal(new[] { "SvgRect", "SvgPolyline", "SvgPath" }, saved.InnerList.Cast<object>().Select(e => e.GetType().Name).ToArray());
+                Assert.Equal(new RectangleF(0.5f, 0, 100, 50), ((SvgRect)saved[0]).GetGraphicsPath().GetBounds());
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
         }
     }
 
@@ -126,6 +166,9 @@ namespace Se.Tests.SeAlteTec
             Assert.Equal(Color.Empty, ImageUtil.ParseColor("RGB(300,0,0)"));
             Assert.Equal(new[] { Color.Red.ToArgb(), Color.FromArgb(0, 0, 255).ToArgb() },
                 ImageUtil.ParseColors("Red, RGB(0,0,255)").Select(c => c.ToArgb()).ToArray());
+            // An unknown word is left over, not taken as a transparent colour; SVG "none" still is one.
+            Assert.Equal(Color.Red.ToArgb(), ((SolidBrush)ImageUtil.ParseBrush("Red foo")).Color.ToArgb());
+            Assert.NotEqual(Color.Empty, ImageUtil.ParseColor("none"));
 
             Font font = FontUtil.ParseFont("Arial,12,Bold,Italic");
             Assert.Equal(12f, font.Size);
@@ -228,6 +271,9 @@ namespace Se.Tests.SeAlteTec
                 typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bucket, new object[] { EventArgs.Empty });
 
                 Assert.Equal(ColorPickerWell.DefaultColors[3], selected);
+                // A new palette pushes the selected colour's new bucket.
+                well.AvailableColors = ColorPickerWell.DefaultColors.Take(8).ToArray();
+                Assert.Single(AllControls(well).OfType<ColorPickerWellBucket>().Where(b => b.Pushed && b.Color == selected));
             }
         }
 
