@@ -90,7 +90,15 @@ namespace Se.AlteTec.Text
 
 		public bool IsInGroup(int index)
 		{
-			return IsInGroup(index, index);
+			// A single position is in a group when Index <= index < EndIndex, so the position
+			// right after a group is not.
+			foreach(TokenizerGroupToken token in this)
+			{
+				if(token.Index <= index && token.EndIndex > index)
+					return true;
+			}
+
+			return false;
 		}
 
 		public bool IsInGroup(TokenizerToken token)
