@@ -494,7 +494,7 @@ namespace Se.AlteTec.Text
                 throw new ArgumentOutOfRangeException("Index " + index + " is out of range (0-" + (Count - 1) + ")");
 
             if (index == 0)
-                return 0;
+                return this.InnerIndex;
 
             return ParsedTokens[index-1].EndIndex;
         }
@@ -637,13 +637,13 @@ namespace Se.AlteTec.Text
 
         public int IndexOf(string value, bool searchInGroupTokens)
         {
-            return IndexOf(value, 0, searchInGroupTokens);
+            return IndexOf(value, this.InnerIndex, searchInGroupTokens);
         }
 
 
         public int IndexOf(string value, int startIndex, bool searchInGroupTokens)
         {
-            return IndexOf(value, startIndex, this.Source.Length - startIndex, searchInGroupTokens);
+            return IndexOf(value, startIndex, this.InnerEndIndex - startIndex, searchInGroupTokens);
         }
 
 
