@@ -14,7 +14,9 @@ using Se.AlteTec.Drawing.Svg;
 using Se.AlteTec.Drawing.Svg.Elements;
 using Se.AlteTec.License;
 using Se.AlteTec.License.RestrictionTypes;
+using Se.AlteTec.Mathematics;
 using Se.AlteTec.Mathematics.Algebra;
+using Se.AlteTec.Reflection;
 using Se.AlteTec.Text;
 using Se.AlteTec.Windows.Forms;
 using Se.AlteTec.Windows.Forms.Design;
@@ -115,12 +117,26 @@ namespace Se.Tests.SeAlteTec
 
             Assert.Equal(2, tokenizer.Groups.Count);
             Assert.Equal("AND", tokenizer[0, true].Trim());
+            Assert.Null(tokenizer[1, true]);
             TokenizerGroupToken inner = tokenizer.Groups[1];
             Assert.Equal(2, inner.Groups.Count);
             Assert.Equal("||", inner[0, true].Trim());
             Assert.Equal(new[] { "b < 2", "c >= 3" }, inner.Split().Select(s => s.Trim()).ToArray());
             GroupCollection predicate = inner.Groups[1].MatchGroups;
             Assert.Equal(new[] { "c", ">=", "3" }, new[] { predicate[1].Value, predicate[2].Value, predicate[3].Value });
+        }
+
+        [Fact]
+        public void SearchesAroundGroups()
+        {
+            StringTokenizer tokenizer = new StringTokenizer("x(ax),x");
+            tokenizer.GroupingTokens.Add("(", ")");
+            Assert.Equal(6, tokenizer.IndexOf("x", 1));
+            Assert.Equal(4, tokenizer.IndexOf(")"));
+            Assert.Equal(5, tokenizer.IndexOf(",", false));
+            Assert.Equal(3, tokenizer.Groups[0].IndexOf("x"));
+            Assert.Equal(2, tokenizer.Groups[0].GetIndexOfToken(0));
+            Assert.Equal(2, ((StringTokenizer)new StringTokenizer("a,b").Clone()).Count);
         }
     }
 
@@ -151,6 +167,21 @@ namespace Se.Tests.SeAlteTec
             Equation byZero = new EquationExpression("sx/0").Equals("w");
             byZero["sx"] = 1;
             Assert.Throws<DivideByZeroException>(() => byZero.Solve("w"));
+        }
+
+        [Fact]
+        public void ReadsNegatedGroupsDecimalCommasAndFractions()
+        {
+            Assert.Equal(-4, Equation.Parse("-(x+1)=3").Solve("x"), 3);
+            Assert.Equal(2, Equation.Parse("x*1,5=3").Solve("x"), 3);
+            Assert.Equal(0.29, MathUtil.Floor(0.29, 2));
+
+            EquationVariable x = new EquationVariable("x");
+            EquationVariableFactor half = new EquationVariableFactor(EquationIntegerValue.One, new EquationIntegerValue(2), x);
+            Assert.Equal("1/2*x", half.ToString());
+            EquationVariableFactor sum = new EquationVariableFactor(new EquationValue(1.5), new EquationIntegerValue(2), x);
+            sum.Add(new EquationVariableFactor(EquationIntegerValue.One, new EquationIntegerValue(3), x));
+            Assert.Equal(1.5 / 2 + 1.0 / 3, sum.Nominator.Value / sum.Denominator.Value, 6);
         }
     }
 
@@ -226,6 +257,31 @@ namespace Se.Tests.SeAlteTec
             Assert.Contains("not found", BindEvaluator.Eval("<%#Missing%>", "abc"));
             Assert.Equal("ABC", BindEvaluator.GetValue("ToUpper()", "abc"));
             Assert.Equal(3, BindEvaluator.GetValue("ToUpper().Length", "abc"));
+            Assert.Equal("Anna", BindEvaluator.GetValue("name", data));
+        }
+
+        [Fact]
+        public void FindsTextBetweenDelimiters()
+        {
+            string found;
+            Assert.Equal("AB", StringUtil.FindText("A[s]" + Environment.NewLine + "x[e]B", "[s]", "[e]", true, out found));
+            Assert.Equal("x", found);
+            Assert.Equal("A[s]x[e]B", StringUtil.FindText("A[s]x[e]B", "[s]", "[e]", true, out found));
+            Assert.Equal("", found);
+        }
+    }
+
+    public class CloneTests
+    {
+        [Fact]
+        public void ClonesAndComparesObjectGraphs()
+        {
+            object one = Tuple.Create(1);
+            object[] copy = (object[])CloneUtil.Clone(new object[] { Tuple.Create(1), Tuple.Create(1) });
+            Assert.NotSame(copy[0], copy[1]);
+            Assert.True(CloneUtil.IsEqual(new object[] { one, one }, new object[] { one, one }));
+            Assert.True(CloneUtil.IsEqual(Tuple.Create(one, one), Tuple.Create((object)Tuple.Create(1), (object)Tuple.Create(1))));
+            Assert.False(CloneUtil.IsEqual(Tuple.Create(one, one), Tuple.Create((object)Tuple.Create(1), (object)Tuple.Create(2))));
         }
     }
 
