@@ -158,17 +158,17 @@ namespace Se.AlteTec.Mathematics
             // Bits below bitsCountToInvert are flipped and the higher bits up to bit 30 are
             // copied. The sign bit is never set, so negative input comes out non-negative.
             if (bitsCountToInvert > 31) bitsCountToInvert = 31;
-            int lpxod = 1;
-            int lpxrr = 0;
+            int bit = 1;
+            int result = 0;
             // A count of zero or less skips flipping entirely, and the second loop copies bits 0
             // to 30 unchanged.
             for (int i = 0; i < bitsCountToInvert; i++)
             {
-                if ((number & lpxod) == 0)
+                if ((number & bit) == 0)
                 {
-                    lpxrr = lpxrr | lpxod;
+                    result = result | bit;
                 }
-                lpxod = lpxod * 2;
+                bit = bit * 2;
             }
             // For example InvertBits(5, 3): 101 becomes 010, and bits 3 to 30 of 5 are all zero,
             // so the result is 2.
@@ -176,14 +176,14 @@ namespace Se.AlteTec.Mathematics
             {
                 for (int i = bitsCountToInvert; i < 31; i++)
                 {
-                    if ((number & lpxod) > 0)
+                    if ((number & bit) > 0)
                     {
-                        lpxrr = lpxrr | lpxod;
+                        result = result | bit;
                     }
-                    lpxod = lpxod * 2;
+                    bit = bit * 2;
                 }
             }
-            return lpxrr;
+            return result;
         }
 
         /// <summary>
@@ -215,17 +215,17 @@ namespace Se.AlteTec.Mathematics
             // For uint all 32 bits can be flipped; InvertBits(15u) gives 0xFFFFFFF0.
             if (bitsCountToInvert > 32) bitsCountToInvert = 32;
 
-            uint lpxod = 1;
-            uint lpxrr = 0;
+            uint bit = 1;
+            uint result = 0;
             for (int i = 0; i < bitsCountToInvert; i++)
             {
-                if ((number & lpxod) == 0)
+                if ((number & bit) == 0)
                 {
-                    lpxrr = lpxrr | lpxod;
+                    result = result | bit;
                 }
-                // After the last pass lpxod overflows to 0 without an error in unchecked code, and
+                // After the last pass bit overflows to 0 without an error in unchecked code, and
                 // it is not used after that.
-                lpxod = lpxod * 2;
+                bit = bit * 2;
             }
 
             if (bitsCountToInvert < 32)
@@ -233,15 +233,15 @@ namespace Se.AlteTec.Mathematics
                 // Bits above the flipped range are copied as they are.
                 for (int i = bitsCountToInvert; i < 32; i++)
                 {
-                    if ((number & lpxod) > 0)
+                    if ((number & bit) > 0)
                     {
-                        lpxrr = lpxrr | lpxod;
+                        result = result | bit;
                     }
-                    lpxod = lpxod * 2;
+                    bit = bit * 2;
                 }
             }
 
-            return lpxrr;
+            return result;
         }
     }
 }
