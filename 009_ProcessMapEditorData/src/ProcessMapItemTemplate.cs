@@ -38,7 +38,7 @@ namespace ProcessMapEditor.Data
         private string _polygonDefinition;
         private ProcessMapSvgInfo _svgIconImage;
         private int _maxNoOfLinks = -1;
-        private bool _linkable;
+        private bool _linksDisabled;
         private bool _affectRouting = true;
         private int _defaultRotation;
 
@@ -243,16 +243,12 @@ namespace ProcessMapEditor.Data
             set { _maxNoOfLinks = value; }
         }
 
-        /// <summary>
-        /// The backing field is named _linkable but holds the value of the "linksDisabled"
-        /// attribute, so true here means links are disabled.
-        /// </summary>
         [XmlAttribute("linksDisabled")]
         [Category("Behavior")]
         public bool LinksDisabled
         {
-            get { return _linkable; }
-            set { _linkable = value; }
+            get { return _linksDisabled; }
+            set { _linksDisabled = value; }
         }
 
         [XmlAttribute("affectRouting")]
@@ -411,7 +407,7 @@ namespace ProcessMapEditor.Data
                         }
                         if (!isAttributeNull(reader, "linksDisabled"))
                         {
-                            template._linkable = getBoolAttribute(reader, "linksDisabled");
+                            template._linksDisabled = getBoolAttribute(reader, "linksDisabled");
                         }
                         if (!isAttributeNull(reader, "affectRouting"))
                         {
@@ -638,7 +634,7 @@ namespace ProcessMapEditor.Data
             writer.WriteAttributeString("height", _Size.Height.ToString());
             writer.WriteAttributeString("polygonDefinition", _polygonDefinition);
             writer.WriteAttributeString("maxNoOfLinks", _maxNoOfLinks.ToString());
-            writer.WriteAttributeString("linksDisabled", _linkable.ToString());
+            writer.WriteAttributeString("linksDisabled", _linksDisabled.ToString());
             writer.WriteAttributeString("affectRouting", _affectRouting.ToString());
             writer.WriteAttributeString("defaultRotation", _defaultRotation.ToString());
             writer.WriteAttributeString("maximumWidth", _maximumSize.Width.ToString());
