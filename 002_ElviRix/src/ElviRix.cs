@@ -464,7 +464,7 @@ namespace ElviRix
             {
                 if (_targetFrame == null)
                 {
-                    _targetFrame = Request["target"] != null ? (String)Request["target"] : "";
+                    _targetFrame = Request["target"] != null ? Request["target"] : "";
                 }
                 return _targetFrame;
             }

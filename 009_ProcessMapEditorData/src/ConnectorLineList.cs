@@ -18,7 +18,7 @@ namespace ProcessMapEditor.Data
 				int nextAvailableId = 1;
 				for (int i = 0; i < Count; i++)
 				{
-					nextAvailableId = Math.Max(nextAvailableId, (int) this[i].Id + 1);
+					nextAvailableId = Math.Max(nextAvailableId, this[i].Id + 1);
 				}
 
 				return nextAvailableId;

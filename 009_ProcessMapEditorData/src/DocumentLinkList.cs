@@ -15,7 +15,7 @@ namespace ProcessMapEditor.Data
 		public DocumentLink this[int i]
 		{
 			get { return (DocumentLink)this.List[i]; }
-			set { this.List[i] = (object)value; }
+			set { this.List[i] = value; }
 		}
 
 

@@ -14,7 +14,7 @@ namespace ProcessMapEditor.Data
 		public ProcessMapItem this[int i]
 		{
 			get { return (ProcessMapItem)this.List[i]; }
-			set { this.List[i] = (object)value; }
+			set { this.List[i] = value; }
 		}
 
 

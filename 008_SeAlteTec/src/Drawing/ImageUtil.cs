@@ -567,7 +567,7 @@ namespace Se.AlteTec.Drawing
 			}
 			// Expects comma-separated x,y pairs. An odd trailing value is ignored; "1,2,3" gives
 			// one point.
-			PointF[] points = new PointF[(int)(parts.Length / 2)];
+			PointF[] points = new PointF[parts.Length / 2];
 			for(int i = 0; i < points.Length; i++)
 			{
 				float x = float.Parse(parts[i * 2].Trim(), SimpleNumberFormatInfo);

@@ -374,11 +374,11 @@ namespace ProcessMapEditor.Data.V2
           // that ids equal the box order in the chart.
           for (int i = 0; i < _chart.Boxes.Count; i++)
           {
-            if (((ChartObject)_chart.Boxes[i]).Tag != null)
+            if (_chart.Boxes[i].Tag != null)
             {
-              if (((ChartObject)_chart.Boxes[i]).Tag.GetType() == typeof(ProcessItem))
+              if (_chart.Boxes[i].Tag.GetType() == typeof(ProcessItem))
               {
-                ProcessItem processItem = (ProcessItem)((ChartObject)_chart.Boxes[i]).Tag;
+                ProcessItem processItem = (ProcessItem)_chart.Boxes[i].Tag;
                 _chart.Boxes[i].Obstacle = processItem.AffectRouting;
                 if (_chart.Boxes[i].HandlesStyle == HandlesStyle.DashFrame)
                 {
@@ -543,10 +543,10 @@ namespace ProcessMapEditor.Data.V2
         for (int i = 0; i < _chart.Boxes.Count; i++)
         {
           Box b = _chart.Boxes[i];
-          if (((ChartObject)b).Tag.GetType() == typeof(ProcessItem) &&
+          if (b.Tag.GetType() == typeof(ProcessItem) &&
             Convert.ToInt32(item.Attributes.GetNamedItem("Id").Value) == i)
           {
-            ProcessItem productTextControl = (ProcessItem)((ChartObject)b).Tag;
+            ProcessItem productTextControl = (ProcessItem)b.Tag;
 
             if (productTextControl != null)
             {
@@ -652,7 +652,7 @@ namespace ProcessMapEditor.Data.V2
       // tag of another type makes the cast throw.
       if (e.Box.Text.Length > 0 && e.Box.Text.Substring(0, 1) == "*")
       {
-        ProcessItem productTextControl = (ProcessItem)(((ChartObject)e.Box).Tag);
+        ProcessItem productTextControl = (ProcessItem)e.Box.Tag;
         if (productTextControl != null)
         {
           productTextControl.Render(e.Graphics);

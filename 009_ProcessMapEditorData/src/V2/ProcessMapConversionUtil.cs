@@ -256,14 +256,14 @@ namespace ProcessMapEditor.Data.V2
 			foreach (ConnectorLine cline in oldMap.ConnectorLines)
 			{
 				ProcessItem start = null;
-				if(itemMap.ContainsKey((object)cline.StartProcessMapItemId))
+				if(itemMap.ContainsKey(cline.StartProcessMapItemId))
 				{
-					start = itemMap[(object)cline.StartProcessMapItemId] as ProcessItem;
+					start = itemMap[cline.StartProcessMapItemId] as ProcessItem;
 				}
 				ProcessItem end = null;
-				if(itemMap.ContainsKey((object)cline.StopProcessMapItemId))
+				if(itemMap.ContainsKey(cline.StopProcessMapItemId))
 				{
-					end = itemMap[(object)cline.StopProcessMapItemId] as ProcessItem;
+					end = itemMap[cline.StopProcessMapItemId] as ProcessItem;
 				}
 				// Lines whose start or end item was not converted are dropped and reported.
 				if(null == start || null == end)

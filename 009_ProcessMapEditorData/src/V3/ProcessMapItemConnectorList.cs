@@ -16,7 +16,7 @@ namespace ProcessMapEditor.Data.V3
 			// Both indexer accessors go through List, so the cast on get is guarded by the type
 			// checks in OnSet and OnValidate.
 			get { return (ProcessMapItemConnector)this.List[i]; }
-			set { this.List[i] = (object)value; }
+			set { this.List[i] = value; }
 		}
 
 

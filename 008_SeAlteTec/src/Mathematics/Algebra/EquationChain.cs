@@ -85,7 +85,7 @@ namespace Se.AlteTec.Mathematics.Algebra
 			}
 			else if(Items.Count == 1)
 			{
-				return (IEquationItem) Items[0];
+				return Items[0];
 			}
 			else
 			{
@@ -97,8 +97,8 @@ namespace Se.AlteTec.Mathematics.Algebra
 					if(Operators[i] == EquationOperators.Multiplication || Operators[i] == EquationOperators.Division)
 					{
 						// Make new operator
-						IEquationItem n1 = (IEquationItem) Items[i];
-                        IEquationItem n2 = (IEquationItem) Items[i+1];
+						IEquationItem n1 = Items[i];
+                        IEquationItem n2 = Items[i+1];
 						if(Operators[i] == EquationOperators.Division)
 						{
 							Items[i] = new DivisionOperator(n1, n2);
@@ -122,8 +122,8 @@ namespace Se.AlteTec.Mathematics.Algebra
 					if(Operators[i] == EquationOperators.Addition)
 					{
 						// Make new operator
-						IEquationItem n1 = (IEquationItem) Items[i];
-                        IEquationItem n2 = (IEquationItem) Items[i+1];
+						IEquationItem n1 = Items[i];
+                        IEquationItem n2 = Items[i+1];
 						Items[i] = new AdditionOperator(n1, n2);
 						this.Items.RemoveAt(i+1);
 						this.Operators.RemoveAt(i);
@@ -132,8 +132,8 @@ namespace Se.AlteTec.Mathematics.Algebra
 					else if(Operators[i] == EquationOperators.Subtraction)
 					{
 						// Make new operator
-						IEquationItem n1 = (IEquationItem) Items[i];
-                        IEquationItem n2 = (IEquationItem) Items[i+1];
+						IEquationItem n1 = Items[i];
+                        IEquationItem n2 = Items[i+1];
 						Items[i] = new SubstractionOperator(n1, n2);
 						this.Items.RemoveAt(i+1);
 						this.Operators.RemoveAt(i);
@@ -145,7 +145,7 @@ namespace Se.AlteTec.Mathematics.Algebra
 				{
 					throw new EquationException("Can't process operator " + Operators[0]);
 				}
-				return (IEquationItem) Items[0];
+				return Items[0];
 			}
 		}
 		#endregion 	
