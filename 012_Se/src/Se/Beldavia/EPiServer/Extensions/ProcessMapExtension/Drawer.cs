@@ -141,13 +141,13 @@ namespace Se.Beldavia.EPiServer.Extensions.ProcessMapExtension
                         // on a grouped symbol behaves like clicking its main box.
                         _ctrlFlowChart.Boxes[c].HyperLink = layerstr;
 
-                        Group g = (Group)this._ctrlFlowChart.Boxes[c].SubordinateGroup;
+                        Group g = this._ctrlFlowChart.Boxes[c].SubordinateGroup;
                         if (g != null)
                         {
                             for (int a = 0; a < g.AttachedObjects.Count; a++)
                             {
-                                Box newg0 = (Box)g.AttachedObjects[a];
-                                newg0.HyperLink = layerstr;
+                                Box attachedBox = (Box)g.AttachedObjects[a];
+                                attachedBox.HyperLink = layerstr;
                             }
                         }
 
