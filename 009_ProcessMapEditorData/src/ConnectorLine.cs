@@ -486,9 +486,8 @@ namespace ProcessMapEditor.Data
 						firstSegment.Length = MinLength;
 						Segments.Add(firstSegment);
 					}
-					catch (Exception ex)
+					catch (Exception)
 					{
-						string msg = ex.Message;
 					}
 				}
 				else if (Segments[0].Direction != StartConnector.ConnectorType)
@@ -520,15 +519,13 @@ namespace ProcessMapEditor.Data
 								segment.SegmentStartPoint = wraparound.SegmentEndPoint;
 								Segments.Insert(1, wraparound);
 							}
-							catch (Exception ex)
+							catch (Exception)
 							{
-								string msg = ex.Message;
 							}
 						}
 					}
-					catch (Exception ex)
+					catch (Exception)
 					{
-						string msg = ex.Message;
 					}
 				}
 			}
@@ -543,9 +540,8 @@ namespace ProcessMapEditor.Data
 						start.Length = MinLength;
 						Segments.Add(start);
 					}
-					catch (Exception ex)
+					catch (Exception)
 					{
-						string msg = ex.Message;
 					}
 				}
 				else
@@ -585,15 +581,13 @@ namespace ProcessMapEditor.Data
 									// one.
 									Segments.Insert(Segments.Count-1, wraparound);
 								}
-								catch (Exception ex)
+								catch (Exception)
 								{
-									string msg = ex.Message;
 								}
 							}
 						}
-						catch (Exception ex)
+						catch (Exception)
 						{
-							string msg = ex.Message;
 						}
 					}
 				}
@@ -704,9 +698,8 @@ namespace ProcessMapEditor.Data
 					i++;
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				string msg = ex.Message;
 			}
 		}
 
@@ -860,9 +853,8 @@ namespace ProcessMapEditor.Data
 								Segments.Insert(0, start);
 							}
 						}
-						catch (Exception ex)
+						catch (Exception)
 						{
-							string msg = ex.Message;
 						}
 					}
 					else
@@ -890,9 +882,8 @@ namespace ProcessMapEditor.Data
 								Segments.Add(next);
 							}
 						}
-						catch (Exception ex)
+						catch (Exception)
 						{
-							string msg = ex.Message;
 						}
 					}
 				}
@@ -910,9 +901,8 @@ namespace ProcessMapEditor.Data
 							firstSegment.Length = MinLength;
 							Segments.Add(firstSegment);
 						}
-						catch (Exception ex)
+						catch (Exception)
 						{
-							string msg = ex.Message;
 						}
 					}
 					if (Math.Abs(dy) > 5)
@@ -930,9 +920,8 @@ namespace ProcessMapEditor.Data
 							}
 							Segments.Add(edge);
 						}
-						catch (Exception ex)
+						catch (Exception)
 						{
-							string msg = ex.Message;
 						}
 					}
 					break;

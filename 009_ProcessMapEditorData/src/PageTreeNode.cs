@@ -343,9 +343,8 @@ namespace ProcessMapEditor.Data
 				parentTreeNode.Populate();
 				return parentTreeNode.GetPageTreeNode(pageId);
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
-				string tmp = exc.Message;
 			}
 
 			return null;

@@ -1923,11 +1923,10 @@ namespace ProcessMapEditor.Controls
                 }
                 box.TextFormat = stringFormat;
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 // Any exception ends the save; properties assigned before it keep their new
                 // values.
-                string ex = e.Message;
             }            
         }
 

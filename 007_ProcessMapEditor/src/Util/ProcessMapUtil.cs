@@ -37,9 +37,8 @@ namespace ProcessMapEditor.Util
         PageProcessMap = DataFactory.Instance.ProcessMapService.GetPage(objPageReference);
         return DataFactory.GetPropertyValue(PageProcessMap.Property, "XMLDefinition");
       }
-      catch (Exception e)
+      catch (Exception)
       {
-        string Message = e.Message;
         // Failures are passed on to the caller, so an empty result means an empty definition.
         throw;
       }
@@ -58,9 +57,8 @@ namespace ProcessMapEditor.Util
         // The page is saved as the current version instead of creating a new one.
         DataFactory.Instance.ProcessMapService.Save(PageProcessMap, SaveAction.ForceCurrentVersion);
       }
-      catch (Exception e)
+      catch (Exception)
       {
-        string Message = e.Message;
         throw;
       }
     }

@@ -89,9 +89,8 @@ namespace Se.AlteTec.Drawing.Svg
 					} 
 				}
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
-				string s = ex.Message;
 			}
 		}
 

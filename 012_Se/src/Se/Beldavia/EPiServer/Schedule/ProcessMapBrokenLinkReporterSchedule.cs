@@ -98,9 +98,8 @@ namespace Se.Beldavia.EPiServer.Schedule
                 _additionalMailReciever = new SecurityImpl().GetUser(data.ToString());
               }
             }
-            catch(Exception exception)
+            catch(Exception)
             {
-              exception.GetType();
             }
           }
           return _additionalMailReciever;
@@ -681,9 +680,8 @@ namespace Se.Beldavia.EPiServer.Schedule
               }
             }
           }
-          catch(Exception exc)
+          catch(Exception)
           {
-            exc.GetType();
           }
         }
       }
