@@ -5,6 +5,7 @@ using log4net;
 using ProcessMap.Server.Common;
 using Se.AlteTec.Drawing;
 using ProcessMapEditor.Data;
+using ProcessMapEditor.Data.Configuration;
 
 namespace ProcessMap.Server
 {
@@ -108,7 +109,7 @@ namespace ProcessMap.Server
             {
                 // The handler is mapped to a fixed name, so a URL without it cannot be resolved to
                 // a backend.
-                throw new ApplicationException(string.Format("Error parsing url '{0}'. Could not find handler name {1}", context.Request.Url, "ProcessMapImage.axd"));
+                throw new ApplicationException(string.Format("Error parsing url '{0}'. Could not find handler name {1}", context.Request.Url, EditorConfiguration.ProcessMapImageHandlerName));
             }
 
             string executionPath = match.Groups[1].Value;

@@ -72,9 +72,9 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 					_logFilePathRead = true;
 					try
 					{
-						if (Config["LogFilePath"] != null)
+						if (Config[ProcessMapConfiguration.APPLICATION_SETTINGS_LOGFILEPATH] != null)
 						{
-							string path = Config["LogFilePath"].Value;
+							string path = Config[ProcessMapConfiguration.APPLICATION_SETTINGS_LOGFILEPATH].Value;
 							if (path != null)
 							{
 								_logFile = new FileInfo(path);
@@ -132,7 +132,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 				// Config path is not set, just select default path below epi virtual dir folder
 				if (WebConfigPublishedVirtualDir == null)
 				{
-					_publishedVirtualDir = ProcessMapExtensionVirtualDir + @"ProcessMapData/ProcessMap_published";
+					_publishedVirtualDir = ProcessMapExtensionVirtualDir + ProcessMapConfiguration.PUBLISHED_FOLDER;
 					return _publishedVirtualDir;
 				}
 
@@ -147,7 +147,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 				catch
 				{
 					// Default, path is not valid
-					_publishedVirtualDir = ProcessMapExtensionVirtualDir + @"ProcessMapData/ProcessMap_published";
+					_publishedVirtualDir = ProcessMapExtensionVirtualDir + ProcessMapConfiguration.PUBLISHED_FOLDER;
 					return _publishedVirtualDir;
 				}
 			}
@@ -164,7 +164,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 				// Config path is not set, just select default path below epi virtual dir folder
 				if (WebConfigPendingVirtualDir == null)
 				{
-					_pendingVirtualDir = ProcessMapExtensionVirtualDir + @"ProcessMapData/ProcessMap_pending";
+					_pendingVirtualDir = ProcessMapExtensionVirtualDir + ProcessMapConfiguration.PENDING_FOLDER;
 					return _pendingVirtualDir;
 				}
 
@@ -179,7 +179,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 				catch (Exception)
 				{
 					// Default, path is not valid
-					_pendingVirtualDir = ProcessMapExtensionVirtualDir + @"ProcessMapData/ProcessMap_pending";
+					_pendingVirtualDir = ProcessMapExtensionVirtualDir + ProcessMapConfiguration.PENDING_FOLDER;
 					return _pendingVirtualDir;
 				}
 			}
@@ -252,7 +252,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 
 						// Initialize file watcher to monitor changes to files
 						ConfigurationWatcher = new FileSystemWatcher(XMLDataPath);
-						ConfigurationWatcher.Filter = "Configuration.xml";
+						ConfigurationWatcher.Filter = EditorConfiguration.ConfigurationFileName;
 						ConfigurationWatcher.Changed += new FileSystemEventHandler(Configuration_Changed);
 						ConfigurationWatcher.Deleted += new FileSystemEventHandler(Configuration_Changed);
 						ConfigurationWatcher.Created += new FileSystemEventHandler(Configuration_Changed);
@@ -296,7 +296,7 @@ namespace ProcessMap.EPiServerX.Common.Extensions.ProcessMapExtension
 			}
 		}
 
-		public static string ConfigurationFilePath { get { return Path.Combine(XMLDataPath, "Configuration.xml"); } }
+		public static string ConfigurationFilePath { get { return Path.Combine(XMLDataPath, EditorConfiguration.ConfigurationFileName); } }
 
 		public static string WebConfigXMLDataPath
 		{
