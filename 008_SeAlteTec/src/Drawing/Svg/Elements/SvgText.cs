@@ -95,7 +95,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			}
 		}
 
-		[XmlAttribute(AttributeName="width", Namespace="http://www.beldavia.se/2005/processMap")]
+		[XmlAttribute(AttributeName="width", Namespace=SvgDocument.mkNs)]
 		public float Width
 		{
 			get { return _width; }
@@ -107,7 +107,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			}
 		}
 
-		[XmlAttribute(AttributeName="height", Namespace="http://www.beldavia.se/2005/processMap")]
+		[XmlAttribute(AttributeName="height", Namespace=SvgDocument.mkNs)]
 		public float Height
 		{
 			get { return _height; }
@@ -314,7 +314,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 		/// <summary>
 		/// Where in the box the text should be drawn. By default, TopLeft
 		/// </summary>
-		[XmlAttribute(AttributeName="location", Namespace="http://www.beldavia.se/2005/processMap")]
+		[XmlAttribute(AttributeName="location", Namespace=SvgDocument.mkNs)]
 		[Category("Layout")]
 		public TextLocation Location
 		{
@@ -334,7 +334,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 		/// </summary>
 		[Description("StringFormat is defined on the format below:\n alignment[, lineAlignment]\nalignment and lineAlignment can be one of the following.\nCenter, far or near")]
 		[Category("Layout")]
-		[XmlAttribute(AttributeName="stringFormat", Namespace="http://www.beldavia.se/2005/processMap")]
+		[XmlAttribute(AttributeName="stringFormat", Namespace=SvgDocument.mkNs)]
 		public string StringFormatData
 		{
 			get
