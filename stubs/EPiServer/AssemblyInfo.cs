@@ -1,4 +1,4 @@
-// Stand-in for EPiServer CMS 5: the assembly version that 001 reads from a site's bin/EPiServer.dll.
+// Stand-in for EPiServer CMS 5: the assembly version that EPiServer.Installation reads from a site's bin/EPiServer.dll.
 using System.Reflection;
 
 [assembly: AssemblyTitle("EPiServer")]

@@ -1,4 +1,4 @@
-// Stand-in for EPiServer CMS 5: the enumerations 012 names.
+// Stand-in for EPiServer CMS 5: the enumerations Se.Beldavia.EPiServer names.
 namespace EPiServer.Core
 {
     public enum PagePublishedStatus

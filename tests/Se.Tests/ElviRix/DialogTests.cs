@@ -6,7 +6,7 @@ using Xunit;
 namespace Se.Tests.ElviRix
 {
     /// <summary>
-    /// The ElviRix link dialog (002) in the site: opened over HTTP, and worked in headless Chromium with the
+    /// The ElviRix link dialog in the site: opened over HTTP, and worked in headless Chromium with the
     /// link handed back to the opener's callback.
     /// </summary>
     [Collection("Site")]

@@ -82,7 +82,7 @@ namespace Se.Tests.Installation
         }
 
         /// <summary>
-        /// Runs a step of 001 on the first site of a web servers file in a program beside the
+        /// Runs a step of EPiServer.Installation on the first site of a web servers file in a program beside the
         /// payload (the Files folder the Installer project ships into the test output), since the
         /// step reads it from Application.StartupPath, and returns the lines Main prints.
         /// </summary>

@@ -54,7 +54,7 @@ namespace Se.Tests.WebService
         [Fact]
         public void MapsStayInThePluginFolderAfterARequestToTheServer()
         {
-            // The server's data service (005) points BaseEPiUtil's folders at its own.
+            // The server's data service (ProcessMap.EPiServerX.Common) points BaseEPiUtil's folders at its own.
             Assert.Equal(System.Net.HttpStatusCode.OK, _site.Get("sample.xml/ProcessMapImage.axd").Status);
             Service.SaveProcessMap("after.xml", "<Diagram>3</Diagram>", true);
 
