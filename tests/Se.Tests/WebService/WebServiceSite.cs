@@ -59,6 +59,20 @@ namespace Se.Tests.WebService
 
         protected WebServiceSite(bool reportOnly)
         {
+            // The settings are written before the first request, so the site's application does not
+            // restart (and unload a domain) on the change.
+            int port = _smtpPort = FreePort();
+            XmlDocument config = new XmlDocument();
+            config.Load(Path.Combine(Site, "web.config"));
+            Setting(config, "ProcessMapPageTypeIDs", "2");
+            Setting(config, "SendBrokenLinkReportsToEditor", "true");
+            Setting(config, "BrokenLinksResponsibleMailAddress", Responsible);
+            Setting(config, "BrokenLinksAdditionalMailRecieverProperty", "MapOwner");
+            Setting(config, "ProcessMapConverterResponsibleMailAddress", Responsible);
+            Setting(config, "ProcessMapConverterReportOnly", reportOnly ? "true" : "false");
+            ((XmlElement)config.SelectSingleNode("/configuration/system.net/mailSettings/smtp/network")).SetAttribute("port", port.ToString());
+            config.Save(Path.Combine(Site, "web.config"));
+
             File.WriteAllText(Path.Combine(Site, "App_Data", "Pages.xml"),
                 "<pageStore><languages><language id=\"en\" /><language id=\"sv\" /></languages><pageTypes>" +
                 "<pageType id=\"1\" file=\"~/Templates/ProcessMapPage.aspx\" />" +
@@ -94,18 +108,6 @@ namespace Se.Tests.WebService
                 "<ProcessMapItemConnector connectorId=\"1\" x=\"50\" y=\"0\" connectorType=\"Up\"/><ProcessMapItemConnector connectorId=\"2\" x=\"50\" y=\"50\" connectorType=\"Down\"/>" +
                 "</Connectors></ProcessMapItemTemplate>");
             File.WriteAllText(Path.Combine(Site, "SignIn.ashx"), "<%@ WebHandler Language=\"C#\" Class=\"Se.Tests.WebService.SignIn\" %>");
-
-            int port = _smtpPort = FreePort();
-            XmlDocument config = new XmlDocument();
-            config.Load(Path.Combine(Site, "web.config"));
-            Setting(config, "ProcessMapPageTypeIDs", "2");
-            Setting(config, "SendBrokenLinkReportsToEditor", "true");
-            Setting(config, "BrokenLinksResponsibleMailAddress", Responsible);
-            Setting(config, "BrokenLinksAdditionalMailRecieverProperty", "MapOwner");
-            Setting(config, "ProcessMapConverterResponsibleMailAddress", Responsible);
-            Setting(config, "ProcessMapConverterReportOnly", reportOnly ? "true" : "false");
-            ((XmlElement)config.SelectSingleNode("/configuration/system.net/mailSettings/smtp/network")).SetAttribute("port", port.ToString());
-            config.Save(Path.Combine(Site, "web.config"));
 
             ProcessStartInfo start = new ProcessStartInfo("/usr/bin/python3", "-u -m aiosmtpd -n -l 127.0.0.1:" + port);
             start.UseShellExecute = false;
