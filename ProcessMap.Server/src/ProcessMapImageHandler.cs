@@ -152,12 +152,10 @@ namespace ProcessMap.Server
             System.IO.MemoryStream originalMs = null;
             try
             {
+                // The stream stays open while the image is in use; the original image and the
+                // stream are disposed in the finally block whether or not resizing succeeds.
                 originalMs = new System.IO.MemoryStream(imageData);
-                {
-                    // The stream stays open while the image is in use; the original image and the
-                    // stream are disposed in the finally block whether or not resizing succeeds.
-                    image = System.Drawing.Image.FromStream(originalMs);
-                }
+                image = System.Drawing.Image.FromStream(originalMs);
                 
                 bool keepProportions = transformationParameters.KeepProportions.GetValueOrDefault(false);
                 int width = transformationParameters.Width.GetValueOrDefault(0);

@@ -27,18 +27,16 @@ namespace Se.AlteTec.Web {
         public static string ApplicationBaseUrl {
             get {
                 string applicationBaseUrl = null;
-                {
-                    try {
-                        // Get local url
-                        System.Uri url = System.Web.HttpContext.Current.Request.Url;
-                        string localBaseUrl = url.Scheme + System.Uri.SchemeDelimiter + url.Host + (url.IsDefaultPort ? "" : ":" + url.Port);
+                try {
+                    // Get local url
+                    System.Uri url = System.Web.HttpContext.Current.Request.Url;
+                    string localBaseUrl = url.Scheme + System.Uri.SchemeDelimiter + url.Host + (url.IsDefaultPort ? "" : ":" + url.Port);
 
-                        // ApplicationBasePath always ends in a slash, so the URL does too;
-                        // it is null if the base path could not be read.
-                        applicationBaseUrl = localBaseUrl + ApplicationBasePath;
-                    } catch {
-                        // Continue
-                    }
+                    // ApplicationBasePath always ends in a slash, so the URL does too;
+                    // it is null if the base path could not be read.
+                    applicationBaseUrl = localBaseUrl + ApplicationBasePath;
+                } catch {
+                    // Continue
                 }
                 return applicationBaseUrl;
             }
