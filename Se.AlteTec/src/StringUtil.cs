@@ -328,12 +328,9 @@ namespace Se.AlteTec
                     pattern += "|";
                 }
 
-                // Fix for putting \ between special chars that
-                // they get escaped when using regex.	
-                string tmpDelim = Regex.Replace(delim, "\\\\", "\\\\");
-                // Only backslashes and round brackets are escaped, so other regex characters in a
-                // delimiter such as '.', '*' or '[' keep their regex meaning.
-                tmpDelim = Regex.Replace(tmpDelim, "([\\(\\)])", "\\$1");
+                // Every regex character in a delimiter, such as '\', '.', '|' or '(', is escaped so
+                // that it matches itself.
+                string tmpDelim = Regex.Escape(delim);
 
                 // Build the the pattern.
                 pattern += "(?:" + tmpDelim + ")";

@@ -65,6 +65,28 @@ namespace Se.Tests.SeAlteTec
         }
 
         [Fact]
+        public void PathCurvesArcsAndClosesFollowTheSvgRules()
+        {
+            Func<string, PointF[]> points = d => SvgDocument.GetFromXml(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" version=\"2\" width=\"200\" height=\"100\">" +
+                "<path d=\"" + d + "\" style=\"stroke:#000000\"/></svg>")[0].GetGraphicsPath().PathPoints;
+            Action<float, float, PointF> near = (x, y, p) => Assert.True(Math.Abs(p.X - x) < 0.1 && Math.Abs(p.Y - y) < 0.1, p.ToString());
+
+            // A quadratic curve is the cubic with its controls two thirds of the way to the quadratic
+            // control; a smooth one after a relative curve reflects that control.
+            PointF[] curves = points("M 0 0 q 50 100 100 0 t 100 0");
+            near(33.33f, 66.67f, curves[1]);
+            near(133.33f, -66.67f, curves[4]);
+            // An arc on an ellipse starts and ends at its end points.
+            PointF[] arc = points("M 160 90 A 100 50 0 0 1 40 90");
+            near(160, 90, arc[0]);
+            near(40, 90, arc[arc.Length - 1]);
+            // After a close, a relative line starts at the figure's start.
+            PointF[] closed = points("M 10 10 L 20 10 L 20 20 Z l 5 5");
+            near(15, 15, closed[closed.Length - 1]);
+        }
+
+        [Fact]
         public void ACircleWithADecimalCentreRendersInADecimalCommaCulture()
         {
             System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
@@ -183,6 +205,16 @@ namespace Se.Tests.SeAlteTec
             sum.Add(new EquationVariableFactor(EquationIntegerValue.One, new EquationIntegerValue(3), x));
             Assert.Equal(1.5 / 2 + 1.0 / 3, sum.Nominator.Value / sum.Denominator.Value, 6);
         }
+
+        [Fact]
+        public void SimplifyingLeavesTheOperandsAsTheyWere()
+        {
+            EquationVariable x = new EquationVariable("x");
+            IEquationItem twice = new Se.AlteTec.Mathematics.Algebra.Operators.AdditionOperator(new EquationVariableFactor(x), new EquationVariableFactor(x));
+            IEquationItem once = new Se.AlteTec.Mathematics.Algebra.Operators.SubstractionOperator(new EquationVariableFactor(new EquationIntegerValue(2), x), new EquationVariableFactor(x));
+            Assert.Equal(("2*x", "x"), (twice.Simplify(false).ToString(), once.Simplify(false).ToString()));
+            Assert.Equal(("2*x", "x"), (twice.Simplify(false).ToString(), once.Simplify(false).ToString()));
+        }
     }
 
     public class DrawingTests
@@ -258,6 +290,12 @@ namespace Se.Tests.SeAlteTec
             Assert.Equal("ABC", BindEvaluator.GetValue("ToUpper()", "abc"));
             Assert.Equal(3, BindEvaluator.GetValue("ToUpper().Length", "abc"));
             Assert.Equal("Anna", BindEvaluator.GetValue("name", data));
+        }
+
+        [Fact]
+        public void SplitsOnDelimitersTakenAsTheyAre()
+        {
+            Assert.Equal(new[] { "a", "b", "c(d" }, StringUtil.Split("a.b|c(d", new[] { ".", "|" }));
         }
 
         [Fact]

@@ -189,6 +189,9 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						{
 							endPoint = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 							currentCoordinate = GetPoint( endPoint, currentCoordinate, operationType );
+							// A move starts a new figure, whose start a later close-path line goes to.
+							endCoordinate = currentCoordinate;
+							hasEndCoordinate = true;
 						}
 
 						break;
@@ -242,9 +245,11 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endPoint;
 						break;
 					case SvgPathOperationType.SmoothQuadraticBezier:
-						// The previous control point is reflected about the current point. For
-						// example, current (10,10) and control (6,8) give (14,12).
-						if( prevOperationType == SvgPathOperationType.CubicBezier || prevOperationType == SvgPathOperationType.QuadraticBezier )
+						// After any curve, absolute or relative, smooth or not (the types from
+						// QuadraticBezier up to ClosePath), the previous control point is reflected
+						// about the current point. For example, current (10,10) and control (6,8)
+						// give (14,12).
+						if( prevOperationType >= SvgPathOperationType.QuadraticBezier && prevOperationType < SvgPathOperationType.ClosePath )
 						{
 							controlCoordinate.X = 2 * currentCoordinate.X - controlCoordinate.X;
 							controlCoordinate.Y = 2 * currentCoordinate.Y - controlCoordinate.Y;
@@ -274,7 +279,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						break;
 					case SvgPathOperationType.SmoothCubicBezier:
 						controlPoint = currentCoordinate;
-						if( prevOperationType == SvgPathOperationType.CubicBezier || prevOperationType == SvgPathOperationType.QuadraticBezier )
+						if( prevOperationType >= SvgPathOperationType.QuadraticBezier && prevOperationType < SvgPathOperationType.ClosePath )
 						{
 							controlPoint.X = 2 * currentCoordinate.X - controlCoordinate.X;
 							controlPoint.Y = 2 * currentCoordinate.Y - controlCoordinate.Y;
@@ -289,10 +294,12 @@ namespace Se.AlteTec.Drawing.Svg.Elements
                         break;
 					case SvgPathOperationType.ClosePath:
 						lines.Add( new LineTemplate( currentCoordinate.X * helper.ScaleX, currentCoordinate.Y * helper.ScaleY, endCoordinate.X * helper.ScaleX, endCoordinate.Y * helper.ScaleY ) );
+						currentCoordinate = endCoordinate;
 						break;
 				}
 
-				// The first end point is kept as the target of a later close-path line.
+				// Without a move first, the first end point is kept as the target of a later
+				// close-path line.
 				if( operationType != SvgPathOperationType.None && !hasEndCoordinate )
 				{
 					endCoordinate = endPoint;
@@ -324,6 +331,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 			SvgPathOperationType operationType = SvgPathOperationType.None;
 			PointF controlCoordinate = PointF.Empty;
 			PointF controlPoint = PointF.Empty;
+			PointF figureStart = PointF.Empty;
 
 			for( int tokenIndex = 0; tokenIndex < tokens.Count; tokenIndex++ )
 			{
@@ -356,6 +364,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 							path.StartFigure();
 							endCoordinate = new PointF( float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ), float.Parse( tokens[++tokenIndex], CultureInfo.InvariantCulture ) );
 							currentCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
+							figureStart = currentCoordinate;
 						}
 
 						break;
@@ -404,13 +413,14 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						controlPoint = GetPoint( controlPoint, currentCoordinate, operationType );
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
 
-						// GDI+ has no quadratic curve, so it is drawn as a cubic with both control
-						// points at the quadratic control point.
-						path.AddBezier( currentCoordinate, controlPoint, controlPoint, endCoordinate );
+						// GDI+ has no quadratic curve, so it is drawn as the same curve in cubic
+						// form: each cubic control point lies two thirds of the way from its end
+						// point to the quadratic control point.
+						path.AddBezier( currentCoordinate, ToCubicControl( currentCoordinate, controlPoint ), ToCubicControl( endCoordinate, controlPoint ), endCoordinate );
 						currentCoordinate = endCoordinate;
 						break;
 					case SvgPathOperationType.SmoothQuadraticBezier:
-						if( prevOperationType == SvgPathOperationType.CubicBezier || prevOperationType == SvgPathOperationType.QuadraticBezier )
+						if( prevOperationType >= SvgPathOperationType.QuadraticBezier && prevOperationType < SvgPathOperationType.ClosePath )
 						{
 							// The previous second control point is reflected about the current
 							// point to give the implied control.
@@ -426,7 +436,7 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 
 						endCoordinate = GetPoint( endCoordinate, currentCoordinate, operationType );
 
-						path.AddBezier( currentCoordinate, controlPoint, controlPoint, endCoordinate );
+						path.AddBezier( currentCoordinate, ToCubicControl( currentCoordinate, controlPoint ), ToCubicControl( endCoordinate, controlPoint ), endCoordinate );
 
 						currentCoordinate = endCoordinate;
 						break;
@@ -443,10 +453,10 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endCoordinate;
 						break;
 					case SvgPathOperationType.SmoothCubicBezier:
-						// With no preceding curve, the first control point falls back to the
-						// current point.
+						// With no preceding curve of any kind (the types from QuadraticBezier up to
+						// ClosePath), the first control point falls back to the current point.
 						controlCoordinate = currentCoordinate;
-						if( prevOperationType == SvgPathOperationType.CubicBezier || prevOperationType == SvgPathOperationType.QuadraticBezier )
+						if( prevOperationType >= SvgPathOperationType.QuadraticBezier && prevOperationType < SvgPathOperationType.ClosePath )
 						{
 							controlCoordinate.X = 2 * currentCoordinate.X - controlPoint.X;
 							controlCoordinate.Y = 2 * currentCoordinate.Y - controlPoint.Y;
@@ -461,8 +471,10 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 						currentCoordinate = endCoordinate;
 						break;
 					case SvgPathOperationType.ClosePath:
-						// The figure is closed back to its start; the current point is not moved.
+						// The figure is closed back to its start, and the current point moves there
+						// too.
 						path.CloseFigure();
+						currentCoordinate = figureStart;
 						break;
 				}
 			}
@@ -580,6 +592,18 @@ namespace Se.AlteTec.Drawing.Svg.Elements
 					sweepAngle += 360;
 				}
 
+				// AddArc takes the angles of the points themselves as seen from the centre, while
+				// those above are the ellipse's parameters; they differ when rx and ry differ. Both
+				// ends are turned into such angles, and the sweep keeps its direction.
+				double endAngle = Math.Atan2( -yp - cyp, -xp - cxp ) * 180 / Math.PI;
+				startAngle = Math.Atan2( yp - cyp, xp - cxp ) * 180 / Math.PI;
+				double turn = endAngle - startAngle;
+				if( sweepAngle * turn < 0 )
+				{
+					turn += sweepAngle > 0 ? 360 : -360;
+				}
+				sweepAngle = turn;
+
 				sweepAngle %= 360d;
 				startAngle %= 360d;
 			}
@@ -685,6 +709,15 @@ namespace Se.AlteTec.Drawing.Svg.Elements
                     sweepAngle += 360;
                 }
 
+                double endAngle = Math.Atan2(-yp - cyp, -xp - cxp) * 180 / Math.PI;
+                startAngle = Math.Atan2(yp - cyp, xp - cxp) * 180 / Math.PI;
+                double turn = endAngle - startAngle;
+                if (sweepAngle * turn < 0)
+                {
+                    turn += sweepAngle > 0 ? 360 : -360;
+                }
+                sweepAngle = turn;
+
                 sweepAngle %= 360d;
                 startAngle %= 360d;
             }
@@ -692,6 +725,15 @@ namespace Se.AlteTec.Drawing.Svg.Elements
             RectangleF r = new RectangleF((float)(cx - rx), (float)(cy - ry), (float)rx * 2, (float)ry * 2);
             return new ArcTemplate(r.X, r.Y, r.Width, r.Height, (float)startAngle, (float)sweepAngle);
         }
+
+		/// <summary>
+		/// The cubic control point that a quadratic curve's end point gets: two thirds of the way
+		/// from the end point to the quadratic control point.
+		/// </summary>
+		private static PointF ToCubicControl( PointF end, PointF control )
+		{
+			return new PointF( end.X + 2 * ( control.X - end.X ) / 3, end.Y + 2 * ( control.Y - end.Y ) / 3 );
+		}
 
 		private PointF GetPoint( PointF coordinate, PointF currentCoordinate, SvgPathOperationType type )
 		{

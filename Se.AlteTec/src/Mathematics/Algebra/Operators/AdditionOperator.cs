@@ -18,8 +18,8 @@ namespace Se.AlteTec.Mathematics.Algebra.Operators
 		}
 
 		/// <summary>
-		/// Adding zero on either side drops the operator; for two factors of the same variable on
-		/// the original operands, the right is merged into the left.
+		/// Adding zero on either side drops the operator; two factors of the same variable become
+		/// one new factor, and the operands keep their values.
 		/// </summary>
 		public override IEquationItem Simplify(bool force)
 		{
@@ -46,9 +46,9 @@ namespace Se.AlteTec.Mathematics.Algebra.Operators
 					Algebra.EquationVariableFactor rightFactor = (RightItem as Algebra.EquationVariableFactor);
 					if(leftFactor.HasTheSameVariable(rightFactor))
 					{
-						// Changes leftFactor in place and returns it in place of the sum.
-						leftFactor.Add(rightFactor);
-						return leftFactor;
+						Algebra.EquationVariableFactor sum = new Algebra.EquationVariableFactor(leftFactor.Nominator, leftFactor.Denominator, leftFactor.Variable);
+						sum.Add(rightFactor);
+						return sum;
 					}
 				}
 			}

@@ -39,10 +39,10 @@ namespace Se.AlteTec.Mathematics.Algebra.Operators
 				// we can simplify the equation by subtracting them from each other
 				if (leftItem.HasTheSameVariable (rightItem))
 				{
-					// Changes the left factor in place, so the original operand tree no longer
-					// holds its former value.
-					leftItem.Subtract(rightItem);
-					return leftItem.Simplify (force);
+					// The difference is a new factor, so the operands keep their values.
+					EquationVariableFactor difference = new EquationVariableFactor(leftItem.Nominator, leftItem.Denominator, leftItem.Variable);
+					difference.Subtract(rightItem);
+					return difference.Simplify (force);
 				}
 				else
 				{
