@@ -678,9 +678,10 @@ namespace ProcessMapEditor.Data.V2
 					string[] titleStrings = strings[2].Split(',');
 					// In the old tag layout T1|*|F,T|TE1|F,T|ME2, field 2 holds the title font
 					// (name, size, bold, italic), field 3 the title text, field 4 the comment font
-					// and field 5 the comment text. The texts go to the fields only: this item has
-					// no box or chart to reshape, and LoadMap copies them to the item on the chart.
-					_titleText			= strings[3];
+					// and field 5 the comment text, each '|' in them written as "&#124;". The texts go
+					// to the fields only: this item has no box or chart to reshape, and LoadMap copies
+					// them to the item on the chart.
+					_titleText			= strings[3].Replace("&#124;", "|");
 					string titleFontName = titleStrings[0];
 					// SerializeTag writes the size with a '.' separator whatever the culture.
 					float titleFontSize = Convert.ToSingle(titleStrings[1], System.Globalization.CultureInfo.InvariantCulture);
@@ -699,7 +700,7 @@ namespace ProcessMapEditor.Data.V2
 					string[] commentString = strings[4].Split(',');
 					// The comment font is built without GraphicsUnit.World, unlike the title font,
 					// so its size is in the Font default unit.
-					_commentText			= strings[5];
+					_commentText			= strings[5].Replace("&#124;", "|");
 					string commentFontName = commentString[0];
 					float commentFontSize = Convert.ToSingle(commentString[1], System.Globalization.CultureInfo.InvariantCulture);
 					bool commentBoldFont = Convert.ToBoolean(commentString[2]      );

@@ -131,8 +131,8 @@ namespace ProcessMapEditor.Data.V2
               e.Representation += "|*" + processItem.ProcessMapTemplate.Id;
               e.Representation += "|" + processItem.TitleFont.FontFamily.Name;
               // A comma decimal separator would clash with the field separator, so it becomes a
-              // dot (9,75 becomes "9.75"). A '|' inside title or comment text would shift the
-              // fields that follow.
+              // dot (9,75 becomes "9.75"). A '|' inside title or comment text is written as
+              // "&#124;", so it does not shift the fields that follow; ProcessItem turns it back.
               e.Representation += "," + processItem.TitleFont.Size.ToString().Replace(",",".");
               e.Representation += "," + processItem.TitleFont.Bold.ToString();
               e.Representation += "," + processItem.TitleFont.Italic.ToString();
@@ -142,7 +142,7 @@ namespace ProcessMapEditor.Data.V2
               }
               else
               {
-                e.Representation += "|" + processItem.TitleText;
+                e.Representation += "|" + processItem.TitleText.Replace("|", "&#124;");
               }
 
               e.Representation += "|" + processItem.CommentFont.FontFamily.Name;
@@ -156,7 +156,7 @@ namespace ProcessMapEditor.Data.V2
               }
               else
               {
-                e.Representation += "|" + processItem.CommentText;
+                e.Representation += "|" + processItem.CommentText.Replace("|", "&#124;");
               }
             }
           }

@@ -38,7 +38,8 @@ namespace Se.Tests.ProcessMapEditorData
             symbol.Links = new ProcessItemLinks { new ProcessItemLink("Spec", "|_blank|||Spec|||http://x/s.pdf", DocumentTypes.Pdf),
                 new ProcessItemLink("Page", "|_self|||Page|||/page/3", DocumentTypes.EPiPage) };
             ProcessItem old = new ProcessItem(chart, Template(1), new PointF(10, 100));
-            old.TitleText = "Old";
+            old.TitleText = "Old|A";
+            old.CommentText = "B|C";
             old.TitleFont = new Font(FontFamily.GenericSansSerif, 9.75f, FontStyle.Bold, GraphicsUnit.World);
             chart.CreateArrow(symbol.Box, 1, old.Box, 0);
             string xml = map.SaveMap();
@@ -51,7 +52,7 @@ namespace Se.Tests.ProcessMapEditorData
             Assert.True(loaded.ShowGrid && loaded.GridStyle == GridStyle.Lines);
             ProcessItem[] items = Items(loaded);
             Assert.Equal(new[] { ProcessItem.SymbolType.NewFormat, ProcessItem.SymbolType.OldFormat }, items.Select(i => i.Type).ToArray());
-            Assert.Equal(("Start", "Old"), (items[0].TitleText, items[1].TitleText));
+            Assert.Equal(("Start", "Old|A", "B|C"), (items[0].TitleText, items[1].TitleText, items[1].CommentText));
             Assert.Equal(new[] { "Spec http://x/s.pdf Pdf", "Page /page/3 EPiPage" },
                 items[0].Links.Cast<ProcessItemLink>().Select(l => l.Name + " " + l.URL + " " + l.Type));
             Assert.Empty(items[1].Links);
