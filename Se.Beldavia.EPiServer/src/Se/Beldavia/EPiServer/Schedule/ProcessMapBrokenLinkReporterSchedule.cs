@@ -841,6 +841,7 @@ namespace Se.Beldavia.EPiServer.Schedule
               {
                 link.StatusCode = (int)((HttpWebResponse)wexc.Response).StatusCode;
                 link.StatusMessage = ((HttpWebResponse)wexc.Response).StatusDescription;
+                wexc.Response.Close();
               }
               else
               {
